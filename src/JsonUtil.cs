@@ -18,6 +18,7 @@ public class JsonUtil : MonoBehaviour {
 	List<string> _whiteListWord = new List<string> ();
 
 	void Start () {
+		initWhiteListWord ();
 	}
 
 	string getWordByLetter(string letter) {
@@ -135,8 +136,6 @@ public class JsonUtil : MonoBehaviour {
 
 		ConfigList config = new ConfigList ();
 		config.images = new List<CardConfig> ();
-		// _whiteListWord is filled only by initWhiteListWord, so this list stays empty unless that
-		// method has run first.
 		foreach(string key in _whiteListWord) {
 			CardConfig card = new CardConfig ();
 			card.name = MWDefine.wordEx(key);

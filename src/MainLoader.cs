@@ -61,10 +61,11 @@ public class MainLoader : MonoBehaviour {
 
 
     /// <summary>
-    /// The dictionaries are static and outlive this scene; Dictionary.Add throws if a key is
-    /// already present.
+    /// The dictionaries are static and outlive this scene, so they are cleared before being filled.
     /// </summary>
     private void ConstructDictionary() {
+        littleCardMapping.Clear();
+        scaleOfLetters.Clear();
         // a
         littleCardMapping.Add("A", new string[] { "pan"});
 

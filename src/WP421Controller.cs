@@ -88,12 +88,10 @@ public class WP421Controller : MonoBehaviour {
         Debug.Log("Button number222: " + buttonCount);
 
 
-        StartCoroutine(showNotify(8.0f));        
+        StartCoroutine("showNotify", 8.0f);        
     }
 
     void OnDisable() {
-        // A string-based stop does not cancel coroutines started with an IEnumerator, as
-        // showNotify is.
         StopCoroutine("showNotify");
     }
 
@@ -188,7 +186,7 @@ public class WP421Controller : MonoBehaviour {
 
         if (buttonCount == 0) {
             // The hint reappears after 5 seconds if the picture is not tapped.
-            StartCoroutine(showNotify(5.0f));
+            StartCoroutine("showNotify", 5.0f);
 
         }
     }

@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Forwards pointer click and pointer down on its GameObject to the onClick / onDown delegates.
+/// </summary>
+public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IPointerDownHandler
+{
+    public delegate void VoidDelegate(GameObject go);
+
+    public VoidDelegate onClick;
+    public VoidDelegate onDown;
+
+    public static EventTriggerListener Get(GameObject go)
+    {
+        EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
+        if (listener == null)
+        {
+            listener = go.AddComponent<EventTriggerListener>();
+        }
+        return listener;
+    }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (onClick != null)
+        {
+            onClick(gameObject);
+        }
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        if (onDown != null)
+        {
+            onDown(gameObject);
+        }
+    }
+}

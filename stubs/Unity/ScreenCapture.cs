@@ -1,0 +1,33 @@
+// Stand-in for the Unity engine (UnityEngine.ScreenCapture): a screenshot is a blank 1x1 PNG file.
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class ScreenCapture
+    {
+        private static readonly byte[] BlankPng =
+        {
+            0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0x00, 0x00, 0x00, 0x0D, 0x49, 0x48, 0x44, 0x52,
+            0x00, 0x00, 0x00, 0x01, 0x00, 0x00, 0x00, 0x01, 0x08, 0x02, 0x00, 0x00, 0x00, 0x90, 0x77, 0x53,
+            0xDE, 0x00, 0x00, 0x00, 0x0C, 0x49, 0x44, 0x41, 0x54, 0x78, 0x9C, 0x63, 0x60, 0x60, 0x60, 0x00,
+            0x00, 0x00, 0x04, 0x00, 0x01, 0xF6, 0x17, 0x38, 0x55, 0x00, 0x00, 0x00, 0x00, 0x49, 0x45, 0x4E,
+            0x44, 0xAE, 0x42, 0x60, 0x82
+        };
+
+        /// <summary>
+        /// Writes the file at once. A relative name is taken under persistentDataPath, as on a phone.
+        /// </summary>
+        public static void CaptureScreenshot(string filename)
+        {
+            string path = Path.IsPathRooted(filename)
+                ? filename
+                : Path.Combine(Application.persistentDataPath, filename);
+            string folder = Path.GetDirectoryName(path);
+            if (!string.IsNullOrEmpty(folder))
+            {
+                Directory.CreateDirectory(folder);
+            }
+            File.WriteAllBytes(path, BlankPng);
+        }
+    }
+}
