@@ -153,22 +153,10 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>
-    /// Nothing is laid out, so the normalized positions are only kept, not applied to content.
-    /// </summary>
     public class ScrollRect : MonoBehaviour
     {
-        [SerializeField] private RectTransform m_Content;
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
-        [NonSerialized] private float _horizontalNormalizedPosition;
-        [NonSerialized] private float _verticalNormalizedPosition;
-
-        public RectTransform content
-        {
-            get { return m_Content; }
-            set { m_Content = value; }
-        }
 
         public bool horizontal
         {
@@ -180,18 +168,6 @@ namespace UnityEngine.UI
         {
             get { return m_Vertical; }
             set { m_Vertical = value; }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return _horizontalNormalizedPosition; }
-            set { _horizontalNormalizedPosition = value; }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return _verticalNormalizedPosition; }
-            set { _verticalNormalizedPosition = value; }
         }
     }
 

@@ -270,20 +270,6 @@ namespace UnityEngine
             get { return _mainAsset; }
         }
 
-        public Object LoadAsset(string name)
-        {
-            return LoadAsset<Object>(name);
-        }
-
-        public T LoadAsset<T>(string name) where T : Object
-        {
-            if (_mainAsset != null && string.Equals(_mainAsset.name, name, StringComparison.OrdinalIgnoreCase))
-            {
-                return _mainAsset as T;
-            }
-            return null;
-        }
-
         public void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects && _mainAsset != null)
