@@ -32,11 +32,15 @@ public class DownloadManager : MonoBehaviour
     public bool needDownload()
     {
         List<string> missing = missingModels();
-        if (missing.Count > 0 && !downloading)
+        if (missing.Count == 0)
+        {
+            return false;
+        }
+        if (!downloading)
         {
             StartCoroutine(downloadModels(missing));
         }
-        return missing.Count > 0;
+        return true;
     }
 
     // Model names: the fruit-word cards and every word card, as the AR scenes and scanner name them.

@@ -121,9 +121,8 @@ namespace UnityEngine
                 object y = top.Current;
                 co.m_yieldFrame = Player.s_frame;
                 co.m_waitOn = y;
-                if (y is CustomYieldInstruction custom)
+                if (y is CustomYieldInstruction)
                 {
-                    if (!custom.keepWaiting) continue;
                     co.m_wait = Coroutine.Wait.Custom;
                     return;
                 }
