@@ -84,7 +84,10 @@ public static class Boot
         services.AddComponent<DataManager>();
         services.AddComponent<CoinManager>();
         services.AddComponent<AudioController>();
-        services.AddComponent<SoundList>();
+        SoundList sounds = services.AddComponent<SoundList>();
+        sounds.answerCorrect = new List<AudioClip> { Resources.Load<AudioClip>("Audio/Effect/Correct") };
+        sounds.answerWrong = new List<AudioClip> { Resources.Load<AudioClip>("Audio/Effect/Wrong") };
+        sounds.backgroundMusic = new List<AudioClip> { Resources.Load<AudioClip>("Audio/Bgm/Bgm_WP2") };
         services.AddComponent<ConfigManager>();
         services.AddComponent<DownloadManager>();
         services.AddComponent<MovieDataMgr>();

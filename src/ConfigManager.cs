@@ -44,7 +44,7 @@ public class ConfigManager : MonoBehaviour
 
     /// <summary>
     /// Parses a JSON array of videos and registers them with MovieDataMgr; null when the text
-    /// is not such an array.
+    /// is not JSON.
     /// </summary>
     public static List<VideoInfo> LoadVideoData(string configText)
     {

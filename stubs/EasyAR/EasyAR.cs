@@ -66,10 +66,16 @@ namespace EasyAR
         }
 
         // The image this target recognises: the one named when it was bound (renaming it later
-        // does not change the loaded image), else its current Name.
+        // does not change the loaded image), else its current Name. A mirrored target list holds
+        // the mirrored cards, so "c" read from targets_lower_flipped.json is the card "c_flipped".
         internal string ImageName
         {
-            get { return _boundImage ?? _name; }
+            get
+            {
+                string image = _boundImage ?? _name;
+                bool mirrored = _path != null && _path.Contains("_flipped") && !image.EndsWith("_flipped");
+                return mirrored ? image + "_flipped" : image;
+            }
         }
 
         internal bool CanRaiseEvents

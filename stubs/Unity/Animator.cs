@@ -27,23 +27,11 @@ namespace UnityEngine
         [NonSerialized] private string _state;
         [NonSerialized] private float _elapsedAtMark;
         [NonSerialized] private float _markTime;
-        [NonSerialized] private float _speed = 1f;
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
             get { return m_Controller; }
             set { m_Controller = value; }
-        }
-
-        public float speed
-        {
-            get { return _speed; }
-            set
-            {
-                _elapsedAtMark = Elapsed();
-                _markTime = Time.time;
-                _speed = value;
-            }
         }
 
         public static int StringToHash(string name)
@@ -100,7 +88,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             string state = _state ?? string.Empty;
-            return new AnimatorStateInfo(state, BaseLayer + state, Elapsed() / StateLength, StateLength);
+            return new AnimatorStateInfo(BaseLayer + state, Elapsed() / StateLength, StateLength);
         }
 
         private bool Accepts(string stateName)
@@ -152,20 +140,18 @@ namespace UnityEngine
             {
                 return 0f;
             }
-            return _elapsedAtMark + (Time.time - _markTime) * _speed;
+            return _elapsedAtMark + (Time.time - _markTime);
         }
     }
 
     public struct AnimatorStateInfo
     {
-        private readonly string _shortName;
         private readonly string _fullPath;
         private readonly float _normalizedTime;
         private readonly float _length;
 
-        internal AnimatorStateInfo(string shortName, string fullPath, float normalizedTime, float length)
+        internal AnimatorStateInfo(string fullPath, float normalizedTime, float length)
         {
-            _shortName = shortName;
             _fullPath = fullPath;
             _normalizedTime = normalizedTime;
             _length = length;
@@ -176,11 +162,6 @@ namespace UnityEngine
             get { return Animator.StringToHash(_fullPath); }
         }
 
-        public int shortNameHash
-        {
-            get { return Animator.StringToHash(_shortName); }
-        }
-
         public float normalizedTime
         {
             get { return _normalizedTime; }
@@ -189,11 +170,6 @@ namespace UnityEngine
         public float length
         {
             get { return _length; }
-        }
-
-        public bool IsName(string name)
-        {
-            return name == _shortName || name == _fullPath;
         }
     }
 }

@@ -14,9 +14,7 @@ namespace UnityEngine
     {
         public static float time { get { return (float)Player.s_now; } }
         public static float deltaTime { get { return Player.FrameTime; } }
-        public static float unscaledTime { get { return (float)Player.s_now; } }
         public static float unscaledDeltaTime { get { return Player.FrameTime; } }
-        public static float realtimeSinceStartup { get { return (float)Player.s_now; } }
     }
 
     public enum KeyCode
@@ -36,7 +34,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_down.Contains(key); }
 
         // Called at the start of a frame: keys pressed since the last frame go down, last frame's go up.
         internal static void NextFrame()
@@ -73,21 +70,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
         public static void LogError(object message, Object context) { Write(message, LogType.Error); }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write(string.Format(CultureInfo.InvariantCulture, format, args), LogType.Log);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Write(string.Format(CultureInfo.InvariantCulture, format, args), LogType.Warning);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            Write(string.Format(CultureInfo.InvariantCulture, format, args), LogType.Error);
-        }
 
         public static void LogException(Exception exception)
         {
@@ -224,32 +206,23 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static int GetInt(string key) { return GetInt(key, 0); }
-        public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
 
         public static void SetInt(string key, int value) { Values[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
         public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
         {
             Dictionary<string, object> values = Values;
             JsonObject ints = new JsonObject();
-            JsonObject floats = new JsonObject();
             JsonObject strings = new JsonObject();
             foreach (KeyValuePair<string, object> pair in values)
             {
                 if (pair.Value is int i) ints[pair.Key] = i;
-                else if (pair.Value is float f) floats[pair.Key] = f;
                 else strings[pair.Key] = (string)pair.Value;
             }
-            JsonObject root = new JsonObject { ["int"] = ints, ["float"] = floats, ["string"] = strings };
+            JsonObject root = new JsonObject { ["int"] = ints, ["string"] = strings };
             Directory.CreateDirectory(Path.GetDirectoryName(s_loadedFrom));
             File.WriteAllText(s_loadedFrom, root.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
         }
@@ -262,10 +235,6 @@ namespace UnityEngine
             if (root["int"] is JsonObject ints)
             {
                 foreach (KeyValuePair<string, JsonNode> pair in ints) values[pair.Key] = pair.Value.GetValue<int>();
-            }
-            if (root["float"] is JsonObject floats)
-            {
-                foreach (KeyValuePair<string, JsonNode> pair in floats) values[pair.Key] = pair.Value.GetValue<float>();
             }
             if (root["string"] is JsonObject strings)
             {

@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         const int MaxDepth = 10;
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, bool placed, Vector3 position, Quaternion rotation)
+        internal static Object Instantiate(Object original)
         {
             if (ReferenceEquals(original, null) || original.m_destroyed)
             {
@@ -29,36 +29,10 @@ namespace UnityEngine
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, from.GetType(), map, 0);
             }
 
-            Transform t = root.m_transform;
-            if (parent != null)
-            {
-                if (worldSpace)
-                {
-                    Vector3 worldPos = source.m_transform.position;
-                    Vector3 worldEuler = source.m_transform.WorldEuler();
-                    Vector3 worldScale = source.m_transform.lossyScale;
-                    t.SetParent(parent, false);
-                    t.position = worldPos;
-                    t.eulerAngles = worldEuler;
-                    Vector3 ps = parent.lossyScale;
-                    t.m_localScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
-                }
-                else
-                {
-                    t.SetParent(parent, false);
-                }
-            }
-            if (placed)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
             root.m_building = false;
             Lifecycle.Refresh(root);
             return map[original];
         }
-
-        static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
         static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
@@ -66,7 +40,6 @@ namespace UnityEngine
             map[source] = copy;
             copy.m_activeSelf = source.m_activeSelf;
             copy.m_layer = source.m_layer;
-            copy.m_tag = source.m_tag;
 
             RectTransform from = source.m_transform;
             RectTransform to = copy.m_transform;

@@ -220,11 +220,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine != null && ReferenceEquals(routine.m_owner, owner) && !routine.m_done) Finish(routine);
-        }
-
         internal static void Stop(MonoBehaviour owner, string methodName)
         {
             foreach (Coroutine co in s_coroutines.ToArray())
@@ -260,15 +255,6 @@ namespace UnityEngine
                     s_invokes.Remove(inv);
                 }
             }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (PendingInvoke inv in s_invokes)
-            {
-                if (ReferenceEquals(inv.owner, owner) && (methodName == null || inv.methodName == methodName)) return true;
-            }
-            return false;
         }
 
         internal static void Clear()

@@ -36,7 +36,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object x, Object y) { return !(x == y); }
-        public static implicit operator bool(Object exists) { return IsAlive(exists); }
 
         public override bool Equals(object other)
         {
@@ -46,7 +45,6 @@ namespace UnityEngine
         }
 
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
 
         public override string ToString()
         {
@@ -63,52 +61,12 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return ObjectCopier.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return ObjectCopier.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return ObjectCopier.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return ObjectCopier.Instantiate(original, null, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return ObjectCopier.Instantiate(original, parent, false, true, position, rotation);
+            return ObjectCopier.Instantiate(original);
         }
 
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
         }
 
         // Happens at the end of the frame (after t simulated seconds when t > 0).
@@ -125,29 +83,6 @@ namespace UnityEngine
             if (ReferenceEquals(go, null) && target is Component c) go = c.gameObject;
             if (!ReferenceEquals(go, null)) go.m_dontDestroy = true;
         }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> found = new List<T>();
-            foreach (Object o in Player.FindObjects(typeof(T))) found.Add((T)o);
-            return found.ToArray();
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            List<Object> found = Player.FindObjects(type);
-            return found.Count > 0 ? found[0] : null;
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Player.FindObjects(type).ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -161,19 +96,9 @@ namespace UnityEngine
         internal RectTransform m_transform;
         internal readonly List<Component> m_components = new List<Component>();
         internal int m_layer;
-        internal string m_tag = "Untagged";
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, false)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         internal GameObject(string name, bool building)
@@ -188,7 +113,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_transform; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_activeSelf; } }
         public bool activeInHierarchy { get { return ComputeActive(); } }
 
@@ -197,14 +121,6 @@ namespace UnityEngine
             get { return m_layer; }
             set { m_layer = value; }
         }
-
-        public string tag
-        {
-            get { return m_tag; }
-            set { m_tag = value; }
-        }
-
-        public bool CompareTag(string tag) { return m_tag == tag; }
 
         internal bool ComputeActive()
         {
@@ -283,16 +199,6 @@ namespace UnityEngine
                 if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
             }
             return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (Component c in m_components)
-            {
-                if (!c.m_destroyed && c is T t) found.Add(t);
-            }
-            return found.ToArray();
         }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -376,12 +282,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject == null ? null : m_gameObject.m_transform; } }
 
-        public string tag
-        {
-            get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
-        }
-
         internal override string GetName() { return m_gameObject == null ? m_name : m_gameObject.m_name; }
 
         internal override void SetName(string value)
@@ -390,12 +290,8 @@ namespace UnityEngine
             else m_gameObject.m_name = value;
         }
 
-        public bool CompareTag(string tag) { return m_gameObject.CompareTag(tag); }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
@@ -452,15 +348,9 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Scheduler.Stop(this, routine); }
         public void StopCoroutine(string methodName) { Scheduler.Stop(this, methodName); }
-        public void StopAllCoroutines() { Scheduler.StopAll(this); }
 
         public void Invoke(string methodName, float time) { Scheduler.Invoke(this, methodName, time); }
-        public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Scheduler.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Scheduler.IsInvoking(this, methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -540,7 +430,6 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulers) { m_localEuler += eulers; }
-        public void Rotate(float xAngle, float yAngle, float zAngle) { m_localEuler += new Vector3(xAngle, yAngle, zAngle); }
 
         internal Vector3 WorldEuler()
         {
@@ -565,16 +454,6 @@ namespace UnityEngine
         {
             get { return m_parent; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_parent != null) t = t.m_parent;
-                return t;
-            }
         }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
@@ -653,13 +532,6 @@ namespace UnityEngine
             get { return m_sizeDelta; }
             set { m_sizeDelta = value; }
         }
-
-        // Anchors are taken as centred on the parent, so this is the local x/y.
-        public Vector2 anchoredPosition
-        {
-            get { return new Vector2(m_localPosition.x, m_localPosition.y); }
-            set { m_localPosition = new Vector3(value.x, value.y, m_localPosition.z); }
-        }
     }
 
     public class Renderer : Component
@@ -695,21 +567,15 @@ namespace UnityEngine
         public Type m_Type2;
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 
     public class TextAsset : Object
     {
         internal string m_text = "";
 
-        public TextAsset()
-        {
-        }
-
         public TextAsset(string text) { m_text = text ?? ""; }
 
         public string text { get { return m_text; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_text); } }
         public override string ToString() { return m_text; }
     }
 
@@ -742,20 +608,17 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        internal Texture2D m_texture;
         internal Rect m_rect;
 
         internal Sprite()
         {
         }
 
-        public Texture2D texture { get { return m_texture; } }
         public Rect rect { get { return m_rect; } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             Sprite s = new Sprite();
-            s.m_texture = texture;
             s.m_rect = rect;
             s.m_name = texture == null ? "" : texture.name;
             return s;
@@ -771,14 +634,6 @@ namespace UnityEngine
         }
 
         public float length { get { return m_length; } }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            AudioClip clip = new AudioClip();
-            clip.m_name = name;
-            clip.m_length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
-            return clip;
-        }
     }
 
     public class Material : Object
@@ -786,8 +641,6 @@ namespace UnityEngine
         internal Material()
         {
         }
-
-        public Material(Material source) { m_name = source == null ? "" : source.m_name; }
     }
 
     public class RuntimeAnimatorController : Object

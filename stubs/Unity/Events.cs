@@ -32,16 +32,6 @@ namespace UnityEngine.Events
             Listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            Listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            Listeners.Clear();
-        }
-
         public void Invoke()
         {
             // A listener may add or remove listeners while the event runs.
