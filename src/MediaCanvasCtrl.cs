@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Video;
 
 /// <summary>
-/// The video canvas of the cartoon list: shows the canvas and plays a chapter's URL on it.
+/// The video canvas of the cartoon and video lists: shows the canvas and plays a chapter's URL on it.
 /// </summary>
 public class MediaCanvasCtrl : MonoBehaviour
 {

@@ -71,6 +71,6 @@ public class VideoListScroll : MonoBehaviour
         // Requires a selected video; with none, _currentCell is null and this throws.
         string movieUrl = dictVideo[_currentCell._id].Video.urls[index].url;
         Debug.Log(_currentCell._name + "  Chapter: " +index+"  url: " + movieUrl);
-        MediaManager.instance.PlayVideo(movieUrl);
+        MediaCanvasCtrl.instance.PlayVideo(movieUrl);
     }
 }
