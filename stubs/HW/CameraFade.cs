@@ -8,13 +8,16 @@ namespace HW
         // Seconds a fade takes.
         public float fadeDuration = 1f;
 
-        // How far the screen is covered: 0 clear, 1 fully faded out.
-        public float alpha { get { return _alpha; } }
-
         [System.NonSerialized]
         float _alpha;
         [System.NonSerialized]
         bool _fading;
+
+        // How dark the screen is: 0 clear, 1 black.
+        public float alpha
+        {
+            get { return _alpha; }
+        }
 
         // Fades the screen out from clear over fadeDuration.
         public void FadeOut()

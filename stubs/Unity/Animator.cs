@@ -58,18 +58,6 @@ namespace UnityEngine
             PlayState(stateName, normalizedTime);
         }
 
-        /// <summary>By hash, only a declared state (see states) can be found.</summary>
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            string stateName = StateOfHash(stateNameHash);
-            if (stateName == null)
-            {
-                Debug.LogWarning("Animator.GotoState: State could not be found");
-                return;
-            }
-            PlayState(stateName, normalizedTime);
-        }
-
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f)
         {
             // The blend itself is not modelled: the state starts at once.

@@ -19,7 +19,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
         A = 97,
         D = 100,
@@ -56,27 +55,21 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
-        Exception = 4,
     }
 
     public static class Debug
     {
         public static void Log(object message) { Write(message, LogType.Log); }
-        public static void Log(object message, Object context) { Write(message, LogType.Log); }
         public static void LogWarning(object message) { Write(message, LogType.Warning); }
-        public static void LogWarning(object message, Object context) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
-        public static void LogError(object message, Object context) { Write(message, LogType.Error); }
 
         public static void LogException(Exception exception)
         {
             string text = exception.GetType().FullName + ": " + exception.Message;
             Player.Log.Add(text);
             Console.WriteLine("Exception: " + exception);
-            Application.RaiseLog(text, exception.StackTrace ?? "", LogType.Exception);
         }
 
         static void Write(object message, LogType type)
@@ -95,35 +88,17 @@ namespace UnityEngine
             {
                 Console.WriteLine(text);
             }
-            Application.RaiseLog(text, null, type);
         }
     }
 
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2,
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
     }
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
-        public static event LogCallback logMessageReceived;
-
         static string s_persistentDataPath;
         static string s_streamingAssetsPath;
 
@@ -154,9 +129,6 @@ namespace UnityEngine
         // Settable by the host; Unity's is read-only.
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        // Settable by the host; Unity's is read-only.
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-
         public static void OpenURL(string url)
         {
             Debug.Log("OpenURL: " + url);
@@ -168,17 +140,8 @@ namespace UnityEngine
             Player.QuitRequested = true;
         }
 
-        internal static void RaiseLog(string condition, string stackTrace, LogType type)
-        {
-            LogCallback handler = logMessageReceived;
-            if (handler == null) return;
-            if (stackTrace == null) stackTrace = new System.Diagnostics.StackTrace(2, false).ToString();
-            handler(condition, stackTrace, type);
-        }
-
         internal static void ResetState()
         {
-            logMessageReceived = null;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
     }
@@ -205,7 +168,6 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
 
@@ -276,8 +238,6 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        public int value;
-
         public static int NameToLayer(string layerName)
         {
             switch (layerName)
@@ -291,8 +251,5 @@ namespace UnityEngine
                 default: return -1;
             }
         }
-
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
     }
 }

@@ -34,12 +34,11 @@ namespace UnityEngine
         internal bool m_isDone;
 
         public bool isDone { get { return m_isDone; } }
-        public float progress { get { return m_isDone ? 1f : 0f; } }
     }
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { None, NextFrame, Seconds, Routine, Operation, Custom }
+        internal enum Wait { NextFrame, Seconds, Routine, Operation, Custom }
 
         internal MonoBehaviour m_owner;
         internal IEnumerator m_routine;

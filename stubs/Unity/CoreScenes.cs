@@ -7,7 +7,6 @@ namespace UnityEngine.SceneManagement
     public enum LoadSceneMode
     {
         Single = 0,
-        Additive = 1,
     }
 
     public struct Scene
@@ -56,12 +55,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             return Queue(sceneName, mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            string name = NameOf(sceneBuildIndex);
-            return name == null ? null : Queue(name, mode);
         }
 
         static string NameOf(int buildIndex)

@@ -48,32 +48,22 @@ namespace UnityEngine.EventSystems
     /// </summary>
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; }
     }
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
     }
 
     public class PointerEventData : BaseEventData
     {
         public enum InputButton
         {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
+            Left = 0
         }
 
         public Vector2 position { get; set; }
         public GameObject pointerDrag { get; set; }
-        public InputButton button { get; set; }
+        public InputButton button { get; }
     }
 
     public static class ExecuteEvents

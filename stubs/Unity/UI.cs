@@ -97,12 +97,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private bool m_Interactable = true;
 
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
-
         public virtual bool IsInteractable()
         {
             return m_Interactable;
@@ -110,8 +104,8 @@ namespace UnityEngine.UI
     }
 
     /// <summary>
-    /// A tap is onClick.Invoke() or ExecuteEvents.pointerClickHandler on its object; the latter
-    /// only clicks while the button is enabled, on an active object, and interactable.
+    /// A tap is onClick.Invoke() or ExecuteEvents.pointerClickHandler called with the button; the
+    /// latter only clicks while the button is enabled, on an active object, and IsInteractable().
     /// </summary>
     public class Button : Selectable, IPointerClickHandler
     {
@@ -125,7 +119,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -161,13 +154,11 @@ namespace UnityEngine.UI
         public bool horizontal
         {
             get { return m_Horizontal; }
-            set { m_Horizontal = value; }
         }
 
         public bool vertical
         {
             get { return m_Vertical; }
-            set { m_Vertical = value; }
         }
     }
 

@@ -4,8 +4,8 @@ using System;
 namespace UnityEngine.Video
 {
     /// <summary>
-    /// The length of a video is not known here, so a started video plays until Stop (or until
-    /// the player is disabled).
+    /// The length of a video is not known here, so a started video plays until the player is
+    /// disabled.
     /// </summary>
     public sealed class VideoPlayer : Behaviour
     {
@@ -30,11 +30,6 @@ namespace UnityEngine.Video
                 return;
             }
             _playing = true;
-        }
-
-        public void Stop()
-        {
-            _playing = false;
         }
 
         private void OnDisable()

@@ -34,10 +34,6 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, byte[] postData) : this(url, postData, null)
-        {
-        }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             _url = url ?? string.Empty;
@@ -60,11 +56,6 @@ namespace UnityEngine
                 _error = "Unsupported URL: " + _url;
                 _done = true;
             }
-        }
-
-        public bool isDone
-        {
-            get { return _done; }
         }
 
         public string error
