@@ -66,7 +66,7 @@ public class WP9UICtrl : MonoBehaviour
 
         if (tprAnim == null)
         {
-            tprAnim = tpr.GetComponentInChildren<TprAnim>();
+            tprAnim = tpr.GetComponentInChildren<TprAnim>(true);
         }
     }
 
@@ -258,6 +258,7 @@ public class WP9UICtrl : MonoBehaviour
                     _currentLoadingModel.Remove(targetName);
 
                     NotifyWindow.instance.showMessage("模型加载失败", 1, null, null);
+                    yield break;
                 }
             }
             else
@@ -265,8 +266,8 @@ public class WP9UICtrl : MonoBehaviour
                 DebugProcess.addLog("Loadinging " + targetName);
             }
 
-            // Runs on every path except when a load is already running, where the first load's
-            // message stays until it finishes.
+            // Runs on every path except a missing model, whose message waits for OK, and when a
+            // load is already running, where the first load's message stays until it finishes.
             NotifyWindow.instance.hideMessage();
         }
     }
