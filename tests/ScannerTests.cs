@@ -41,6 +41,38 @@ static class ScannerScenes
     {
         return Player.Log.Any(line => line.Contains("Exception"));
     }
+
+    // Every word model the app loads: the fruit cards and the word cards.
+    public static List<string> Models()
+    {
+        return MWDefine.arrWordsEx.Concat(MWDefine.getAllWords().Values.SelectMany(w => w).Select(MWDefine.wordEx)).Distinct().ToList();
+    }
+
+    // Puts the named files under the folder that stands for the files server.
+    public static void Serve(string server, IEnumerable<string> models)
+    {
+        Directory.CreateDirectory(Path.Combine(server, "AR/model"));
+        foreach (string model in models)
+        {
+            File.WriteAllText(Path.Combine(server, "AR/model", model + ".assetbundle"), "model");
+        }
+    }
+}
+
+/// <summary>
+/// Points hosts at this machine (UNITY_WWW_HOSTS) until disposed.
+/// </summary>
+sealed class ScannerHosts : IDisposable
+{
+    public ScannerHosts(string map)
+    {
+        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", map);
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", null);
+    }
 }
 
 public class ScannerTests : World
@@ -127,5 +159,67 @@ public class ScannerTests : World
         Player.Frame();
         Assert.False(ui.modelParent.Cast<Transform>().Last().gameObject.activeSelf);
         Assert.Equal(9, ui.modelParent.childCount);
+    }
+}
+
+public class DownloadTests : World
+{
+    [Fact]
+    public void ScannerButtonDownloadsMissingModelsThenOpensTheScanner()
+    {
+        string server = Path.Combine(dataPath, "server");
+        List<string> models = ScannerScenes.Models();
+        ScannerScenes.Serve(server, models.Where(m => m != "cat"));
+        using (new ScannerHosts("files.example=file://" + server))
+        {
+            WP2PageManager menu = Boot.BuildMainMenu();
+            GameObject panel = DownloadNotify.instance.panel;
+            menu.OnClickSYS();
+            Assert.True(DownloadManager.instance.downloading);
+            Assert.True(panel.activeSelf);
+            Player.Frame();
+            menu.OnClickSYS();
+            Player.Run(5f);
+            Assert.False(DownloadManager.instance.downloading);
+            Assert.False(panel.activeSelf);
+            Assert.Single(Player.Log, l => l.StartsWith("Model download failed: cat"));
+            Assert.False(File.Exists(Path.Combine(dataPath, "cat.assetbundle")));
+
+            ScannerScenes.Serve(server, new[] { "cat" });
+            Player.Log.Clear();
+            menu.OnClickSYS();
+            Player.Run(5f);
+            Assert.False(DownloadManager.instance.downloading);
+            Assert.All(models, m => Assert.True(File.Exists(Path.Combine(dataPath, m + ".assetbundle"))));
+            Assert.DoesNotContain(Player.Log, l => l.StartsWith("Model download failed"));
+
+            Directory.Delete(server, true);
+            menu.OnClickSYS();
+            Player.Frame();
+            Assert.Equal("WP9", Player.LoadedScenes.Last());
+        }
+    }
+
+    [Fact]
+    public void CellShowsItsDownloadedPicture()
+    {
+        string server = Path.Combine(dataPath, "server");
+        Directory.CreateDirectory(server);
+        File.WriteAllText(Path.Combine(server, "cell.png"), "picture");
+        using (new ScannerHosts("files.example=file://" + server))
+        {
+            Image image = Boot.Add<Image>("Cell");
+            Boot.Add<Text>("MovieName", image.transform);
+            VideoCell cell = image.gameObject.AddComponent<VideoCell>();
+            List<Chapter> urls = new List<Chapter> { new Chapter { url = "https://files.example/v1.mp4" } };
+            cell.InitCell(new VideoInfo { videoName = "ABC", imageUrl = "https://files.example/cell.png", urls = urls });
+            Player.Frame();
+            Assert.Equal("cell", image.sprite.name);
+            Assert.Equal("ABC", cell._text.text);
+
+            cell.InitCell(new VideoInfo { videoName = "DEF", imageUrl = "https://files.example/none.png", urls = urls });
+            Player.Frame();
+            Assert.Contains(Player.Log, l => l.StartsWith("Image download failed: https://files.example/none.png"));
+        }
     }
 }
