@@ -37,6 +37,44 @@ static class ScannerScenes
         return ui;
     }
 
+    // The slot machine: three reels of five tiles, the spin button, the word and the two results.
+    public static SlotMachineCtrl Slot()
+    {
+        GameObject root = Boot.Root("Slot");
+        SlotMachineCtrl ctrl = root.AddComponent<SlotMachineCtrl>();
+        root.AddComponent<WordSpwan>();
+        ctrl.slotMachine = Boot.Add<SlotMachine>("Machine", root.transform);
+        for (int i = 0; i < 3; i++)
+        {
+            Line line = Boot.Add<Line>("Line" + i, ctrl.slotMachine.transform);
+            for (int j = 0; j < 5; j++)
+            {
+                Boot.Add<Tile>("Tile" + j, line.transform).letterText = Boot.Add<Text>("Text", line.transform.GetChild(j));
+            }
+            ctrl.slotMachine.lines.Add(line);
+        }
+        ctrl.spinButton = Boot.NewButton("Spin", root.transform);
+        ctrl.wordText = Boot.Add<Text>("Word", root.transform);
+        ctrl.successObj = Boot.Node("Success", root.transform);
+        ctrl.failObj = Boot.Node("Fail", root.transform);
+        root.SetActive(true);
+        return ctrl;
+    }
+
+    // Spins with the button; the letters on the centre row of the reels once they have stopped.
+    public static string Spin(SlotMachineCtrl ctrl)
+    {
+        ctrl.spinButton.onClick.Invoke();
+        Player.Run(3f);
+        return string.Concat(ctrl.slotMachine.lines.Select(line =>
+            line.GetComponentsInChildren<Tile>().Single(t => t.transform.localPosition.y == 0f).letterText.text));
+    }
+
+    public static bool IsWord(string word)
+    {
+        return MWDefine.getAllWords().Values.Any(words => words.Contains(word));
+    }
+
     public static bool Thrown()
     {
         return Player.Log.Any(line => line.Contains("Exception"));
@@ -221,5 +259,44 @@ public class DownloadTests : World
             Player.Frame();
             Assert.Contains(Player.Log, l => l.StartsWith("Image download failed: https://files.example/none.png"));
         }
+    }
+}
+
+public class SlotTests : World
+{
+    [Fact]
+    public void SpinStopsTheReelsAndJudgesTheirLetters()
+    {
+        SlotMachineCtrl ctrl = ScannerScenes.Slot();
+        Tile[] middle = ctrl.slotMachine.lines[1].GetComponentsInChildren<Tile>();
+        for (int spin = 0; spin < 2; spin++)
+        {
+            string word = ScannerScenes.Spin(ctrl);
+            bool real = ScannerScenes.IsWord(word);
+            Assert.Equal(word, ctrl.wordText.text);
+            Assert.Equal(real, ctrl.successObj.activeSelf);
+            Assert.Equal(!real, ctrl.failObj.activeSelf);
+            Assert.Equal(real ? "Correct" : "Wrong", AudioController.instance.audioSource.clip.name);
+            Assert.All(middle, t => Assert.Contains(t.letterText.text, "aeiou"));
+        }
+        Assert.False(ScannerScenes.Thrown());
+    }
+
+    [Fact]
+    public void AfterTwoMissesTheNextSpinSpellsAWord()
+    {
+        SlotMachineCtrl ctrl = ScannerScenes.Slot();
+        int misses = 0, forced = 0;
+        for (int spin = 0; spin < 9; spin++)
+        {
+            bool real = ScannerScenes.IsWord(ScannerScenes.Spin(ctrl));
+            if (misses == 2)
+            {
+                Assert.True(real);
+                forced++;
+            }
+            misses = real ? 0 : misses + 1;
+        }
+        Assert.True(forced >= 2);
     }
 }
