@@ -5,6 +5,7 @@ using System.Linq;
 using EasyAR;
 using UnityEngine;
 using UnityEngine.UI;
+using LitJson;
 using Xunit;
 
 /// <summary>
@@ -298,5 +299,86 @@ public class SlotTests : World
             misses = real ? 0 : misses + 1;
         }
         Assert.True(forced >= 2);
+    }
+}
+
+public class TargetConfigTests : World
+{
+    static readonly string[] Files = { "targets_flipped.json", "targets_lower.json", "targets_lower_flipped.json", "word_targets.json", "word_targets_flipped.json" };
+
+    static JsonData Images(string file)
+    {
+        return JsonMapper.ToObject(File.ReadAllText(Path.Combine(Application.dataPath, file)))["images"];
+    }
+
+    static void Generate(Action<JsonUtil> generators)
+    {
+        foreach (string file in Files)
+        {
+            File.Delete(Path.Combine(Application.dataPath, file));
+        }
+        try
+        {
+            JsonUtil util = Boot.Add<JsonUtil>("JsonUtil");
+            Player.Frame();
+            generators(util);
+        }
+        finally
+        {
+            foreach (string file in Files)
+            {
+                File.Delete(Path.Combine(Application.dataPath, file));
+            }
+        }
+    }
+
+    [Fact]
+    public void EachGeneratorWritesItsAbsentFile()
+    {
+        Generate(util =>
+        {
+            util.createLetterImageTargetConfig();
+            Assert.Equal(26, Images("targets_flipped.json").Count);
+            Assert.Equal("Flipped/c_flipped.jpg", (string)Images("targets_flipped.json")[2]["image"]);
+            File.Delete(Path.Combine(Application.dataPath, "targets_flipped.json"));
+            util.createWordImageTargetConfig();
+            util.createLowerLetterImageTargetConfig();
+            util.createLowerLetterFlipped();
+            util.configToJson();
+            util.flippedConfigToJson();
+
+            JsonData words = Images("targets_flipped.json");
+            Assert.Equal(26, words.Count);
+            Assert.Equal("figEx", (string)words[5]["name"]);
+            Assert.Equal("Flipped/f_bg_flipped.png", (string)words[5]["image"]);
+            Assert.Equal("LowerLetter/z.jpg", (string)Images("targets_lower.json")[25]["image"]);
+            Assert.Equal("Flipped/Lower/z_flipped.jpg", (string)Images("targets_lower_flipped.json")[25]["image"]);
+            int count = MWDefine.getAllWords().Values.Sum(w => w.Count);
+            Assert.Equal(count, Images("word_targets.json").Count);
+            Assert.Equal(count, Images("word_targets_flipped.json").Count);
+            Assert.Equal("Word/pen.jpg", (string)Images("word_targets.json")[12]["image"]);
+            Assert.Equal("figEx", (string)Images("word_targets_flipped.json")[16]["name"]);
+            Assert.Equal("Flipped/fig_flipped.jpg", (string)Images("word_targets_flipped.json")[16]["image"]);
+        });
+    }
+
+    [Fact]
+    public void AnExistingFileIsLeftAsItIs()
+    {
+        Generate(util =>
+        {
+            foreach (string file in Files)
+            {
+                File.WriteAllText(Path.Combine(Application.dataPath, file), "{\"images\":[]}");
+            }
+            util.createLetterImageTargetConfig();
+            util.createWordImageTargetConfig();
+            util.createLowerLetterImageTargetConfig();
+            util.createLowerLetterFlipped();
+            util.configToJson();
+            util.flippedConfigToJson();
+            Assert.All(Files, file => Assert.Equal("{\"images\":[]}", File.ReadAllText(Path.Combine(Application.dataPath, file))));
+            Assert.Equal(6, Player.Log.Count(line => line == "read:{\"images\":[]}"));
+        });
     }
 }
