@@ -103,6 +103,16 @@ static class ScannerScenes
 /// </summary>
 sealed class ScannerHosts : IDisposable
 {
+    // A local port nothing listens on.
+    public static int FreePort()
+    {
+        System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
     public ScannerHosts(string map)
     {
         Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", map);
@@ -380,5 +390,42 @@ public class TargetConfigTests : World
             Assert.All(Files, file => Assert.Equal("{\"images\":[]}", File.ReadAllText(Path.Combine(Application.dataPath, file))));
             Assert.Equal(6, Player.Log.Count(line => line == "read:{\"images\":[]}"));
         });
+    }
+}
+
+public class SignUpTests : World
+{
+    [Fact]
+    public void CodeComesBackAndRegistersThePhone()
+    {
+        int port = ScannerHosts.FreePort();
+        using (new AuthServer.SignUpServer(port))
+        using (new ScannerHosts("auth.example=http://127.0.0.1:" + port))
+        {
+            VerifyCode verify = Boot.Add<VerifyCode>("VerifyCode");
+            Player.Frame();
+            Player.PressKey(KeyCode.S);
+            Player.Run(0.1f);
+            Assert.Matches("^VerifyCode: [0-9]{6}$", Player.Log.Single(l => l.StartsWith("VerifyCode: ")));
+            Assert.Equal("{\"code\":\"200\"}", Player.Log.Last());
+
+            verify.checkVerifyCode("12345");
+            Player.Run(0.1f);
+            Assert.Equal("{\"code\":\"400\"}", Player.Log.Last());
+        }
+    }
+
+    [Fact]
+    public void UnreachableServerIsLogged()
+    {
+        using (new ScannerHosts("auth.example=http://127.0.0.1:" + ScannerHosts.FreePort()))
+        {
+            Boot.Add<VerifyCode>("VerifyCode");
+            Player.Frame();
+            Player.PressKey(KeyCode.S);
+            Player.Run(0.1f);
+            Assert.Contains("refused", Player.Log.Last());
+            Assert.DoesNotContain(Player.Log, l => l.StartsWith("VerifyCode: "));
+        }
     }
 }
