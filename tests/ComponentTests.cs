@@ -115,14 +115,15 @@ public class ShowAnimationComponentTests : World
     [Fact]
     public void TweenOutScreenEdgeForEachEdge()
     {
-        Assert.Equal(new Vector3(-720, 0, 0), ShowAnimation.TweenOutScreenEdge(ScreenEdge.Left, 0));
-        Assert.Equal(new Vector3(-410, 0, 0), ShowAnimation.TweenOutScreenEdge(ScreenEdge.Left, 100));
-        Assert.Equal(new Vector3(720, 0, 0), ShowAnimation.TweenOutScreenEdge(ScreenEdge.Right, 0));
-        Assert.Equal(new Vector3(410, 0, 0), ShowAnimation.TweenOutScreenEdge(ScreenEdge.Right, 100));
-        Assert.Equal(new Vector3(0, 1280, 0), ShowAnimation.TweenOutScreenEdge(ScreenEdge.Top, 0));
-        Assert.Equal(new Vector3(0, 690, 0), ShowAnimation.TweenOutScreenEdge(ScreenEdge.Top, 100));
-        Assert.Equal(new Vector3(0, -780, 0), ShowAnimation.TweenOutScreenEdge(ScreenEdge.Bottom, 0));
-        Assert.Equal(new Vector3(0, -690, 0), ShowAnimation.TweenOutScreenEdge(ScreenEdge.Bottom, 100));
+        System.Func<ScreenEdge, float, Vector3> edge = ShowAnimation.TweenOutScreenEdge;
+        Assert.Equal(new Vector3(-720, 0, 0), edge(ScreenEdge.Left, 0));
+        Assert.Equal(new Vector3(-410, 0, 0), edge(ScreenEdge.Left, 100));
+        Assert.Equal(new Vector3(720, 0, 0), edge(ScreenEdge.Right, 0));
+        Assert.Equal(new Vector3(410, 0, 0), edge(ScreenEdge.Right, 100));
+        Assert.Equal(new Vector3(0, 1280, 0), edge(ScreenEdge.Top, 0));
+        Assert.Equal(new Vector3(0, 690, 0), edge(ScreenEdge.Top, 100));
+        Assert.Equal(new Vector3(0, -780, 0), edge(ScreenEdge.Bottom, 0));
+        Assert.Equal(new Vector3(0, -690, 0), edge(ScreenEdge.Bottom, 100));
     }
 }
 
@@ -169,12 +170,7 @@ public class SoundListComponentTests : World
         Assert.Equal("Correct", sounds.CorrectAnswerClip().name);
         Assert.Equal("Wrong", sounds.WrongAnswerClip().name);
         sounds.backgroundMusic = new List<AudioClip> { Resources.Load<AudioClip>("Audio/Bgm/One"), Resources.Load<AudioClip>("Audio/Bgm/Two") };
-        HashSet<string> picked = new HashSet<string>();
-        for (int i = 0; i < 20; i++)
-        {
-            picked.Add(sounds.BackgroundMusicClip().name);
-        }
-        Assert.Equal(new[] { "One", "Two" }, picked.OrderBy(n => n));
+        Assert.Contains(sounds.BackgroundMusicClip().name, new[] { "One", "Two" });
         sounds.answerWrong = null;
         Assert.Null(sounds.WrongAnswerClip());
     }

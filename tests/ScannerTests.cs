@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using EasyAR;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
 using Xunit;
 
-/// <summary>
-/// The scenes of the free scanner, its downloads, the slot machine and the sign-up.
-/// </summary>
+// The scenes of the free scanner, its downloads and the slot machine.
 static class ScannerScenes
 {
     // WP9: the scanner, its card set (targets under "Targets") and the models named on the device.
@@ -71,15 +71,9 @@ static class ScannerScenes
             line.GetComponentsInChildren<Tile>().Single(t => t.transform.localPosition.y == 0f).letterText.text));
     }
 
-    public static bool IsWord(string word)
-    {
-        return MWDefine.getAllWords().Values.Any(words => words.Contains(word));
-    }
+    public static bool IsWord(string word) => MWDefine.getAllWords().Values.Any(words => words.Contains(word));
 
-    public static bool Thrown()
-    {
-        return Player.Log.Any(line => line.Contains("Exception"));
-    }
+    public static bool Thrown() => Player.Log.Any(line => line.Contains("Exception"));
 
     // Every word model the app loads: the fruit cards and the word cards.
     public static List<string> Models()
@@ -98,17 +92,17 @@ static class ScannerScenes
     }
 }
 
-/// <summary>
-/// Points hosts at this machine (UNITY_WWW_HOSTS) until disposed.
-/// </summary>
+// Points hosts at this machine (UNITY_WWW_HOSTS) until disposed.
 sealed class ScannerHosts : IDisposable
 {
+    readonly string _before = Environment.GetEnvironmentVariable("UNITY_WWW_HOSTS");
+
     // A local port nothing listens on.
     public static int FreePort()
     {
-        System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
-        int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
         return port;
     }
@@ -120,13 +114,13 @@ sealed class ScannerHosts : IDisposable
 
     public void Dispose()
     {
-        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", null);
+        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", _before);
     }
 }
 
 public class ScannerTests : World
 {
-    AudioSource Voice { get { return AudioController.instance.audioSource; } }
+    AudioSource Voice => AudioController.instance.audioSource;
 
     [Fact]
     public void LetterCardRepeatsItsTprWhileInView()
@@ -316,16 +310,15 @@ public class TargetConfigTests : World
 {
     static readonly string[] Files = { "targets_flipped.json", "targets_lower.json", "targets_lower_flipped.json", "word_targets.json", "word_targets_flipped.json" };
 
-    static JsonData Images(string file)
-    {
-        return JsonMapper.ToObject(File.ReadAllText(Path.Combine(Application.dataPath, file)))["images"];
-    }
+    static string At(string file) => Path.Combine(Application.dataPath, file);
+
+    static JsonData Images(string file) => JsonMapper.ToObject(File.ReadAllText(At(file)))["images"];
 
     static void Generate(Action<JsonUtil> generators)
     {
         foreach (string file in Files)
         {
-            File.Delete(Path.Combine(Application.dataPath, file));
+            File.Delete(At(file));
         }
         try
         {
@@ -337,7 +330,7 @@ public class TargetConfigTests : World
         {
             foreach (string file in Files)
             {
-                File.Delete(Path.Combine(Application.dataPath, file));
+                File.Delete(At(file));
             }
         }
     }
@@ -350,7 +343,7 @@ public class TargetConfigTests : World
             util.createLetterImageTargetConfig();
             Assert.Equal(26, Images("targets_flipped.json").Count);
             Assert.Equal("Flipped/c_flipped.jpg", (string)Images("targets_flipped.json")[2]["image"]);
-            File.Delete(Path.Combine(Application.dataPath, "targets_flipped.json"));
+            File.Delete(At("targets_flipped.json"));
             util.createWordImageTargetConfig();
             util.createLowerLetterImageTargetConfig();
             util.createLowerLetterFlipped();
@@ -379,7 +372,7 @@ public class TargetConfigTests : World
         {
             foreach (string file in Files)
             {
-                File.WriteAllText(Path.Combine(Application.dataPath, file), "{\"images\":[]}");
+                File.WriteAllText(At(file), "{\"images\":[]}");
             }
             util.createLetterImageTargetConfig();
             util.createWordImageTargetConfig();
@@ -387,7 +380,7 @@ public class TargetConfigTests : World
             util.createLowerLetterFlipped();
             util.configToJson();
             util.flippedConfigToJson();
-            Assert.All(Files, file => Assert.Equal("{\"images\":[]}", File.ReadAllText(Path.Combine(Application.dataPath, file))));
+            Assert.All(Files, file => Assert.Equal("{\"images\":[]}", File.ReadAllText(At(file))));
             Assert.Equal(6, Player.Log.Count(line => line == "read:{\"images\":[]}"));
         });
     }
