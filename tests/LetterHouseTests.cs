@@ -438,3 +438,82 @@ public class LetterActivitiesTests : World
         Assert.Equal("WP4.2.3", Player.LoadedScenes.Last());
     }
 }
+
+public class LetterLearnTests : World
+{
+    [Fact]
+    public void NineTilesThenPictureRecordsPaysOnceAndMovesToMaze()
+    {
+        MainLoader.selectedLetter = "B";
+        WP42Manager._isLearnLetter = true;
+        WP421Controller learn = LetterHouseScenes.Learn();
+        Button[] tiles = learn.buttonParent.GetComponentsInChildren<Button>();
+        Assert.Equal("B", learn.wordImage.sprite.name);
+        Assert.Equal("B", learn.firstLetter.text);
+        Assert.Equal("roccoli", learn.otherLetter.text);
+        Assert.Equal("BbBbBbBbB", string.Concat(tiles.Select(t => t.GetComponentInChildren<Text>().text)));
+
+        LetterHouseScenes.Tap(learn.wordImage);
+        Player.Run(1.5f);
+        Assert.Null(LetterHouseScenes.Voice());
+        foreach (Button tile in tiles)
+        {
+            LetterHouseScenes.Tap(tile);
+            Assert.Equal("B", LetterHouseScenes.Voice());
+            Assert.False(tile.gameObject.activeSelf);
+        }
+        Assert.True(DataManager.instance.canRecordLetterHouse(2, RecordType.LearnLetter));
+
+        LetterHouseScenes.Tap(learn.wordImage);
+        LetterHouseScenes.Tap(learn.wordImage);
+        Assert.Equal("Broccoli", LetterHouseScenes.Voice());
+        Player.Run(1.1f);
+        Assert.False(DataManager.instance.canRecordLetterHouse(2, RecordType.LearnLetter));
+        Assert.Equal(10, DataManager.instance.data.coin.Get());
+        Player.Run(4.3f);
+        Assert.Empty(Player.LoadedScenes);
+        Player.Run(0.3f);
+        Assert.Equal(new[] { "WP4.2.2" }, Player.LoadedScenes);
+        Assert.True(WP42Manager._isLoseWayLetter);
+        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void HintHandOnlyWhenNothingWasTapped()
+    {
+        MainLoader.selectedLetter = "A";
+        WP421Controller idle = LetterHouseScenes.Learn();
+        Player.Run(7.8f);
+        Assert.False(idle.notifyHand.activeSelf);
+        Player.Run(0.3f);
+        Assert.True(idle.notifyHand.activeSelf);
+
+        WP421Controller busy = LetterHouseScenes.Learn();
+        Player.Run(1f);
+        LetterHouseScenes.Tap(busy.buttonParent.GetComponentInChildren<Button>());
+        Player.Run(9f);
+        Assert.False(busy.notifyHand.activeSelf);
+        Assert.Empty(Player.LoadedScenes);
+    }
+}
+
+public class LetterCorrectPageTests : World
+{
+    [Fact]
+    public void CorrectButtonHidesGridAndLoadsMazeOneSecondLater()
+    {
+        GameObject root = Boot.Root("WP421");
+        WP421PageManager page = root.AddComponent<WP421PageManager>();
+        GameObject grid = Boot.Add<GridLayoutGroup>("Grid", root.transform).gameObject;
+        LetterHouseScenes.Btn("Correct", root.transform, b => page.OnCorrectButtonClick());
+        root.SetActive(true);
+        Player.Frame();
+
+        LetterHouseScenes.Tap(LetterHouseScenes.Child(page, "Correct"));
+        Assert.False(grid.activeSelf);
+        Player.Run(0.9f);
+        Assert.Empty(Player.LoadedScenes);
+        Player.Run(0.2f);
+        Assert.Equal(new[] { "WP4.2.2" }, Player.LoadedScenes);
+    }
+}
