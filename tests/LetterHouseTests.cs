@@ -517,3 +517,65 @@ public class LetterCorrectPageTests : World
         Assert.Equal(new[] { "WP4.2.2" }, Player.LoadedScenes);
     }
 }
+
+public class MazeTests : World
+{
+    [Fact]
+    public void LettersShowAfterTheAudioAndAllTappedRecordPayAndDance()
+    {
+        MainLoader.selectedLetter = "B";
+        WP422Manager game = LetterHouseScenes.Maze();
+        Transform maze = game.panel.Find("Maze");
+        Assert.NotNull(maze.Find("Group1"));
+        GameObject letters = maze.Find("Letters").gameObject;
+        Text[] texts = letters.GetComponentsInChildren<Text>(true);
+        Assert.All(texts, t => Assert.Equal("B", t.text));
+
+        Assert.Equal(new[] { "broccoli lose way" }, LetterHouseScenes.Heard(2.3f));
+        Assert.False(letters.activeSelf);
+        Player.Run(0.4f);
+        Assert.True(letters.activeSelf);
+        Assert.True(game.tfSpiritGirl.gameObject.activeSelf);
+        Player.Run(1.1f);
+        Assert.False(game.tfSpiritGirl.gameObject.activeSelf);
+
+        // The same letter twice counts once.
+        LetterHouseScenes.Tap(texts[0]);
+        LetterHouseScenes.Tap(texts[0]);
+        LetterHouseScenes.Tap(texts[1]);
+        Assert.False(game.tpr.activeSelf);
+        LetterHouseScenes.Tap(texts[2]);
+        Assert.True(game.tpr.activeSelf);
+        Assert.False(DataManager.instance.canRecordLetterHouse(2, RecordType.LoseWayLetter));
+        Assert.Equal(10, DataManager.instance.data.coin.Get());
+        Player.Run(1.1f);
+        Assert.False(game.tpr.activeSelf);
+
+        LetterHouseScenes.Tap(LetterHouseScenes.Child(game, "Back"));
+        Player.Frame();
+        Assert.Equal(new[] { "WP4.2" }, Player.LoadedScenes);
+        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void PrefabChosenByLetterGroupAndPaidOnce()
+    {
+        string[] letters = { "A", "W", "T", "U", "Y", "Q", "K", "Z", "V" };
+        for (int group = 0; group < 9; group++)
+        {
+            MainLoader.selectedLetter = letters[group];
+            WP422Manager game = LetterHouseScenes.Maze();
+            Assert.NotNull(game.panel.Find("Maze/Group" + group));
+            UnityEngine.Object.Destroy(game.gameObject);
+            Player.Frame();
+        }
+
+        MainLoader.selectedLetter = "B";
+        LetterHouseScenes.Record(2, (int)RecordType.LoseWayLetter);
+        WP422Manager again = LetterHouseScenes.Maze();
+        Player.Run(3f);
+        foreach (Text t in again.panel.GetComponentsInChildren<Text>()) LetterHouseScenes.Tap(t);
+        Assert.True(again.tpr.activeSelf);
+        Assert.Equal(0, DataManager.instance.data.coin.Get());
+    }
+}
