@@ -108,9 +108,6 @@ public class WP423ARCtrl : MonoBehaviour
 	{		
 		_targetFound = false;
 		hideObjects (tpr);
-        // Losing the card also tries to award coins; _getCoin itself checks whether this letter is
-        // still recordable, so repeated losses do not pay repeatedly.
-        _getCoin();
     }
 
 	IEnumerator showObjects (GameObject go)

@@ -579,3 +579,79 @@ public class MazeTests : World
         Assert.Equal(0, DataManager.instance.data.coin.Get());
     }
 }
+
+public class DanceTests : World
+{
+    [Fact]
+    public void NinthAnimationWithTheCardPaysOnceAndReturns()
+    {
+        MainLoader.selectedLetter = "D";
+        WP423ARCtrl dance = LetterHouseScenes.Dance();
+        UIController ui = UIController.instance;
+        RawImage prompt = dance.GetComponentInChildren<RawImage>();
+        Player.Run(0.5f);
+        Assert.InRange(prompt.color.a, 0.3f, 0.7f);
+        Assert.True(ui.imageTarget.gameObject.activeSelf);
+
+        ARCameraSim.Show("D");
+        Assert.True(dance.tpr.activeSelf);
+        Assert.False(ui.imageTarget.gameObject.activeSelf);
+        Assert.Equal("D", LetterHouseScenes.Voice());
+        dance.imageTargetBehaviour.GetComponentInChildren<MeshRenderer>().enabled = true;
+        Player.Run(8.5f);
+        Assert.Equal(0f, prompt.color.a);
+        Assert.False(ui.notify.activeSelf);
+        Player.Run(1f);
+        Assert.True(ui.notify.activeSelf);
+        Assert.False(DataManager.instance.canRecordLetterHouse(4, RecordType.DanceLetter));
+        Assert.Equal(10, DataManager.instance.data.coin.Get());
+        ARCameraSim.Hide("D");
+        Assert.False(dance.tpr.activeSelf);
+        Assert.Equal(10, DataManager.instance.data.coin.Get());
+        Player.Run(4f);
+        Assert.Equal(new[] { "WP4.1" }, Player.LoadedScenes);
+        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void LostCardStopsCountingFlippedCardCountsAndNothingIsPaidEarly()
+    {
+        MainLoader.selectedLetter = "D";
+        WP423ARCtrl dance = LetterHouseScenes.Dance();
+        ARCameraSim.Show("D");
+        Player.Run(4.5f);
+        ARCameraSim.Hide("D");
+        Assert.False(dance.tpr.activeSelf);
+        Assert.True(DataManager.instance.canRecordLetterHouse(4, RecordType.DanceLetter));
+        Assert.Equal(0, DataManager.instance.data.coin.Get());
+        Player.Run(10f);
+
+        ARCameraSim.Show("D_flipped");
+        Assert.True(dance.tpr.activeSelf);
+        Player.Run(4f);
+        Assert.False(UIController.instance.notify.activeSelf);
+        Player.Run(1.5f);
+        Assert.True(UIController.instance.notify.activeSelf);
+        Assert.Equal(10, DataManager.instance.data.coin.Get());
+    }
+
+    [Fact]
+    public void NoCardForTenSecondsPromptsAndDownloadTextFollowsTheSetting()
+    {
+        MainLoader.selectedLetter = "D";
+        WP423ARCtrl dance = LetterHouseScenes.Dance();
+        Player.Run(9.8f);
+        Assert.NotEqual("NoCard", LetterHouseScenes.Voice());
+        Assert.False(dance._NotifyText_1.activeSelf);
+        Player.Run(0.3f);
+        Assert.Equal("NoCard", LetterHouseScenes.Voice());
+        Assert.True(dance._NotifyText_1.activeSelf);
+
+        GlobalSetting.instance.getConfig().downlaodCardNotify = 0;
+        UnityEngine.Object.Destroy(dance.gameObject);
+        dance = LetterHouseScenes.Dance();
+        Player.Run(10.5f);
+        Assert.Equal("NoCard", LetterHouseScenes.Voice());
+        Assert.False(dance._NotifyText_1.activeSelf);
+    }
+}
