@@ -99,8 +99,9 @@ public class TestModel3rdController : TestCompleteEvent
 	}
 
 	IEnumerator fingerAnim(){
-		// The hint finger appears only after 15 idle seconds.
+		// The hint finger appears only after 15 idle seconds, and never in a test run.
 		yield return new WaitForSeconds (15);
+		if (WP514Controller.isTests || !isFinferMove) yield break;
 		finger.SetActive (true);
 
 		while(isFinferMove){

@@ -1,0 +1,342 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using static Boot;
+
+/// <summary>
+/// Scenes of the letter games and the 20-question test, wired as the Unity scenes wire them.
+/// </summary>
+public static class LetterGameScenes
+{
+    public static void NoErrors()
+    {
+        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception:"));
+    }
+
+    public static string Sound()
+    {
+        AudioSource a = AudioController.instance.GetAudioSource();
+        return a.isPlaying ? a.clip.name : null;
+    }
+
+    // Drags the item onto the zone as Unity's input module would: begin, move, drop, end.
+    public static void Drag(GameObject item, GameObject zone)
+    {
+        PointerEventData e = new PointerEventData { pointerDrag = item, position = new Vector2(zone.transform.position.x, zone.transform.position.y) };
+        ExecuteEvents.Execute(item, e, ExecuteEvents.beginDragHandler);
+        ExecuteEvents.Execute(item, e, ExecuteEvents.dragHandler);
+        ExecuteEvents.Execute(zone, e, ExecuteEvents.dropHandler);
+        ExecuteEvents.Execute(item, e, ExecuteEvents.endDragHandler);
+    }
+
+    public static GameObject DragItem(string name, Transform parent, float x)
+    {
+        GameObject go = Node(name, parent);
+        go.transform.position = new Vector3(x, -300, 0);
+        go.AddComponent<Image>();
+        go.AddComponent<Draggable>();
+        go.AddComponent<Dropable>();
+        return go;
+    }
+
+    public static Text Label(string name, Transform parent)
+    {
+        return Add<Text>(name, parent);
+    }
+}
+
+public class TapPictureTests : World
+{
+    [Fact]
+    public void RightPictureTiltsOnceAndOpensTheGameWrongOneOnlyLogs()
+    {
+        GameObject root = Root("WP4.4.1");
+        Button right = NewButton("Right", root.transform);
+        right.gameObject.AddComponent<WP441AnimationEffects>().correct = true;
+        Button wrong = NewButton("Wrong", root.transform);
+        wrong.gameObject.AddComponent<WP441AnimationEffects>();
+        root.SetActive(true);
+        Player.Frame();
+
+        wrong.onClick.Invoke();
+        right.onClick.Invoke();
+        Player.Frame();
+        right.onClick.Invoke();
+        Player.Run(1.9f);
+        Assert.Empty(Player.LoadedScenes);
+        Assert.Equal(60f, right.transform.eulerAngles.x, 1);
+        Assert.Equal(0f, wrong.transform.eulerAngles.x);
+        Assert.Contains("哦， 你点错了", Player.Log);
+        Player.Run(0.2f);
+        Assert.Equal("WP4.4.2", Player.LoadedScenes.First());
+        LetterGameScenes.NoErrors();
+    }
+}
+
+public class TapLetterTests : World
+{
+    static TestModelController Scene(int tiles, List<TestType> done)
+    {
+        MainLoader.selectedLetter = "B";
+        GameObject root = Root("TestModel");
+        TestModelController game = root.AddComponent<TestModelController>();
+        game.notifyText = Add<Text>("Notify", root.transform);
+        game.targetList = new List<GameObject>();
+        for (int i = 0; i < tiles; i++)
+        {
+            Button b = NewButton("Tile" + i, root.transform);
+            TestModelTarget t = b.gameObject.AddComponent<TestModelTarget>();
+            t.sp = Resources.Load<Sprite>("Sprites/TestModel/Highlight");
+            b.onClick.AddListener(() => game.OnTargetClick(t));
+            game.targetList.Add(b.gameObject);
+        }
+        game.onTestComplete += done.Add;
+        root.SetActive(true);
+        return game;
+    }
+
+    static Button Tile(TestModelController game, bool right)
+    {
+        return game.targetList.Select(g => g.GetComponent<Button>()).First(b => (b.GetComponent<TestModelTarget>().letter == "B") == right);
+    }
+
+    [Fact]
+    public void LetterRepeatsUntilTheRightTapWhichCheersAndReportsOnce()
+    {
+        List<TestType> done = new List<TestType>();
+        TestModelController game = Scene(4, done);
+        Player.Frame();
+        Assert.Equal("点击字母B", game.notifyText.text);
+        Assert.Equal("B", LetterGameScenes.Sound());
+        Player.Run(3.5f);
+        Assert.Equal("B", LetterGameScenes.Sound());
+
+        Tile(game, false).onClick.Invoke();
+        Assert.Equal("Wrong", LetterGameScenes.Sound());
+        Assert.Empty(done);
+
+        Button right = Tile(game, true);
+        right.onClick.Invoke();
+        right.onClick.Invoke();
+        Assert.Equal("Highlight", right.GetComponent<Image>().sprite.name);
+        Assert.Equal("OnTargetClick", LetterGameScenes.Sound());
+        Player.Run(1.1f);
+        Assert.Equal("Correct", LetterGameScenes.Sound());
+        Player.Run(8f);
+        Assert.Equal(new[] { TestType.ClickLetter }, done);
+        Assert.Null(LetterGameScenes.Sound());
+        LetterGameScenes.NoErrors();
+    }
+
+    [Fact]
+    public void OneTileHoldsTheLetterTheOthersOtherLetters()
+    {
+        TestModelController game = Scene(12, new List<TestType>());
+        Player.Frame();
+        string[] shown = game.targetList.Select(g => g.transform.Find("Text").GetComponent<Text>().text).ToArray();
+        Assert.Single(shown, s => s == "B b");
+        Assert.All(shown, s => Assert.Equal(s.Substring(0, 1).ToLower(), s.Substring(2)));
+    }
+
+    [Fact]
+    public void ContinueRoutesByTheTestAndGameFlags()
+    {
+        TestModelController game = Scene(3, new List<TestType>());
+        Player.Frame();
+        WP514Controller.isTests = false;
+        WP41PageManager.isPlayGameButton = false;
+        game.OnContinueClick();
+        Player.Frame();
+        Assert.Empty(Player.LoadedScenes);
+
+        WP41PageManager.isPlayGameButton = true;
+        game.OnContinueClick();
+        Player.Frame();
+        Assert.Equal("WP4.1", Player.LoadedScenes.Last());
+        Assert.False(WP41PageManager.isPlayGameButton);
+
+        game = Scene(3, new List<TestType>());
+        WP514Controller.isTests = true;
+        WP41PageManager.isPlayGameButton = true;
+        game.OnContinueClick();
+        Player.Frame();
+        Assert.Equal("WP5", Player.LoadedScenes.Last());
+        Assert.False(WP514Controller.isTests);
+        Assert.False(WP41PageManager.isPlayGameButton);
+    }
+}
+
+public class DragLettersTests : World
+{
+    static TestModel2ndController Scene(DragObjType type, int items, List<TestType> done)
+    {
+        MainLoader.selectedLetter = "B";
+        GameObject root = Root("WP4.4.2");
+        Transform t = root.transform;
+        TestModel2ndController game = root.AddComponent<TestModel2ndController>();
+        game.dragType = type;
+        game.imageTarget = Add<Image>("Picture", t);
+        game.capital = Add<Image>("Capital", t).gameObject;
+        game.lower_case = Add<Image>("LowerCase", t).gameObject;
+        game.firstLetter = LetterGameScenes.Label("First", t);
+        game.firstLetter.gameObject.AddComponent<Outline>();
+        game.otherLetter = LetterGameScenes.Label("Other", t);
+        game.letterTargetList = new List<GameObject>();
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject zone = Node("Target" + i, t);
+            zone.transform.position = new Vector3(200 * i, 300, 0);
+            zone.AddComponent<Dropzone>();
+            Node("DropZone0", zone.transform).AddComponent<DropzoneItmeCell>().transform.localPosition = new Vector3(5, 5, 0);
+            game.letterTargetList.Add(zone);
+        }
+        game.dropzone = game.letterTargetList.Select(z => z.GetComponent<Dropzone>()).ToList();
+        game.dragObjList = new List<GameObject>();
+        for (int i = 0; i < items; i++)
+        {
+            GameObject item = LetterGameScenes.DragItem("Item" + i, t, 100 * i);
+            item.AddComponent<DragItem>().letterScripts.Add(LetterGameScenes.Label("Letter", item.transform).gameObject.AddComponent<LetterScript>());
+            game.dragObjList.Add(item);
+        }
+        game.onTestComplete += done.Add;
+        root.SetActive(true);
+        return game;
+    }
+
+    static string Shown(GameObject item)
+    {
+        return item.transform.Find("Letter").GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void LettersDroppedOnTheirOutlinesStayAndCompleteOnce()
+    {
+        List<TestType> done = new List<TestType>();
+        TestModel2ndController game = Scene(DragObjType.SingleLetter, 2, done);
+        Player.Frame();
+        Assert.Equal("B", game.capital.GetComponent<Image>().sprite.name);
+        Assert.Equal("b", game.lower_case.GetComponent<Image>().sprite.name);
+        Assert.Equal("roccoli", game.otherLetter.text);
+        Assert.Equal("B", game.imageTarget.sprite.name);
+        GameObject upper = game.dragObjList.First(i => Shown(i) == "B");
+        GameObject lower = game.dragObjList.First(i => Shown(i) == "b");
+        GameObject capitalZone = game.letterTargetList[0], smallZone = game.letterTargetList[1];
+
+        LetterGameScenes.Drag(upper, capitalZone);
+        Assert.Equal(-300f, upper.transform.position.y);
+        Assert.Equal("请选择正确的字母拽到虚线的位置", LetterGameScenes.Sound());
+        Player.Run(1f);
+        Assert.True(upper.GetComponent<Draggable>().enabled);
+
+        Vector3 start = lower.transform.position;
+        LetterGameScenes.Drag(lower, capitalZone);
+        Assert.Equal(start, lower.transform.position);
+        LetterGameScenes.Drag(upper, capitalZone);
+        Assert.Equal(new Vector3(5, 305, 0), upper.transform.position);
+        Assert.False(upper.GetComponent<Draggable>().enabled);
+        LetterGameScenes.Drag(lower, smallZone);
+        Assert.Equal(new Vector3(205, 305, 0), lower.transform.position);
+        Player.Run(2f);
+        Assert.Equal(new[] { TestType.DragLetter }, done);
+        LetterGameScenes.NoErrors();
+    }
+
+    [Fact]
+    public void MultipleLayoutPutsTheRightPairInARandomSlotPair()
+    {
+        TestModel2ndController game = Scene(DragObjType.MultipleLetter, 6, new List<TestType>());
+        Player.Frame();
+        string[] shown = game.dragObjList.Select(Shown).ToArray();
+        string[] targets = game.dragObjList.Select(i => i.GetComponent<Dropable>().targetName).ToArray();
+        Assert.Equal(shown, targets);
+        int pair = System.Array.IndexOf(shown, "B") / 2;
+        Assert.Equal(new[] { "B", "b" }, shown.Skip(pair * 2).Take(2));
+        List<string> others = shown.Where((s, i) => i / 2 != pair).ToList();
+        Assert.Equal(4, others.Distinct().Count());
+        Assert.All(others, s => Assert.NotEqual("B", s.ToUpper()));
+        Assert.Equal(others.Where((s, i) => i % 2 == 0).Select(s => s.ToLower()), others.Where((s, i) => i % 2 == 1));
+    }
+}
+
+public class DragPictureTests : World
+{
+    static TestModel3rdController Scene(List<TestType> done)
+    {
+        MainLoader.selectedLetter = "B";
+        GameObject root = Root("WP4.4.3");
+        Transform t = root.transform;
+        TestModel3rdController game = root.AddComponent<TestModel3rdController>();
+        game.testType = TestType.DragImage;
+        game.dropzone = Add<Dropzone>("TV", t);
+        game.dropzone.transform.position = new Vector3(0, 400, 0);
+        game.endT = Node("End", t).transform;
+        game.endT.position = new Vector3(0, 380, 0);
+        game.t1 = LetterGameScenes.Label("T1", t);
+        game.t2 = LetterGameScenes.Label("T2", t);
+        game.finger = Node("Finger", t);
+        game.targetList = new List<Image>();
+        for (int i = 0; i < 3; i++)
+        {
+            game.targetList.Add(LetterGameScenes.DragItem("Picture" + i, t, 100 * i).GetComponent<Image>());
+        }
+        game.onTestComplete += done.Add;
+        root.SetActive(true);
+        return game;
+    }
+
+    [Fact]
+    public void RightPictureOnTheTvIsSpokenCheeredAndReported()
+    {
+        List<TestType> done = new List<TestType>();
+        TestModel3rdController game = Scene(done);
+        Player.Frame();
+        Assert.Equal("Broccoli", game.t1.text);
+        Assert.Equal("broccoli", game.t2.text);
+        Image right = game.targetList.Single(i => i.sprite.name == "B");
+        Assert.All(game.targetList, i => Assert.Equal(i.sprite.name, i.GetComponent<Dropable>().targetName));
+        Assert.Equal(3, game.targetList.Select(i => i.sprite.name).Distinct().Count());
+        Assert.Equal("Drag and drop to TV", LetterGameScenes.Sound());
+        Player.Run(1.1f);
+        Assert.Equal("B broccoli", LetterGameScenes.Sound());
+
+        Image wrong = game.targetList.First(i => i != right);
+        Vector3 start = wrong.transform.position;
+        LetterGameScenes.Drag(wrong.gameObject, game.dropzone.gameObject);
+        Assert.Equal(start, wrong.transform.position);
+        Player.Run(1f);
+        LetterGameScenes.Drag(right.gameObject, game.dropzone.gameObject);
+        Assert.Equal("B broccoli", LetterGameScenes.Sound());
+        Player.Run(1.1f);
+        Assert.Equal(new Vector3(0, 400, 0), right.transform.position);
+        Player.Run(2f);
+        Assert.Equal(new[] { TestType.DragImage }, done);
+        Player.Run(1f);
+        Assert.Equal("Correct", LetterGameScenes.Sound());
+        Player.Run(20f);
+        Assert.False(game.finger.activeSelf);
+        Assert.Single(done);
+        LetterGameScenes.NoErrors();
+    }
+
+    [Fact]
+    public void HintFingerAfterFifteenIdleSecondsButNotInATestRun()
+    {
+        TestModel3rdController game = Scene(new List<TestType>());
+        Player.Run(14.9f);
+        Assert.False(game.finger.activeSelf);
+        Player.Run(0.2f);
+        Assert.True(game.finger.activeSelf);
+        Player.Run(2f);
+        Assert.Equal(new Vector3(0, 380, 0), game.finger.transform.position);
+
+        WP514Controller.isTests = true;
+        game = Scene(new List<TestType>());
+        game.finger.SetActive(false);
+        Player.Run(20f);
+        Assert.False(game.finger.activeSelf);
+        LetterGameScenes.NoErrors();
+    }
+}
