@@ -46,6 +46,78 @@ public static class LetterGameScenes
     {
         return Add<Text>(name, parent);
     }
+
+    public static GameObject Page(string name, TestType type)
+    {
+        GameObject page = Root(name);
+        page.AddComponent<TestCompleteEvent>().testType = type;
+        page.AddComponent<ShowAnimation>();
+        return Player.Prefab(page);
+    }
+
+    // The TestModel scene: the page controller, the manager, the AR question page, the AR card
+    // and the question pages (stand-ins that report when told).
+    public static TestModelUICtrl Quiz(bool start)
+    {
+        foreach (string word in MWDefine.getAllWords().Values.SelectMany(w => w))
+        {
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, MWDefine.wordEx(word) + ".assetbundle"), new byte[1]);
+        }
+        GameObject root = Root("TestModel");
+        Transform t = root.transform;
+        root.AddComponent<TestManager>().enabled = start;
+        TestModelUICtrl ui = root.AddComponent<TestModelUICtrl>();
+        ui.testUIParent = Node("Pages", t).transform;
+        ui.background = Node("Background", t);
+        ui.AudioButton = Node("AudioButton", t);
+        ui.progressText = Label("Progress", t);
+        ui.clickLetterPrefab = Page("ClickLetter", TestType.ClickLetter);
+        ui.dragLetterPrefab = Page("DragLetter", TestType.DragLetter);
+        ui.dragImagePrefab = Page("DragImage", TestType.DragImage);
+        ui.findDoorPrefab = Page("FindDoor", TestType.FindDoor);
+        ui.Title_ClickLetterPrefab = Page("Title1", TestType.Title_ClickLetter);
+        ui.ClickWordShowModelImagePrefab = Page("Title2", TestType.Title_ClickWordShowModelImage);
+        ui.WP444Prefab = Page("WP444", TestType.ClickLetter);
+        GameObject target = Root("ImageTarget");
+        target.AddComponent<EasyAR.ImageTargetBehaviour>();
+        Player.Prefab(target);
+        EasyAR.ImageTrackerBehaviour tracker = Add<EasyAR.ImageTrackerBehaviour>("Tracker", t);
+
+        ui.spellCard = Node("SpellCard", t);
+        SpellARCard card = ui.spellCard.AddComponent<SpellARCard>();
+        card.imageTargetPrefab = target;
+        card.imageTargetParent = Node("Targets", ui.spellCard.transform).transform;
+        card.frontCameraLoader = tracker;
+
+        ui.titleArCardObj = Node("ARPage", t);
+        ui.titleArCardObj.SetActive(false);
+        Transform p = ui.titleArCardObj.transform;
+        ui.titleArCardObj.AddComponent<Title_ARCard>().testType = TestType.Title_AR_Image;
+        SpellARMgr mgr = ui.titleArCardObj.AddComponent<SpellARMgr>();
+        mgr.imageTargetPrefab = target;
+        mgr.imageTargetParent = Node("Targets", p).transform;
+        mgr.frontCameraLoader = tracker;
+        Title_ARCard_UI board = ui.titleArCardObj.AddComponent<Title_ARCard_UI>();
+        board.currentButtonNumber = Label("Number", p);
+        board.wordGrid = Node("Grid", p);
+        board.right = Node("Right", p);
+        board.audioBtn = Node("AudioBtn", p);
+        board.wordImage = Add<Image>("WordImage", p);
+        board.wordImageNull = Add<Image>("Image", Node("WordSprite", p).transform);
+        board.finger = new List<Image>();
+        board.imageList = new List<GameObject>();
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject tile = Node("Tile" + i, board.wordGrid.transform);
+            tile.AddComponent<Image>();
+            tile.AddComponent<AlphaTween>();
+            Add<Image>("finger", tile.transform);
+            tile.SetActive(false);
+            board.imageList.Add(tile);
+        }
+        root.SetActive(true);
+        return ui;
+    }
 }
 
 public class TapPictureTests : World
@@ -337,6 +409,99 @@ public class DragPictureTests : World
         game.finger.SetActive(false);
         Player.Run(20f);
         Assert.False(game.finger.activeSelf);
+        LetterGameScenes.NoErrors();
+    }
+}
+
+public class StoryTests : World
+{
+    static WP444Controller Story()
+    {
+        LetterGameScenes.Quiz(false);
+        MainLoader.selectedLetter = "C";
+        GameObject root = Root("WP444");
+        WP444Controller story = root.AddComponent<WP444Controller>();
+        story.audioSource = root.AddComponent<AudioSource>();
+        story.depictAudioSource = root.AddComponent<AudioSource>();
+        story.testPromptMessage = LetterGameScenes.Label("Story", root.transform);
+        story.girlObject = Node("Girl", root.transform);
+        Add<Image>("girl", story.girlObject.transform);
+        root.SetActive(true);
+        Player.Frame();
+        return story;
+    }
+
+    static void Offer()
+    {
+        Player.Run(13f);
+        Assert.Equal("炫耀一下!", NotifyWindow.instance.messageText.text);
+        Assert.True(NotifyWindow.instance.btnCancel.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void StoryIsTypedThenTheReportAndCoinsOnceThenShareOrBack()
+    {
+        WP444Controller story = Story();
+        Assert.Equal("小", story.testPromptMessage.text);
+        Assert.True(story.audioSource.isPlaying);
+        Assert.Equal("tap", story.audioSource.clip.name);
+        Assert.Equal("WP444Depict", story.depictAudioSource.clip.name);
+        Player.Run(1f);
+        Assert.Equal("小精灵和", story.testPromptMessage.text);
+        Assert.Equal("Help! Help! Help!", LetterGameScenes.Sound());
+        Player.Run(3f);
+        Assert.True(LearningReportSend.instance.ReportPanel.activeSelf);
+        Assert.Contains("字母 C", LearningReportSend.instance.reportText.text);
+        Player.Run(6f);
+        Assert.False(LearningReportSend.instance.ReportPanel.activeSelf);
+        Assert.True(LearningReportSend.instance.panels.activeSelf);
+        Assert.EndsWith("字母测试 C", PlayerPrefs.GetString(LearningReportSend.StudyReportKey));
+        Assert.Equal(0, DataManager.instance.data.coin.Get());
+        Player.Run(3f);
+        Assert.Equal(200, DataManager.instance.data.coin.Get());
+        Assert.Equal("炫耀一下!", NotifyWindow.instance.messageText.text);
+        Player.Run(11.4f);
+        Assert.EndsWith("溶洞，她需要小朋友去解救，快去拼读屋召唤所有的字母小勇士去解救我们的小精灵吧!", story.testPromptMessage.text);
+        Assert.True(story.audioSource.isPlaying);
+        Assert.False(story.girlObject.activeSelf);
+        Player.Run(1.3f);
+        Assert.False(story.audioSource.isPlaying);
+        Assert.True(story.girlObject.activeSelf);
+        int shares = Share.QZoneShare.Requests.Count;
+        NotifyWindow.instance.btnOk.onClick.Invoke();
+        Player.Frame();
+        Assert.Equal(shares + 1, Share.QZoneShare.Requests.Count);
+        Assert.Equal(new[] { "WP5" }, Player.LoadedScenes);
+
+        WP4PageManager.isTestSwitch = true;
+        Story();
+        Offer();
+        NotifyWindow.instance.btnCancel.onClick.Invoke();
+        Player.Frame();
+        Assert.Equal("WP4", Player.LoadedScenes.Last());
+        Assert.False(WP4PageManager.isTestSwitch);
+        Assert.Equal(200, DataManager.instance.data.coin.Get());
+        LetterGameScenes.NoErrors();
+    }
+
+    [Fact]
+    public void ShareNeedsTheLoginElseWithoutParentCenterBackToWP5()
+    {
+        Story();
+        PlayerPrefs.SetString("ObjectId", "");
+        Offer();
+        NotifyWindow.instance.btnOk.onClick.Invoke();
+        Assert.Equal("请确保网络连接正常,并重新登录再试。", NotifyWindow.instance.messageText.text);
+        Assert.Empty(Player.LoadedScenes);
+
+        GlobalSetting.instance.getConfig().parentCenter = 0;
+        UnityEngine.SceneManagement.SceneManager.LoadScene("TestModel");
+        Player.Frame();
+        Story();
+        Player.Run(13f);
+        Assert.False(LearningReportSend.instance.panels.activeSelf);
+        Player.Run(1f);
+        Assert.Equal(new[] { "TestModel", "WP5" }, Player.LoadedScenes);
         LetterGameScenes.NoErrors();
     }
 }
