@@ -362,6 +362,7 @@ public class DragPictureTests : World
     [Fact]
     public void RightPictureOnTheTvIsSpokenCheeredAndReported()
     {
+        WP514Controller.isTests = false;
         List<TestType> done = new List<TestType>();
         TestModel3rdController game = Scene(done);
         Player.Frame();
@@ -396,6 +397,7 @@ public class DragPictureTests : World
     [Fact]
     public void HintFingerAfterFifteenIdleSecondsButNotInATestRun()
     {
+        WP514Controller.isTests = false;
         TestModel3rdController game = Scene(new List<TestType>());
         Player.Run(14.9f);
         Assert.False(game.finger.activeSelf);
@@ -502,6 +504,94 @@ public class StoryTests : World
         Assert.False(LearningReportSend.instance.panels.activeSelf);
         Player.Run(1f);
         Assert.Equal(new[] { "TestModel", "WP5" }, Player.LoadedScenes);
+        LetterGameScenes.NoErrors();
+    }
+}
+
+public class TwentyQuestionsTests : World
+{
+    static Transform Last(TestModelUICtrl ui)
+    {
+        return ui.testUIParent.Cast<Transform>().LastOrDefault();
+    }
+
+    // Waits for each question and has it report, as its page (or the AR page) does; gives the
+    // pages asked.
+    static List<string> Answer(TestModelUICtrl ui, int n)
+    {
+        List<string> asked = new List<string>();
+        for (int i = 0; i < n; i++)
+        {
+            Player.Run(3.1f);
+            bool ar = ui.titleArCardObj.activeSelf;
+            asked.Add(ar ? "AR" : Last(ui).name);
+            if (ar) TestManager.instance.onTestComplete(TestType.Title_AR_Image);
+            else Last(ui).GetComponent<TestCompleteEvent>().onTestComplete(TestType.ClickLetter);
+        }
+        return asked;
+    }
+
+    [Fact]
+    public void EachQuestionFollowsTheLastAndALetterHouseTestEndsOnTheStory()
+    {
+        WP4PageManager.isTestSwitch = true;
+        TestModelUICtrl ui = LetterGameScenes.Quiz(true);
+        Answer(ui, 1);
+        Transform first = Last(ui);
+        Assert.Equal("1/20", ui.progressText.text);
+        Assert.False(ui.background.activeSelf);
+        Assert.Equal(Vector3.zero, first.localPosition);
+        Player.Run(3.1f);
+        Assert.Equal("2/20", ui.progressText.text);
+        Assert.Null(first.GetComponent<TestCompleteEvent>().onTestComplete);
+        Assert.Equal(1, TestManager.instance.TestProgress);
+        Transform second = Last(ui);
+        Assert.Equal(720f, second.localPosition.x);
+        Assert.Equal("SceneTransitionAudio", LetterGameScenes.Sound());
+        Player.Run(1.4f);
+        Assert.Equal(0f, second.localPosition.x);
+        Assert.True(first == null);
+        second.GetComponent<TestCompleteEvent>().onTestComplete(TestType.ClickLetter);
+        Assert.DoesNotContain("AR", Answer(ui, 18));
+        Assert.Equal("WP444(Clone)", Last(ui).name);
+        Assert.Equal(0, DataManager.instance.data.coin.Get());
+        LetterGameScenes.NoErrors();
+    }
+
+    [Fact]
+    public void SpellHouseTestReusesTheArPageAndPaysOnceThenReportAndShareOrBack()
+    {
+        WP4PageManager.isTestSwitch = false;
+        TestModelUICtrl ui = LetterGameScenes.Quiz(true);
+        List<string> asked = Answer(ui, 20);
+        Assert.Contains("AR", asked);
+        Assert.Equal(20, TestManager.instance.TestProgress);
+        Assert.Equal(200, DataManager.instance.data.coin.Get());
+        Player.Run(4f);
+        Assert.True(LearningReportSend.instance.ReportPanel.activeSelf);
+        Player.Run(3f);
+        Assert.True(LearningReportSend.instance.panels.activeSelf);
+        Assert.Equal("恭喜你完成了所有\n测试题.炫耀一下!", NotifyWindow.instance.messageText.text);
+        NotifyWindow.instance.btnCancel.onClick.Invoke();
+        Player.Frame();
+        Assert.Equal(new[] { "WP5" }, Player.LoadedScenes);
+
+        ui = LetterGameScenes.Quiz(true);
+        Answer(ui, 20);
+        Player.Run(7f);
+        int shares = Share.QZoneShare.Requests.Count;
+        NotifyWindow.instance.btnOk.onClick.Invoke();
+        Player.Frame();
+        Assert.Equal(shares + 1, Share.QZoneShare.Requests.Count);
+        Assert.Equal(200, DataManager.instance.data.coin.Get());
+
+        GlobalSetting.instance.getConfig().parentCenter = 0;
+        ui = LetterGameScenes.Quiz(true);
+        asked = Answer(ui, 20);
+        Assert.Contains("AR", asked);
+        Player.Run(5.1f);
+        Assert.False(LearningReportSend.instance.ReportPanel.activeSelf);
+        Assert.Equal(new[] { "WP5", "WP5", "WP5" }, Player.LoadedScenes);
         LetterGameScenes.NoErrors();
     }
 }
