@@ -42,6 +42,22 @@ public static class LetterGameScenes
         return go;
     }
 
+    public static void Tap(Component c)
+    {
+        ExecuteEvents.Execute(c.gameObject, new PointerEventData(), ExecuteEvents.pointerClickHandler);
+    }
+
+    public static Button[] Choices(Transform parent)
+    {
+        Button[] b = new Button[3];
+        for (int i = 0; i < 3; i++)
+        {
+            b[i] = NewButton("Choice" + i, parent);
+            Node("Correct", b[i].transform).SetActive(false);
+        }
+        return b;
+    }
+
     public static Text Label(string name, Transform parent)
     {
         return Add<Text>(name, parent);
@@ -592,6 +608,78 @@ public class TwentyQuestionsTests : World
         Player.Run(5.1f);
         Assert.False(LearningReportSend.instance.ReportPanel.activeSelf);
         Assert.Equal(new[] { "WP5", "WP5", "WP5" }, Player.LoadedScenes);
+        LetterGameScenes.NoErrors();
+    }
+}
+
+public class PickWordTests : World
+{
+    [Fact]
+    public void RightWordTicksCheersAndReportsOnceAfterTheCheer()
+    {
+        GameObject root = Root("Title1");
+        Title_1Controller page = root.AddComponent<Title_1Controller>();
+        page.mainWordSprite = Add<Image>("Picture", root.transform);
+        Button[] b = LetterGameScenes.Choices(root.transform);
+        page.wordText = b.Select(x => x.transform.Find("Text").GetComponent<Text>()).ToArray();
+        for (int i = 0; i < 3; i++)
+        {
+            Text text = page.wordText[i];
+            b[i].onClick.AddListener(() => page.OnButtonClick(text));
+        }
+        List<TestType> done = new List<TestType>();
+        page.onTestComplete += done.Add;
+        root.SetActive(true);
+        Player.Frame();
+
+        string[] words = page.wordText.Select(t => t.name).ToArray();
+        string letter = MWDefine.arrLetters.Single(l => MWDefine.getWordsOfLetter(l).SequenceEqual(words));
+        string tag = "<color=#" + MWDefine.getLetterColorHex(letter) + ">" + letter.ToLower() + "</color>";
+        Assert.All(page.wordText, t => Assert.Equal(t.name.Replace(letter.ToLower(), tag), t.text));
+        int right = System.Array.IndexOf(words, page.mainWordSprite.sprite.name);
+        LetterGameScenes.Tap(b[(right + 1) % 3]);
+        Assert.Equal("Wrong", LetterGameScenes.Sound());
+        LetterGameScenes.Tap(b[right]);
+        LetterGameScenes.Tap(b[right]);
+        Assert.True(b[right].transform.Find("Correct").gameObject.activeSelf);
+        Assert.Equal("Correct", LetterGameScenes.Sound());
+        Assert.Empty(done);
+        Player.Run(1.1f);
+        Assert.Single(done);
+        LetterGameScenes.NoErrors();
+    }
+}
+
+public class PickPictureTests : World
+{
+    [Fact]
+    public void RightPictureTicksCheersAndReportsAtOnce()
+    {
+        GameObject root = Root("Title2");
+        Title_2Controller page = root.AddComponent<Title_2Controller>();
+        page.mainWordObj = Add<Image>("Word", root.transform).gameObject;
+        Text word = LetterGameScenes.Label("Text", page.mainWordObj.transform);
+        Button[] b = LetterGameScenes.Choices(root.transform);
+        page.TitleCard = b.Select(x => x.gameObject).ToArray();
+        foreach (Button x in b) x.onClick.AddListener(() => page.OnButtonClick(x.gameObject));
+        List<TestType> done = new List<TestType>();
+        page.onTestComplete += done.Add;
+        root.SetActive(true);
+        Player.Frame();
+
+        string[] words = b.Select(x => x.name).ToArray();
+        Assert.Equal(words, b.Select(x => x.GetComponent<Image>().sprite.name));
+        string letter = MWDefine.arrLetters.Single(l => MWDefine.getWordsOfLetter(l).SequenceEqual(words));
+        string tag = "<color=#" + MWDefine.getLetterColorHex(letter) + ">" + letter.ToLower() + "</color>";
+        int right = System.Array.FindIndex(words, w => w.Replace(letter.ToLower(), tag) == word.text);
+        LetterGameScenes.Tap(b[(right + 2) % 3]);
+        Assert.Equal("Wrong", LetterGameScenes.Sound());
+        Assert.Empty(done);
+        LetterGameScenes.Tap(b[right]);
+        LetterGameScenes.Tap(b[right]);
+        Assert.True(b[right].transform.Find("Correct").gameObject.activeSelf);
+        Assert.Equal("Correct", LetterGameScenes.Sound());
+        Assert.Single(done);
         LetterGameScenes.NoErrors();
     }
 }
