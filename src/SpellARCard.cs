@@ -165,7 +165,7 @@ public class SpellARCard : ARCard {
 		models.Add(modelName);
 
 		foreach (string model in models)
-			StartCoroutine(loadAsset(model));
+			StartCoroutine(loadAsset(MWDefine.wordEx(model)));
 	}
 
 	public override void targetFound (ImageTargetBaseBehaviour behaviour)

@@ -57,8 +57,8 @@ public class SpellARMgr : ARCard {
 		_targetList.Clear ();
 
 		// The model of the previous word is hidden before the word is reset to empty.
-		if (_modelDict.ContainsKey (_targetWord)) {
-			_modelDict [_targetWord].SetActive (false);
+		if (_modelDict.ContainsKey (MWDefine.wordEx(_targetWord))) {
+			_modelDict [MWDefine.wordEx(_targetWord)].SetActive (false);
 		}
 
 		_targetWord = string.Empty;
@@ -164,7 +164,7 @@ public class SpellARMgr : ARCard {
 
 				Debug.Log ("Found word " + word);
 
-				showModel (word);
+				showModel (MWDefine.wordEx(word));
 				if (OnWordFound != null)
 					OnWordFound (word);
 			}
@@ -177,9 +177,9 @@ public class SpellARMgr : ARCard {
 		// behaviour's current name, so "e1" or "g2" never matches here.
 		if (_foundedLetter.Contains (behaviour.Name) && 
 		    !string.IsNullOrEmpty(_targetWord) &&
-			_modelDict.ContainsKey (_targetWord)) 
+			_modelDict.ContainsKey (MWDefine.wordEx(_targetWord))) 
 		{
-			_modelDict [_targetWord].SetActive (false);
+			_modelDict [MWDefine.wordEx(_targetWord)].SetActive (false);
 		}
 	}
 

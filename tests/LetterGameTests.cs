@@ -683,3 +683,105 @@ public class PickPictureTests : World
         LetterGameScenes.NoErrors();
     }
 }
+
+public class ARSpellingTests : World
+{
+    static void Scan(string letter, bool keep = false)
+    {
+        EasyAR.ARCameraSim.Show(letter);
+        if (!keep) EasyAR.ARCameraSim.Hide(letter);
+    }
+
+    [Fact]
+    public void LettersScannedInOrderFillTheTilesThenTheModelAndTheWordAreShown()
+    {
+        TestModelUICtrl ui = LetterGameScenes.Quiz(false);
+        Random.InitState(58); // picks "van" on the picture board
+        ui.showTestUI(1, TestType.Title_AR_Image);
+        Player.Run(1.1f);
+        Title_ARCard_UI board = Title_ARCard_UI.instance;
+        Transform grid = board.wordGrid.transform;
+        Assert.Equal("van", board._currentWordNew);
+        Assert.Equal("van", board.wordImage.sprite.name);
+        Assert.True(grid.Find("v").GetComponent<AlphaTween>().enabled);
+        GameObject model = ui.titleArCardObj.transform.Find("vanEx").gameObject;
+
+        Scan("n");
+        Assert.False(grid.Find("n").GetComponent<Image>().enabled);
+        Scan("v");
+        Assert.Equal("v", grid.Find("v").GetComponent<Image>().sprite.name);
+        Assert.True(grid.Find("a").GetComponent<AlphaTween>().enabled);
+        Assert.True(board.finger[1].enabled);
+        Scan("a");
+        Assert.True(board.finger[2].enabled);
+        Assert.False(model.activeSelf);
+        Scan("n", true);
+        Assert.True(grid.Find("n").GetComponent<Image>().enabled);
+        Assert.True(model.activeSelf);
+        Assert.True(board.right.activeSelf);
+        Assert.Equal("van", LetterGameScenes.Sound());
+        Player.Run(1.1f);
+        Assert.Equal("van", LetterGameScenes.Sound());
+        Assert.Equal(0, TestManager.instance.TestProgress);
+        Player.Run(1f);
+        Assert.False(board.right.activeSelf);
+        Assert.Equal(1, TestManager.instance.TestProgress);
+        LetterGameScenes.NoErrors();
+    }
+
+    [Fact]
+    public void EachTypeHasItsBoardAndEveryLetterItsTargets()
+    {
+        TestModelUICtrl ui = LetterGameScenes.Quiz(false);
+        ui.titleArCardObj.SetActive(true);
+        Title_ARCard page = ui.titleArCardObj.GetComponent<Title_ARCard>();
+        Title_ARCard_UI board = Title_ARCard_UI.instance;
+        Random.InitState(19); // picks "quail"
+        page.initSpellScene(SpellType.SoundAndImage);
+        Assert.Equal("fox", board._currentWordNew);
+        Assert.Equal("white_bg-02", board.wordImage.sprite.name);
+        Assert.True(board.wordImageNull.enabled);
+        Assert.Equal("fox", board.wordImageNull.sprite.name);
+        Random.InitState(20); // picks "pet"
+        page.initSpellScene(SpellType.Sound);
+        Assert.False(board.wordImage.enabled);
+        Assert.False(board.wordImageNull.enabled);
+        Player.Run(1.1f);
+        Assert.Equal("pet", LetterGameScenes.Sound());
+        string names = string.Join(" ", ui.titleArCardObj.GetComponentsInChildren<EasyAR.ImageTargetBehaviour>().Select(t => t.Name));
+        Assert.Equal("f f_flipped o o_flipped x x_flipped p p_flipped e e_flipped e1 e1_flipped e2 e2_flipped t t_flipped t1 t1_flipped t2 t2_flipped", names);
+        LetterGameScenes.NoErrors();
+    }
+}
+
+public class SpellCardTests : World
+{
+    [Fact]
+    public void AllLettersOfTheWordShowTheModelAndReportTheCard()
+    {
+        TestModelUICtrl ui = LetterGameScenes.Quiz(false);
+        Random.InitState(19); // picks "quail"
+        Player.PressKey(KeyCode.A);
+        Player.Run(0.1f);
+        Transform targets = ui.spellCard.transform.Find("Targets");
+        Assert.Equal(52, targets.childCount);
+        GameObject model = ui.spellCard.transform.Find("quailEx").gameObject;
+        foreach (string c in new[] { "q", "u", "a", "i" }) EasyAR.ARCameraSim.Show(c);
+        EasyAR.ARCameraSim.Hide("a");
+        EasyAR.ARCameraSim.Show("l");
+        Assert.False(model.activeSelf);
+        EasyAR.ARCameraSim.Show("a");
+        Assert.Equal("Great", LetterGameScenes.Sound());
+        Player.Frame();
+        Assert.True(model.activeSelf);
+        Player.Run(2.9f);
+        Assert.Equal(0, TestManager.instance.TestProgress);
+        Player.Run(0.2f);
+        Assert.Equal(1, TestManager.instance.TestProgress);
+        Assert.False(model.activeSelf);
+        Player.PressKey(KeyCode.A);
+        Player.Frame();
+        Assert.Equal(52, targets.childCount);
+        LetterGameScenes.NoErrors();
+    }
+}
