@@ -1,0 +1,252 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The spell-house scenes as their Unity scenes wire them, and a way to hear what they play.
+/// </summary>
+static class SpellHouseScenes
+{
+    static readonly Dictionary<AudioSource, bool> s_playing = new Dictionary<AudioSource, bool>();
+    static readonly Dictionary<AudioSource, AudioClip> s_clips = new Dictionary<AudioSource, AudioClip>();
+
+    /// <summary>
+    /// Runs the player for the given time and returns the sounds started meanwhile, in order.
+    /// </summary>
+    public static List<string> Hear(float seconds, params AudioSource[] more)
+    {
+        List<string> heard = new List<string>();
+        List<AudioSource> sources = new List<AudioSource> { AudioController.instance.audioSource };
+        sources.AddRange(more);
+        double end = Time.time + seconds;
+        while (Time.time < end - 1e-4)
+        {
+            Player.Frame();
+            foreach (AudioSource source in sources.Where(s => s != null))
+            {
+                bool was = s_playing.TryGetValue(source, out bool p) && p;
+                bool same = s_clips.TryGetValue(source, out AudioClip c) && c == source.clip;
+                if (source.isPlaying && (!was || !same))
+                {
+                    heard.Add(source.clip.name);
+                }
+                s_playing[source] = source.isPlaying;
+                s_clips[source] = source.clip;
+            }
+        }
+        return heard;
+    }
+
+    public static string Message()
+    {
+        return NotifyWindow.instance.panel.activeSelf ? NotifyWindow.instance.messageText.text : null;
+    }
+
+    public static void Ok()
+    {
+        NotifyWindow.instance.btnOk.onClick.Invoke();
+    }
+
+    public static string Scene()
+    {
+        Player.Frame();
+        return Player.LoadedScenes.LastOrDefault();
+    }
+
+    public static void Finish(int house, params RecordType[] types)
+    {
+        foreach (RecordType type in types)
+        {
+            DataManager.instance.setSpellHouseLevelValue(house, type);
+        }
+    }
+
+    public static readonly RecordType[] All = { RecordType.LearnLetter, RecordType.LearnWord, RecordType.SpellWord };
+
+    public static Image Image(string name, Transform parent)
+    {
+        return Boot.Add<Image>(name, parent);
+    }
+
+    // WP5: the letter buttons (each with its "Lock"), back, test and CVC buttons.
+    public static WP5Controller Map(out Button test, out Button cvc)
+    {
+        GameObject root = Boot.Root("WP5");
+        WP5Controller map = root.AddComponent<WP5Controller>();
+        Transform content = Boot.Node("Content", Boot.Add<ScrollRect>("Scroll", root.transform).transform).transform;
+        map.buttonParent = Boot.Node("Letters", content).transform;
+        map.lettersParent = map.buttonParent.gameObject;
+        for (int i = 0; i < 26; i++)
+        {
+            Button letter = Boot.NewButton(MWDefine.arrSpellHouseLetter[i], map.buttonParent);
+            letter.transform.localPosition = new Vector3(150 * i, 0, 0);
+            Boot.Node("Lock", letter.transform);
+        }
+        map.btnBack = Boot.NewButton("Back", root.transform);
+        test = Boot.NewButton("Test", root.transform);
+        test.onClick.AddListener(map.onTestClick);
+        cvc = Boot.NewButton("CVC", root.transform);
+        cvc.onClick.AddListener(map.onCvcClick);
+        root.SetActive(true);
+        Player.Frame();
+        return map;
+    }
+
+    public static Button Letter(WP5Controller map, string letter)
+    {
+        return map.buttonParent.Find(letter).GetComponent<Button>();
+    }
+    // WP5.1: the fruit word and the three lesson buttons, each with its "Label".
+    public static WP51Controller Hub(string letter)
+    {
+        MainLoader.selectedLetter = letter;
+        GameObject root = Boot.Root("WP5.1");
+        WP51Controller hub = root.AddComponent<WP51Controller>();
+        hub.learnText = Boot.Add<Text>("Word", root.transform);
+        hub.buttonsImage = new Image[3];
+        for (int i = 0; i < 3; i++)
+        {
+            hub.buttonsImage[i] = Boot.NewButton("Lesson" + i, root.transform).GetComponent<Image>();
+            Image("Label", hub.buttonsImage[i].transform);
+        }
+        UnityEngine.Events.UnityAction[] taps = { hub.OnBtnLearnLetterlick, hub.OnBtnLearnWordClick, hub.OnBtnMagicWordClick };
+        for (int i = 0; i < 3; i++)
+        {
+            hub.buttonsImage[i].GetComponent<Button>().onClick.AddListener(taps[i]);
+        }
+        Boot.NewButton("Back", root.transform).onClick.AddListener(hub.OnBackClick);
+        root.SetActive(true);
+        Player.Frame();
+        return hub;
+    }
+}
+
+
+public class SpellMapTests : World
+{
+    [Fact]
+    public void MapOpensTheLearnedLettersAndLocksTheRest()
+    {
+        SpellHouseScenes.Finish(1, SpellHouseScenes.All);
+        DataManager.instance.unlockSpellHouse(2);
+        WP5Controller map = SpellHouseScenes.Map(out _, out _);
+
+        Assert.Equal("Bgm_Pinduwu", AudioController.instance.bgmSource.clip.name);
+        Assert.Equal("B", map.currentLetter);
+        Assert.False(map.buttonParent.Find("B/Lock").gameObject.activeSelf);
+        Assert.True(map.buttonParent.Find("C/Lock").gameObject.activeSelf);
+        Assert.Equal(-150f, map.scenePostion.localPosition.x);
+
+        SpellHouseScenes.Letter(map, "C").onClick.Invoke();
+        Assert.Equal("请先学完前面的字母!", SpellHouseScenes.Message());
+        SpellHouseScenes.Letter(map, "F").onClick.Invoke();
+        Assert.Equal("请到商城购买自然拼读卡套装,然后继续学习.", SpellHouseScenes.Message());
+        SpellHouseScenes.Letter(map, "B").onClick.Invoke();
+        Assert.Equal("WP5.1", SpellHouseScenes.Scene());
+        Assert.Equal("B", MainLoader.selectedLetter);
+    }
+
+    [Fact]
+    public void NextLetterIsBoughtWithCoinsOnceThePreviousIsFinished()
+    {
+        SpellHouseScenes.Finish(1, SpellHouseScenes.All);
+        WP5Controller map = SpellHouseScenes.Map(out _, out _);
+
+        SpellHouseScenes.Letter(map, "B").onClick.Invoke();
+        Assert.Equal("是否解锁这个字母?", SpellHouseScenes.Message());
+        SpellHouseScenes.Ok();
+        Assert.Equal("您的金币不足30", SpellHouseScenes.Message());
+
+        DataManager.instance.earnCoin(35);
+        SpellHouseScenes.Letter(map, "B").onClick.Invoke();
+        SpellHouseScenes.Ok();
+        Assert.Equal("WP5.1", SpellHouseScenes.Scene());
+        Assert.Equal(5, DataManager.instance.data.coin.Get());
+        Assert.Equal(2, DataManager.instance.data.unlockedSpellHouse.Get());
+    }
+
+    [Fact]
+    public void TestAndCvcOpenInTurnAfterTheLetters()
+    {
+        DataManager.instance.unlockSpellHouse(25);
+        SpellHouseScenes.Map(out Button test, out Button cvc);
+        test.onClick.Invoke();
+        Assert.Equal("请先学完前面的字母!", SpellHouseScenes.Message());
+        cvc.onClick.Invoke();
+        Assert.Equal("请先学完前面的字母!", SpellHouseScenes.Message());
+
+        DataManager.instance.unlockSpellHouse(26);
+        test.onClick.Invoke();
+        Assert.Equal("是否解锁测试?", SpellHouseScenes.Message());
+        SpellHouseScenes.Ok();
+        Assert.Equal("TestModel", SpellHouseScenes.Scene());
+        Assert.Equal(27, DataManager.instance.data.unlockedSpellHouse.Get());
+
+        SpellHouseScenes.Map(out test, out cvc);
+        cvc.onClick.Invoke();
+        Assert.Equal("是否解锁CVC?", SpellHouseScenes.Message());
+        SpellHouseScenes.Ok();
+        Assert.Equal("WP5.1.5", SpellHouseScenes.Scene());
+
+        SpellHouseScenes.Map(out test, out cvc);
+        cvc.onClick.Invoke();
+        Assert.Equal("WP5.1.5", SpellHouseScenes.Scene());
+        test.onClick.Invoke();
+        Assert.Equal("TestModel", SpellHouseScenes.Scene());
+        Assert.Equal(28, DataManager.instance.data.unlockedSpellHouse.Get());
+    }
+
+    [Fact]
+    public void BackReturnsToTheMenuWithItsMusicAndEndsTestMode()
+    {
+        WP514Controller.isTests = true;
+        WP514Controller._counter = 1;
+        WP5Controller map = SpellHouseScenes.Map(out _, out _);
+        Assert.False(WP514Controller.isTests);
+        Assert.Equal(0, WP514Controller._counter);
+
+        map.btnBack.onClick.Invoke();
+        Assert.Equal("Bgm_WP2", AudioController.instance.bgmSource.clip.name);
+        Assert.Equal("WP2", SpellHouseScenes.Scene());
+        Assert.True(AudioController.instance.bgmSource.isPlaying);
+        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+    }
+}
+
+public class SpellHubTests : World
+{
+    [Fact]
+    public void HubShowsTheFruitWordAndGreysTheLessonsNotDone()
+    {
+        SpellHouseScenes.Finish(3, RecordType.LearnLetter);
+        WP51Controller hub = SpellHouseScenes.Hub("C");
+
+        Assert.Equal("carrot", hub.learnText.text);
+        Assert.All(hub.buttonsImage, b => Assert.Equal("C", b.sprite.name));
+        Assert.Equal(new[] { false, true, true }, hub.buttonsImage.Select(b => b.material == MWTool.getMaterialGrey()));
+        Assert.Equal(new[] { false, true, true }, hub.buttonsImage.Select(b => b.transform.Find("Label").GetComponent<Image>().material == MWTool.getMaterialGrey()));
+    }
+
+    [Fact]
+    public void LessonsLoadTheirScenesWithTheirSounds()
+    {
+        SpellHouseScenes.Finish(1, SpellHouseScenes.All);
+        string[] scenes = { "WP5.1.1", "WP5.1.2", "WP5.1.3", "WP5" };
+        string[] sounds = { "WP421", "WP431", "WP513", "WP513" };
+        System.Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", "files.example=file://" + dataPath + "/none");
+        for (int i = 0; i < 4; i++)
+        {
+            WP51Controller hub = SpellHouseScenes.Hub("A");
+            Assert.DoesNotContain(hub.buttonsImage, b => b.material == MWTool.getMaterialGrey());
+            hub.transform.GetChild(i < 3 ? 1 + i : 4).GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(sounds[i], AudioController.instance.audioSource.clip.name);
+            Assert.True(i != 2 || DownloadManager.instance.downloading);
+            Assert.Equal(scenes[i], SpellHouseScenes.Scene());
+        }
+        System.Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", null);
+        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+    }
+}
