@@ -126,11 +126,10 @@ public class WP511PageManager : MonoBehaviour
 		
 	private void rotateConch ()
 	{
-		setPearlColor ();
 		pearlObj.SetActive (true);
-		// -359.9 is used because with a full -360 the target equals the start, so nothing would
-		// turn.
-		pearlObj.transform.DORotate (new Vector3 (0, 0, -359.9f), 1.5f, RotateMode.Fast);
+		setPearlColor ();
+		// FastBeyond360 turns all the way to -359.9; Fast would take the short 0.1 degree way.
+		pearlObj.transform.DORotate (new Vector3 (0, 0, -359.9f), 1.5f, RotateMode.FastBeyond360);
 	}
 
 	private void setPearlColor ()

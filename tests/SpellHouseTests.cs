@@ -122,7 +122,48 @@ static class SpellHouseScenes
         Player.Frame();
         return hub;
     }
+    // WP5.1.1: twelve shells, their twelve labels, the twelve pearls "Pearl (i)" and the word.
+    public static WP511PageManager Shells(string letter)
+    {
+        MainLoader.selectedLetter = letter;
+        GameObject root = Boot.Root("WP5.1.1");
+        WP511PageManager page = root.AddComponent<WP511PageManager>();
+        page.conchParent = Boot.Node("Shells", root.transform);
+        page.pearlObj = Boot.Node("Pearls", root.transform);
+        page.wordImage = Image("Word", root.transform);
+        page.cameraFade = new List<HW.CameraFade>();
+        page.letterTextList = new List<Text>();
+        for (int i = 0; i < 12; i++)
+        {
+            Button shell = Boot.NewButton("Shell" + i, page.conchParent.transform);
+            ConchItem item = shell.gameObject.AddComponent<ConchItem>();
+            item.conchImage = shell.GetComponent<Image>();
+            item.letterText = shell.transform.Find("Text").GetComponent<Text>();
+            item.pearl = Image("Pearl", shell.transform);
+            item.closeSprite = Resources.Load<Sprite>("Sprites/WP5/WP511/close");
+            item.openSprite = Resources.Load<Sprite>("Sprites/WP5/WP511/open");
+            Image("Pearl (" + i + ")", page.pearlObj.transform);
+            page.letterTextList.Add(Boot.Add<Text>("Label" + i, root.transform));
+            page.letterTextList[i].gameObject.SetActive(false);
+        }
+        root.SetActive(true);
+        Player.Frame();
+        return page;
+    }
+
+    public static ConchItem[] Pair(WP511PageManager page, int n)
+    {
+        ConchItem[] items = page.conchParent.GetComponentsInChildren<ConchItem>(true);
+        string kind = items.Select(i => i.pearl.sprite.name).Distinct().ElementAt(n);
+        return items.Where(i => i.pearl.sprite.name == kind).ToArray();
+    }
+
+    public static void Tap(Component c)
+    {
+        c.GetComponent<Button>().onClick.Invoke();
+    }
 }
+
 
 
 public class SpellMapTests : World
@@ -248,5 +289,96 @@ public class SpellHubTests : World
         }
         System.Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", null);
         Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+    }
+}
+
+public class ShellTests : World
+{
+    [Fact]
+    public void SixPairsFoundPayOnceAndOpenFishing()
+    {
+        WP511PageManager page = SpellHouseScenes.Shells("A");
+        List<string> heard = new List<string>();
+        for (int n = 0; n < 6; n++)
+        {
+            foreach (ConchItem shell in SpellHouseScenes.Pair(page, n))
+            {
+                SpellHouseScenes.Tap(shell);
+            }
+            Assert.True(SpellHouseScenes.Pair(page, n).All(s => s.gameObject.activeSelf));
+            heard.AddRange(SpellHouseScenes.Hear(1.6f));
+            Assert.DoesNotContain(SpellHouseScenes.Pair(page, n), s => s.gameObject.activeSelf);
+            Assert.Equal(2 * n + 2, page.letterTextList.Count(t => t.gameObject.activeSelf));
+        }
+        Assert.True(page.pearlObj.activeSelf);
+        string[] colours = { "pearlWhite", "pearlWhite", "pearlGolden", "pearlGolden", "pearlSilver", "pearlSilver",
+            "pearlBlack", "pearlBlack", "pearlBlue", "pearlBlue", "pearlPink", "pearlPink" };
+        Assert.Equal(colours, page.pearlObj.GetComponentsInChildren<Image>().Select(i => i.sprite.name));
+        heard.AddRange(SpellHouseScenes.Hear(0.7f));
+        Assert.InRange(page.pearlObj.transform.eulerAngles.z, 10f, 350f);
+        heard.AddRange(SpellHouseScenes.Hear(5f));
+        Assert.Equal(new[] { "A says a", "handclap", "Summon1" }, heard);
+        Assert.True(page.wordImage.gameObject.activeSelf);
+        Assert.Equal(10, DataManager.instance.data.coin.Get());
+        Assert.False(DataManager.instance.canRecordSpellHouse(1, RecordType.LearnLetter));
+        SpellHouseScenes.Hear(3f);
+        Assert.Equal("WP5.1.2", Player.LoadedScenes.Last());
+        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void EveryPearlTypeIsOnOneLetterAndOneSoundShell()
+    {
+        WP511PageManager page = SpellHouseScenes.Shells("B");
+        ConchItem[] shells = page.conchParent.GetComponentsInChildren<ConchItem>();
+        string[] capitals = { "pearlWhite", "pearlGolden", "pearlSilver" };
+        string[] smalls = { "pearlBlack", "pearlBlue", "pearlPink" };
+        foreach (IGrouping<string, ConchItem> pair in shells.GroupBy(c => c.pearl.sprite.name))
+        {
+            string letter = capitals.Contains(pair.Key) ? "B" : "b";
+            Assert.Equal(new[] { "/b/", letter }, pair.Select(c => c.letterText.text).OrderBy(t => t, System.StringComparer.Ordinal));
+        }
+        Assert.Equal(capitals.Concat(smalls).OrderBy(n => n), shells.Select(c => c.pearl.sprite.name).Distinct().OrderBy(n => n));
+        Assert.All(page.letterTextList.Where((t, i) => i % 2 == 0), t => Assert.Equal("B", t.text));
+        Assert.All(page.letterTextList.Where((t, i) => i % 2 == 1), t => Assert.Equal("/b/", t.text));
+    }
+
+    [Fact]
+    public void MismatchClosesBothAndAThirdTapWaits()
+    {
+        WP511PageManager page = SpellHouseScenes.Shells("A");
+        ConchItem a = SpellHouseScenes.Pair(page, 0)[0], b = SpellHouseScenes.Pair(page, 1)[0], c = SpellHouseScenes.Pair(page, 2)[0];
+        SpellHouseScenes.Tap(a);
+        SpellHouseScenes.Tap(b);
+        SpellHouseScenes.Tap(c);
+        Assert.Equal(new[] { true, true, false }, new[] { a, b, c }.Select(s => s.letterText.gameObject.activeSelf));
+        Assert.Equal("open", a.conchImage.sprite.name);
+        SpellHouseScenes.Hear(1.6f);
+        Assert.All(new[] { a, b, c }, s => Assert.Equal("close", s.conchImage.sprite.name));
+        Assert.All(new[] { a, b, c }, s => Assert.True(s.gameObject.activeSelf));
+        Assert.DoesNotContain(page.letterTextList, t => t.gameObject.activeSelf);
+        SpellHouseScenes.Tap(c);
+        Assert.Equal("open", c.conchImage.sprite.name);
+
+        Player.PressKey(KeyCode.Escape);
+        Player.Frame();
+        Assert.Equal("WP5.1", SpellHouseScenes.Scene());
+    }
+
+    [Fact]
+    public void ARepeatPaysNothingAndStillOpensFishing()
+    {
+        SpellHouseScenes.Finish(1, RecordType.LearnLetter);
+        WP511PageManager page = SpellHouseScenes.Shells("A");
+        List<string> heard = new List<string>();
+        for (int n = 0; n < 6; n++)
+        {
+            SpellHouseScenes.Pair(page, n).ToList().ForEach(SpellHouseScenes.Tap);
+            heard.AddRange(SpellHouseScenes.Hear(1.6f));
+        }
+        heard.AddRange(SpellHouseScenes.Hear(2.5f));
+        Assert.Equal(new[] { "A says a", "handclap" }, heard);
+        Assert.Equal("WP5.1.2", Player.LoadedScenes.Last());
+        Assert.Equal(0, DataManager.instance.data.coin.Get());
     }
 }

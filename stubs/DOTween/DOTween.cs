@@ -23,6 +23,8 @@ namespace DG.Tweening
     {
         // Shortest way to the end angles.
         Fast,
+        // Straight to the end angles as given, turning more than 360 degrees if they say so.
+        FastBeyond360,
     }
 
     public static class DOTween
@@ -344,7 +346,7 @@ namespace DG.Tweening
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return Start(new ValueTweener<Vector3>(target, () => target.eulerAngles, v => target.eulerAngles = v,
-                endValue, duration, LerpVector, ShortestEnd));
+                endValue, duration, LerpVector, mode == RotateMode.Fast ? ShortestEnd : null));
         }
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
