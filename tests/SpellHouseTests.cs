@@ -160,9 +160,86 @@ static class SpellHouseScenes
 
     public static void Tap(Component c)
     {
-        c.GetComponent<Button>().onClick.Invoke();
+        Tap(c.gameObject);
+    }
+
+    public static void Tap(GameObject go)
+    {
+        go.GetComponent<Button>().onClick.Invoke();
+    }
+    // WP5.1.2: nine fish to tap, the rod's frames, the fish, the flying word, its three cards and the pearl.
+    public static WP512Contriller Fishing(string letter)
+    {
+        MainLoader.selectedLetter = letter;
+        GameObject root = Boot.Root("WP5.1.2");
+        Transform t = root.transform;
+        WP512Contriller page = root.AddComponent<WP512Contriller>();
+        page.fishObjs = new GameObject[9];
+        for (int i = 0; i < 9; i++)
+        {
+            int fish = i;
+            page.fishObjs[i] = Boot.NewButton("Fish" + i, t).gameObject;
+            page.fishObjs[i].GetComponent<Button>().onClick.AddListener(() => page.OnLetterButtonClick(fish));
+        }
+        page.letterObj = Boot.Node("Word", t);
+        Boot.Add<Text>("Text", Image("letter", page.letterObj.transform).transform);
+        page.fishSprite = new[] { Resources.Load<Sprite>("Sprites/WP5/WP512/fish0"), Resources.Load<Sprite>("Sprites/WP5/WP512/fish1") };
+        Button language = Boot.NewButton("Language", t);
+        language.onClick.AddListener(page.OnClikEnglishCchineseButton);
+        page.EnglishCchineseButton = language.transform.Find("Text").GetComponent<Text>();
+        page.fishObj = Image("Caught", t).gameObject;
+        page.wordLetter = Image("WordLetter", t);
+        page.wordCardObj = Boot.Node("Cards", t);
+        for (int i = 0; i < 3; i++)
+        {
+            Button card = Boot.NewButton(i.ToString(), page.wordCardObj.transform);
+            card.onClick.AddListener(card.gameObject.AddComponent<WP512CardPlayAudio>().clipPlayAudio);
+            Image("Image", card.transform);
+        }
+        GameObject rod = Image("Rod", t).gameObject;
+        UGUISpriteAnimation cast = page.spriteAnimation = rod.AddComponent<UGUISpriteAnimation>();
+        cast.ImageSource = rod.GetComponent<Image>();
+        cast.Body = Image("Body", rod.transform).gameObject;
+        cast.Left = Boot.Node("Left", rod.transform);
+        cast.Right = Boot.Node("Right", rod.transform);
+        foreach (string part in new[] { "1", "2" })
+        {
+            Image(part, cast.Left.transform);
+            Image(part, cast.Right.transform);
+        }
+        cast.SpriteFrames = Enumerable.Range(0, 5).Select(i => Resources.Load<Sprite>("Sprites/WP5/WP512/rod" + i)).ToList();
+        root.AddComponent<ButtonManager>().pearl = Boot.Node("Pearl", t);
+        root.GetComponent<ButtonManager>().pearl.SetActive(false);
+        root.SetActive(true);
+        Player.Frame();
+        return page;
+    }
+
+    public static Text WordText(WP512Contriller page)
+    {
+        return page.letterObj.transform.Find("letter/Text").GetComponent<Text>();
+    }
+
+    public static Text CardText(WP512Contriller page, int i)
+    {
+        return page.wordCardObj.transform.Find(i + "/Text").GetComponent<Text>();
+    }
+    // Taps the nine fish in turn; the word each cast shows.
+    public static List<string> CastAll(WP512Contriller page)
+    {
+        List<string> words = new List<string>();
+        for (int i = 0; i < 9; i++)
+        {
+            Tap(page.fishObjs[i]);
+            Hear(3f);
+            words.Add(WordText(page).text);
+            Hear(2.5f);
+        }
+        return words;
     }
 }
+
+
 
 
 
@@ -380,5 +457,95 @@ public class ShellTests : World
         Assert.Equal(new[] { "A says a", "handclap" }, heard);
         Assert.Equal("WP5.1.2", Player.LoadedScenes.Last());
         Assert.Equal(0, DataManager.instance.data.coin.Get());
+    }
+}
+
+public class FishingTests : World
+{
+    [Fact]
+    public void ACastCatchesTheNextWordAndFliesItToItsCard()
+    {
+        WP512Contriller page = SpellHouseScenes.Fishing("A");
+        Assert.Equal(new[] { "pan", "sad", "ham" }, Enumerable.Range(0, 3).Select(i => SpellHouseScenes.CardText(page, i).text));
+        Assert.DoesNotContain(page.wordCardObjs, c => c.activeSelf);
+
+        SpellHouseScenes.Tap(page.fishObjs[0]);
+        List<string> heard = SpellHouseScenes.Hear(0.5f);
+        SpellHouseScenes.Tap(page.fishObjs[1]);
+        heard.AddRange(SpellHouseScenes.Hear(1f));
+        Assert.True(page.fishObj.activeSelf);
+        heard.AddRange(SpellHouseScenes.Hear(1.5f));
+        Assert.False(page.fishObj.activeSelf);
+        Assert.Equal("sad", SpellHouseScenes.WordText(page).text);
+        Assert.Equal("sad", page.letterObj.transform.Find("letter").GetComponent<Image>().sprite.name);
+        heard.AddRange(SpellHouseScenes.Hear(1f));
+        Assert.Same(Resources.Load<AudioClip>("Audio/WordInChanise/sad"), AudioController.instance.audioSource.clip);
+        heard.AddRange(SpellHouseScenes.Hear(2.5f));
+        Assert.Equal(new[] { "sound_of_water", "sad", "sad", "flyAudio" }, heard);
+        Assert.Equal(new[] { false, true, false }, page.wordCardObjs.Select(c => c.activeSelf));
+        Assert.False(page.letterObj.activeSelf);
+        Assert.False(page.fishObjs[0].activeSelf);
+        Assert.True(page.fishObjs[1].activeSelf);
+        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void NineCastsCycleTheWordsThenPayThePearlOnce()
+    {
+        WP512Contriller page = SpellHouseScenes.Fishing("A");
+        List<string> words = SpellHouseScenes.CastAll(page);
+        Assert.Equal(new[] { "sad", "ham", "pan", "sad", "ham", "pan", "sad", "ham", "pan" }, words);
+        Assert.Empty(Player.LoadedScenes);
+        SpellHouseScenes.Hear(8f);
+        Assert.All(page.wordCardObjs, c => Assert.True(c.activeSelf));
+        Assert.False(DataManager.instance.canRecordSpellHouse(1, RecordType.LearnWord));
+        Assert.True(ButtonManager.instance.pearl.activeSelf);
+        Assert.Equal(10, DataManager.instance.data.coin.Get());
+        Assert.Equal("WP5.1.3", Player.LoadedScenes.Last());
+        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void ARepeatOnlyPraisesBeforeSpelling()
+    {
+        SpellHouseScenes.Finish(1, RecordType.LearnWord);
+        WP512Contriller page = SpellHouseScenes.Fishing("A");
+        for (int i = 0; i < 8; i++)
+        {
+            SpellHouseScenes.Tap(page.fishObjs[i]);
+            SpellHouseScenes.Hear(5.5f);
+        }
+        SpellHouseScenes.Tap(page.fishObjs[8]);
+        SpellHouseScenes.Hear(4f);
+        Assert.Equal("你真棒!", SpellHouseScenes.Message());
+        SpellHouseScenes.Hear(8f);
+        Assert.Null(SpellHouseScenes.Message());
+        Assert.False(ButtonManager.instance.pearl.activeSelf);
+        Assert.Equal(0, DataManager.instance.data.coin.Get());
+        Assert.Equal("WP5.1.3", Player.LoadedScenes.Last());
+    }
+
+    [Fact]
+    public void LanguageButtonSwitchesWordsAndCardsSpeakBothLanguages()
+    {
+        WP512Contriller page = SpellHouseScenes.Fishing("A");
+        SpellHouseScenes.Tap(page.fishObjs[0]);
+        SpellHouseScenes.Hear(3f);
+        SpellHouseScenes.Tap(page.EnglishCchineseButton.transform.parent);
+        Assert.Equal("汉", page.EnglishCchineseButton.text);
+        Assert.Equal(FileController.getChanise("sad"), SpellHouseScenes.WordText(page).text);
+        Assert.Equal(new[] { "pan", "sad", "ham" }.Select(FileController.getChanise), Enumerable.Range(0, 3).Select(i => SpellHouseScenes.CardText(page, i).text));
+        Assert.NotEqual("pan", SpellHouseScenes.CardText(page, 0).text);
+        SpellHouseScenes.Tap(page.EnglishCchineseButton.transform.parent);
+        Assert.Equal("英", page.EnglishCchineseButton.text);
+        Assert.Equal("sad", SpellHouseScenes.WordText(page).text);
+        Assert.Equal("pan", SpellHouseScenes.CardText(page, 0).text);
+
+        SpellHouseScenes.Hear(3f);
+        SpellHouseScenes.Tap(page.wordCardObjs[1]);
+        SpellHouseScenes.Hear(0.5f);
+        Assert.Same(Resources.Load<AudioClip>("Audio/Word/sad"), AudioController.instance.audioSource.clip);
+        SpellHouseScenes.Hear(1f);
+        Assert.Same(Resources.Load<AudioClip>("Audio/WordInChanise/sad"), AudioController.instance.audioSource.clip);
     }
 }
