@@ -130,7 +130,9 @@ public class WP513ARCard : ARCard
 
 		int wordIndex = WordSprite.instance._wordIndex;
 		int letterIndex = WordSprite.instance._letterIndex;
-		string word = setLetter_Ex (_currentTargetList[wordIndex]);
+		// Held at index 11 as well: after the twelfth word the index is 12, and a card shown then
+		// must not read past the end.
+		string word = setLetter_Ex (_currentTargetList[wordIndex < 11 ? wordIndex : 11]);
 		string secondWord = null;
 		// The second word is the next entry, held at index 11 so it does not read past the end of
 		// a 12-entry list.

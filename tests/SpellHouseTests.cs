@@ -14,17 +14,17 @@ static class SpellHouseScenes
     static readonly Dictionary<AudioSource, AudioClip> s_clips = new Dictionary<AudioSource, AudioClip>();
 
     /// <summary>
-    /// Runs the player for the given time and returns the sounds started meanwhile, in order.
+    /// Runs the player for the given time and returns the sounds started meanwhile, in order, on
+    /// the app's voice source and on the one of the given object, if it has one.
     /// </summary>
-    public static List<string> Hear(float seconds, params AudioSource[] more)
+    public static List<string> Hear(float seconds, Component also = null)
     {
         List<string> heard = new List<string>();
-        List<AudioSource> sources = new List<AudioSource> { AudioController.instance.audioSource };
-        sources.AddRange(more);
         double end = Time.time + seconds;
         while (Time.time < end - 1e-4)
         {
             Player.Frame();
+            AudioSource[] sources = { also == null ? null : also.GetComponent<AudioSource>(), AudioController.instance.audioSource };
             foreach (AudioSource source in sources.Where(s => s != null))
             {
                 bool was = s_playing.TryGetValue(source, out bool p) && p;
@@ -237,7 +237,87 @@ static class SpellHouseScenes
         }
         return words;
     }
+    // WP5.1.3: the tracker and target prefab, the five letter slots (each with its "finger"), the
+    // pictures, the audio button and the card hint; the word models on the device.
+    public static WordSprite Spelling(string letter, string dataPath)
+    {
+        MainLoader.selectedLetter = letter;
+        foreach (string word in MWDefine.getWordsOfLetter(letter))
+        {
+            File.WriteAllText(Path.Combine(dataPath, MWDefine.wordEx(word) + ".assetbundle"), word);
+        }
+        GameObject target = Boot.Root("ImageTarget");
+        target.AddComponent<EasyAR.ImageTargetBehaviour>();
+        GameObject root = Boot.Root("WP5.1.3");
+        WP513ARCard ar = root.AddComponent<WP513ARCard>();
+        ar.frontCameraLoader = Boot.Add<EasyAR.ImageTrackerBehaviour>("Tracker", root.transform);
+        ar.imageTargetPrefab = Player.Prefab(target);
+        ar.imageTargetParent = Boot.Node("Targets", root.transform).transform;
+        WordSprite ws = Boot.Add<WordSprite>("UI", root.transform);
+        ws.currentButtonNumber = Boot.Add<Text>("Number", ws.transform);
+        ws.wordGrid = Boot.Node("Grid", ws.transform);
+        ws.imageList = new List<GameObject>();
+        ws.finger = new List<Image>();
+        for (int i = 0; i < 5; i++)
+        {
+            Image slot = Image("Slot" + i, ws.wordGrid.transform);
+            slot.sprite = Resources.Load<Sprite>("Sprites/background/white_bg-02");
+            slot.gameObject.AddComponent<AlphaTween>();
+            Image("finger", slot.transform);
+            slot.gameObject.SetActive(false);
+            ws.imageList.Add(slot.gameObject);
+        }
+        ws.right = Boot.Node("Right", ws.transform);
+        ws.wordImage = Image("WordImage", ws.transform);
+        ws.wordImageNull = Image("WordModel", ws.transform);
+        ws.audioBtn = Boot.NewButton("Audio", ws.transform).gameObject;
+        ws.audioBtn.GetComponent<Button>().onClick.AddListener(ws.audioButtonClick);
+        UIController ui = root.AddComponent<UIController>();
+        ui.notify = Boot.Node("Notify", root.transform);
+        ui.prevScene = "WP5.1";
+        root.SetActive(true);
+        Player.Frame();
+        return ws;
+    }
+
+    // Shows each card of the word to the camera in turn, then waits for the next word.
+    public static List<string> Spell(string cards, float wait = 2.5f, Component ws = null)
+    {
+        List<string> heard = new List<string>();
+        foreach (char card in cards)
+        {
+            EasyAR.ARCameraSim.Show(card.ToString());
+            heard.AddRange(Hear(0.1f, ws));
+            EasyAR.ARCameraSim.Hide(card.ToString());
+        }
+        heard.AddRange(Hear(wait, ws));
+        return heard;
+    }
+
+    public static string Slots(WordSprite ws)
+    {
+        return string.Concat(ws.imageList.Where(s => s.activeSelf).Select(s => s.GetComponent<Image>().enabled ? s.GetComponent<Image>().sprite.name : "_"));
+    }
+    // Spells the twelve words; for each word its stage as shown (pictures, audio button, count)
+    // and the prompts it got; the last word is left for its end.
+    public static List<string> SpellAll(WordSprite ws, List<List<string>> prompts)
+    {
+        List<string> stages = new List<string>();
+        prompts.Add(Hear(6.5f).Skip(1).ToList());
+        for (int i = 0; i < 12; i++)
+        {
+            Image model = ws.wordImageNull;
+            stages.Add(string.Format("{0} {1} {2} {3} {4}", ws.wordImage.enabled ? ws.wordImage.sprite.name : "-",
+                model.enabled ? model.sprite.name : "-", ws.audioBtn.GetComponent<Image>().enabled, ws.currentButtonNumber.text, Slots(ws)));
+            string word = WP513ARCard.instance.wordList()[i];
+            List<string> heard = Spell(word, i < 11 ? 8f : 0.2f, ws);
+            prompts.Add(heard.Skip(word.Length + 2).ToList());
+        }
+        return stages;
+    }
 }
+
+
 
 
 
@@ -547,5 +627,97 @@ public class FishingTests : World
         Assert.Same(Resources.Load<AudioClip>("Audio/Word/sad"), AudioController.instance.audioSource.clip);
         SpellHouseScenes.Hear(1f);
         Assert.Same(Resources.Load<AudioClip>("Audio/WordInChanise/sad"), AudioController.instance.audioSource.clip);
+    }
+}
+
+public class SpellARTests : World
+{
+    [Fact]
+    public void ScannedLettersFillTheSlotsAndAFinishedWordShowsItsModel()
+    {
+        WordSprite ws = SpellHouseScenes.Spelling("C", dataPath);
+        Transform targets = WP513ARCard.instance.imageTargetParent;
+        Assert.Contains(targets.Cast<Transform>(), t => t.GetComponent<EasyAR.ImageTargetBehaviour>().Name == "cat_flipped");
+        Assert.Equal("1/12", ws.currentButtonNumber.text);
+        Assert.Equal("cat", ws.wordImage.sprite.name);
+        Assert.Equal("c__", SpellHouseScenes.Slots(ws));
+        Assert.True(ws.imageList[0].GetComponent<AlphaTween>().enabled);
+        List<string> heard = SpellHouseScenes.Hear(6.5f);
+        Assert.Equal(new[] { "WP513_Please_come_up_with_the_card_shown_in_the_picture_above", "please1", "cat", "cat", "cat" }, heard);
+
+        heard = SpellHouseScenes.Spell("cu", 0f, ws);
+        Assert.Equal("ca_", SpellHouseScenes.Slots(ws));
+        Assert.Equal(new[] { false, true, false }, ws.imageList.Take(3).Select(s => s.GetComponent<AlphaTween>().enabled));
+        heard.AddRange(SpellHouseScenes.Spell("a", 0f, ws));
+        Assert.Equal("cat", SpellHouseScenes.Slots(ws));
+        Assert.True(ws.imageList[2].GetComponent<AlphaTween>().enabled);
+        EasyAR.ARCameraSim.Show("t_flipped");
+        heard.AddRange(SpellHouseScenes.Hear(1.5f, ws));
+        Assert.True(WP513ARCard.instance.transform.Find("cat").gameObject.activeSelf);
+        EasyAR.ARCameraSim.Hide("t_flipped");
+        Assert.False(WP513ARCard.instance.transform.Find("cat").gameObject.activeSelf);
+        heard.AddRange(SpellHouseScenes.Hear(1f, ws));
+        Assert.Equal(new[] { "C", "A", "T", "cat", "cat", "please1" }, heard);
+        Assert.Equal("2/12", ws.currentButtonNumber.text);
+        Assert.Equal("cup", ws.wordImage.sprite.name);
+        Assert.Equal("c__", SpellHouseScenes.Slots(ws));
+        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+    }
+
+    [Fact]
+    public void TwelveWordsGoThroughFourStagesThenPayAndReport()
+    {
+        WordSprite ws = SpellHouseScenes.Spelling("C", dataPath);
+        List<List<string>> prompts = new List<List<string>>();
+        List<string> stages = SpellHouseScenes.SpellAll(ws, prompts);
+        for (int i = 0; i < 12; i++)
+        {
+            string w = new[] { "cat", "cup", "cap" }[i % 3], n = (i + 1) + "/12 " + (i < 3 ? w[0] : '_') + "__";
+            string[] stage = { w + " - True ", "white_bg-02 " + w + " True ", "- - True ", "white_bg-02 " + w + " False " };
+            Assert.Equal(stage[i / 3] + n, stages[i]);
+            string[] said = i / 3 == 2 ? new[] { "WP513_Please2", w } : i / 3 == 3 ? new[] { "please1", w } : new[] { "please1", w, w, w };
+            Assert.Equal(said, prompts[i]);
+        }
+        SpellHouseScenes.Hear(2.5f);
+        Assert.Equal("你真棒!", SpellHouseScenes.Message());
+        Assert.Equal("Great", AudioController.instance.audioSource.clip.name);
+        Assert.False(DataManager.instance.canRecordSpellHouse(3, RecordType.SpellWord));
+        Assert.Equal(10, DataManager.instance.data.coin.Get());
+        SpellHouseScenes.Hear(2f);
+        Assert.True(LearningReportSend.instance.panels.activeSelf);
+        Assert.All(LearningReportSend.instance.buttons, b => Assert.False(b.activeSelf));
+        Assert.EndsWith("魔力拼读屋 拼读测试 C", PlayerPrefs.GetString(LearningReportSend.StudyReportKey));
+        SpellHouseScenes.Spell("c", 3f);
+        Assert.Equal("炫耀一下!", SpellHouseScenes.Message());
+        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+        int shared = Share.QZoneShare.Requests.Count;
+        SpellHouseScenes.Ok();
+        Assert.Equal(shared + 1, Share.QZoneShare.Requests.Count);
+        Assert.Equal("WP5", SpellHouseScenes.Scene());
+    }
+
+    [Fact]
+    public void QueenKeepsItsTwoEsApartAndARepeatPaysNothing()
+    {
+        SpellHouseScenes.Finish(17, RecordType.SpellWord);
+        WordSprite ws = SpellHouseScenes.Spelling("Q", dataPath);
+        SpellHouseScenes.Hear(6.5f);
+        Assert.Equal("q u e e2 n", string.Join(" ", ws.imageList.Select(s => s.name)));
+        SpellHouseScenes.Spell("que", 0f, ws);
+        Assert.Equal(new[] { false, false, false, true, false }, ws.imageList.Select(s => s.GetComponent<AlphaTween>().enabled));
+        SpellHouseScenes.Spell("a", 0f, ws);
+        Assert.Equal(new[] { false, false, false, true, false }, ws.imageList.Select(s => s.GetComponent<AlphaTween>().enabled));
+        EasyAR.ARCameraSim.Show("e1_flipped");
+        Player.Frame();
+        Assert.Equal(new[] { false, false, false, false, true }, ws.imageList.Select(s => s.GetComponent<AlphaTween>().enabled));
+        for (int i = 0; i < 12; i++)
+        {
+            string word = WP513ARCard.instance.wordList()[i].Replace("Ex", "");
+            SpellHouseScenes.Spell(i == 0 ? "n" : word, 0f, ws);
+            Assert.Equal(word, SpellHouseScenes.Slots(ws).Substring(0, word.Length));
+            SpellHouseScenes.Hear(8f);
+        }
+        Assert.Equal(0, DataManager.instance.data.coin.Get());
+        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
     }
 }
