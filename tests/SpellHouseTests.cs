@@ -721,3 +721,42 @@ public class SpellARTests : World
         Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
     }
 }
+
+public class RandomTestSceneTests : World
+{
+    [Fact]
+    public void TestScenesCoverThePoolShuffledEachWithALetter()
+    {
+        WP514Controller.sceneIndexArray = null;
+        typeof(WP514Controller).GetField("_sceneIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
+        List<string> scenes = new List<string>(), letters = new List<string>();
+        for (int i = 0; i < 20; i++)
+        {
+            WP514Controller.RandomTestScene();
+            scenes.Add(SpellHouseScenes.Scene());
+            letters.Add(MainLoader.selectedLetter);
+            Assert.True(WP514Controller.isTests);
+            Assert.Equal(scenes[i] == "WP4.4.3" ? 1 : 0, WP514Controller._counter);
+        }
+        Assert.Equal(WP514Controller.randomSceneName1.OrderBy(n => n), scenes.OrderBy(n => n));
+        Assert.NotEqual(WP514Controller.randomSceneName1, scenes);
+        Assert.All(letters, l => Assert.Contains(l, MWDefine.arrLetters));
+        Assert.True(letters.Distinct().Count() > 5);
+
+        WP514Controller.RefreshTestScene();
+        Assert.False(WP514Controller.isTests);
+        Assert.Equal(0, WP514Controller._counter);
+    }
+
+    [Fact]
+    public void AnEmptyPoolOpensTheTestPage()
+    {
+        List<string> pool = WP514Controller.randomSceneName1;
+        WP514Controller.randomSceneName1 = new List<string>();
+        WP514Controller.isTests = true;
+        WP514Controller.RandomTestScene();
+        WP514Controller.randomSceneName1 = pool;
+        Assert.Equal("WP5.1.4", SpellHouseScenes.Scene());
+        Assert.False(WP514Controller.isTests);
+    }
+}
