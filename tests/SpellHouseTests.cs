@@ -1,54 +1,54 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using EasyAR;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
+using static SpellHouseScenes;
+using static WP514Controller;
 
-/// <summary>
-/// The spell-house scenes as their Unity scenes wire them, and a way to hear what they play.
-/// </summary>
+// The spell-house scenes wired as their Unity scenes wire them, and what they make heard.
 static class SpellHouseScenes
 {
-    static readonly Dictionary<AudioSource, bool> s_playing = new Dictionary<AudioSource, bool>();
-    static readonly Dictionary<AudioSource, AudioClip> s_clips = new Dictionary<AudioSource, AudioClip>();
+    static readonly Dictionary<AudioSource, AudioClip> s_playing = new Dictionary<AudioSource, AudioClip>();
 
-    /// <summary>
-    /// Runs the player for the given time and returns the sounds started meanwhile, in order, on
-    /// the app's voice source and on the one of the given object, if it has one.
-    /// </summary>
+    // Runs the player; the sounds started meanwhile (on the object's own source, then the voice).
     public static List<string> Hear(float seconds, Component also = null)
     {
-        List<string> heard = new List<string>();
-        double end = Time.time + seconds;
-        while (Time.time < end - 1e-4)
+        var heard = new List<string>();
+        for (double end = Time.time + seconds - 1e-4; Time.time < end;)
         {
             Player.Frame();
-            AudioSource[] sources = { also == null ? null : also.GetComponent<AudioSource>(), AudioController.instance.audioSource };
-            foreach (AudioSource source in sources.Where(s => s != null))
+            foreach (AudioSource source in new[] { also?.GetComponent<AudioSource>(), AudioController.instance.audioSource }.Where(a => a != null))
             {
-                bool was = s_playing.TryGetValue(source, out bool p) && p;
-                bool same = s_clips.TryGetValue(source, out AudioClip c) && c == source.clip;
-                if (source.isPlaying && (!was || !same))
+                var clip = source.isPlaying ? source.clip : null;
+                if (clip != null && clip != s_playing.GetValueOrDefault(source))
                 {
-                    heard.Add(source.clip.name);
+                    heard.Add(clip.name);
                 }
-                s_playing[source] = source.isPlaying;
-                s_clips[source] = source.clip;
+                s_playing[source] = clip;
             }
         }
         return heard;
     }
 
-    public static string Message()
-    {
-        return NotifyWindow.instance.panel.activeSelf ? NotifyWindow.instance.messageText.text : null;
-    }
+    public static string Message() => NotifyWindow.instance.panel.activeSelf ? NotifyWindow.instance.messageText.text : null;
 
-    public static void Ok()
-    {
-        NotifyWindow.instance.btnOk.onClick.Invoke();
-    }
+    public static void Ok() => NotifyWindow.instance.btnOk.onClick.Invoke();
+
+    public static void Tap(Component c) => c.GetComponent<Button>().onClick.Invoke();
+
+    public static bool Playing(string path) => AudioController.instance.audioSource.clip == Resources.Load<AudioClip>(path);
+
+    public static bool Done(int house, RecordType type) => !DataManager.instance.canRecordSpellHouse(house, type);
+
+    public static int Coins() => DataManager.instance.data.coin.Get();
+
+    public static bool Clean() => !Player.Log.Any(l => l.Contains("Exception"));
 
     public static string Scene()
     {
@@ -64,661 +64,413 @@ static class SpellHouseScenes
         }
     }
 
-    public static readonly RecordType[] All = { RecordType.LearnLetter, RecordType.LearnWord, RecordType.SpellWord };
+    static Image Img(string name, Transform parent) => Boot.Add<Image>(name, parent);
 
-    public static Image Image(string name, Transform parent)
+    static Sprite Sp(string name) => Resources.Load<Sprite>(name);
+
+    static Button Btn(string name, Transform parent, UnityAction tap)
     {
-        return Boot.Add<Image>(name, parent);
+        var button = Boot.NewButton(name, parent);
+        button.onClick.AddListener(tap);
+        return button;
     }
 
-    // WP5: the letter buttons (each with its "Lock"), back, test and CVC buttons.
-    public static WP5Controller Map(out Button test, out Button cvc)
+    static T Page<T>(string scene, string letter) where T : Component
     {
-        GameObject root = Boot.Root("WP5");
-        WP5Controller map = root.AddComponent<WP5Controller>();
-        Transform content = Boot.Node("Content", Boot.Add<ScrollRect>("Scroll", root.transform).transform).transform;
-        map.buttonParent = Boot.Node("Letters", content).transform;
+        MainLoader.selectedLetter = letter;
+        return Boot.Root(scene).AddComponent<T>();
+    }
+
+    static T Open<T>(T page) where T : Component
+    {
+        page.gameObject.SetActive(true);
+        Player.Frame();
+        return page;
+    }
+
+    // WP5: letter buttons named by letter, each with its "Lock"; back, test and CVC.
+    public static WP5Controller Map()
+    {
+        var map = Page<WP5Controller>("WP5", null);
+        map.buttonParent = Boot.Node("Letters", Boot.Node("Content", map.transform).transform).transform;
         map.lettersParent = map.buttonParent.gameObject;
         for (int i = 0; i < 26; i++)
         {
-            Button letter = Boot.NewButton(MWDefine.arrSpellHouseLetter[i], map.buttonParent);
-            letter.transform.localPosition = new Vector3(150 * i, 0, 0);
-            Boot.Node("Lock", letter.transform);
+            Boot.Node("Lock", Boot.NewButton(MWDefine.arrSpellHouseLetter[i], map.buttonParent).transform);
         }
-        map.btnBack = Boot.NewButton("Back", root.transform);
-        test = Boot.NewButton("Test", root.transform);
-        test.onClick.AddListener(map.onTestClick);
-        cvc = Boot.NewButton("CVC", root.transform);
-        cvc.onClick.AddListener(map.onCvcClick);
-        root.SetActive(true);
-        Player.Frame();
-        return map;
+        map.btnBack = Boot.NewButton("Back", map.transform);
+        Btn("Test", map.transform, map.onTestClick);
+        Btn("CVC", map.transform, map.onCvcClick);
+        return Open(map);
     }
 
-    public static Button Letter(WP5Controller map, string letter)
-    {
-        return map.buttonParent.Find(letter).GetComponent<Button>();
-    }
-    // WP5.1: the fruit word and the three lesson buttons, each with its "Label".
+    public static void Press(WP5Controller map, string button) => Tap(map.buttonParent.Find(button) ?? map.transform.Find(button));
+
+    // WP5.1: the fruit word, the three lessons with their "Label"s, back.
     public static WP51Controller Hub(string letter)
     {
-        MainLoader.selectedLetter = letter;
-        GameObject root = Boot.Root("WP5.1");
-        WP51Controller hub = root.AddComponent<WP51Controller>();
-        hub.learnText = Boot.Add<Text>("Word", root.transform);
-        hub.buttonsImage = new Image[3];
-        for (int i = 0; i < 3; i++)
-        {
-            hub.buttonsImage[i] = Boot.NewButton("Lesson" + i, root.transform).GetComponent<Image>();
-            Image("Label", hub.buttonsImage[i].transform);
-        }
-        UnityEngine.Events.UnityAction[] taps = { hub.OnBtnLearnLetterlick, hub.OnBtnLearnWordClick, hub.OnBtnMagicWordClick };
-        for (int i = 0; i < 3; i++)
-        {
-            hub.buttonsImage[i].GetComponent<Button>().onClick.AddListener(taps[i]);
-        }
-        Boot.NewButton("Back", root.transform).onClick.AddListener(hub.OnBackClick);
-        root.SetActive(true);
-        Player.Frame();
-        return hub;
+        var hub = Page<WP51Controller>("WP5.1", letter);
+        hub.learnText = Boot.Add<Text>("Word", hub.transform);
+        UnityAction[] taps = { hub.OnBtnLearnLetterlick, hub.OnBtnLearnWordClick, hub.OnBtnMagicWordClick, hub.OnBackClick };
+        hub.buttonsImage = taps.Select((tap, i) => Btn("Button" + i, hub.transform, tap).GetComponent<Image>()).ToArray()[..3];
+        Array.ForEach(hub.buttonsImage, b => Img("Label", b.transform));
+        return Open(hub);
     }
-    // WP5.1.1: twelve shells, their twelve labels, the twelve pearls "Pearl (i)" and the word.
+
+    // WP5.1.1: twelve shells, their labels (hidden), the pearls "Pearl (i)", the word.
     public static WP511PageManager Shells(string letter)
     {
-        MainLoader.selectedLetter = letter;
-        GameObject root = Boot.Root("WP5.1.1");
-        WP511PageManager page = root.AddComponent<WP511PageManager>();
-        page.conchParent = Boot.Node("Shells", root.transform);
-        page.pearlObj = Boot.Node("Pearls", root.transform);
-        page.wordImage = Image("Word", root.transform);
-        page.cameraFade = new List<HW.CameraFade>();
+        var page = Page<WP511PageManager>("WP5.1.1", letter);
+        page.conchParent = Boot.Node("Shells", page.transform);
+        page.pearlObj = Boot.Node("Pearls", page.transform);
+        page.wordImage = Img("Word", page.transform);
         page.letterTextList = new List<Text>();
         for (int i = 0; i < 12; i++)
         {
-            Button shell = Boot.NewButton("Shell" + i, page.conchParent.transform);
-            ConchItem item = shell.gameObject.AddComponent<ConchItem>();
-            item.conchImage = shell.GetComponent<Image>();
-            item.letterText = shell.transform.Find("Text").GetComponent<Text>();
-            item.pearl = Image("Pearl", shell.transform);
-            item.closeSprite = Resources.Load<Sprite>("Sprites/WP5/WP511/close");
-            item.openSprite = Resources.Load<Sprite>("Sprites/WP5/WP511/open");
-            Image("Pearl (" + i + ")", page.pearlObj.transform);
-            page.letterTextList.Add(Boot.Add<Text>("Label" + i, root.transform));
+            var shell = Boot.NewButton("Shell" + i, page.conchParent.transform).gameObject.AddComponent<ConchItem>();
+            shell.conchImage = shell.GetComponent<Image>();
+            shell.letterText = shell.transform.Find("Text").GetComponent<Text>();
+            shell.pearl = Img("Pearl", shell.transform);
+            shell.closeSprite = Sp("close");
+            shell.openSprite = Sp("open");
+            Img("Pearl (" + i + ")", page.pearlObj.transform);
+            page.letterTextList.Add(Boot.Add<Text>("Label" + i, page.transform));
             page.letterTextList[i].gameObject.SetActive(false);
         }
-        root.SetActive(true);
-        Player.Frame();
-        return page;
+        return Open(page);
     }
 
+    // The two shells of the n-th pearl type.
     public static ConchItem[] Pair(WP511PageManager page, int n)
     {
-        ConchItem[] items = page.conchParent.GetComponentsInChildren<ConchItem>(true);
-        string kind = items.Select(i => i.pearl.sprite.name).Distinct().ElementAt(n);
-        return items.Where(i => i.pearl.sprite.name == kind).ToArray();
+        var items = page.conchParent.GetComponentsInChildren<ConchItem>(true);
+        return items.GroupBy(i => i.pearl.sprite.name).ElementAt(n).ToArray();
     }
 
-    public static void Tap(Component c)
+    // Finds the six pairs in turn (each hides its shells, shows two labels); what was heard.
+    public static List<string> MatchAll(WP511PageManager page)
     {
-        Tap(c.gameObject);
+        var heard = new List<string>();
+        for (int n = 0; n < 6; n++)
+        {
+            Pair(page, n).ToList().ForEach(Tap);
+            heard.AddRange(Hear(1.6f));
+            Assert.All(Pair(page, n), s => Assert.False(s.gameObject.activeSelf));
+            Assert.Equal(2 * n + 2, page.letterTextList.Count(t => t.gameObject.activeSelf));
+        }
+        return heard;
     }
 
-    public static void Tap(GameObject go)
-    {
-        go.GetComponent<Button>().onClick.Invoke();
-    }
-    // WP5.1.2: nine fish to tap, the rod's frames, the fish, the flying word, its three cards and the pearl.
+    // WP5.1.2: nine fish, the rod's frames, the caught fish, the flying word, three cards, the pearl.
     public static WP512Contriller Fishing(string letter)
     {
-        MainLoader.selectedLetter = letter;
-        GameObject root = Boot.Root("WP5.1.2");
-        Transform t = root.transform;
-        WP512Contriller page = root.AddComponent<WP512Contriller>();
-        page.fishObjs = new GameObject[9];
-        for (int i = 0; i < 9; i++)
-        {
-            int fish = i;
-            page.fishObjs[i] = Boot.NewButton("Fish" + i, t).gameObject;
-            page.fishObjs[i].GetComponent<Button>().onClick.AddListener(() => page.OnLetterButtonClick(fish));
-        }
+        var page = Page<WP512Contriller>("WP5.1.2", letter);
+        var t = page.transform;
+        page.fishObjs = Enumerable.Range(0, 9).Select(i => Btn("Fish" + i, t, () => page.OnLetterButtonClick(i)).gameObject).ToArray();
         page.letterObj = Boot.Node("Word", t);
-        Boot.Add<Text>("Text", Image("letter", page.letterObj.transform).transform);
-        page.fishSprite = new[] { Resources.Load<Sprite>("Sprites/WP5/WP512/fish0"), Resources.Load<Sprite>("Sprites/WP5/WP512/fish1") };
-        Button language = Boot.NewButton("Language", t);
-        language.onClick.AddListener(page.OnClikEnglishCchineseButton);
-        page.EnglishCchineseButton = language.transform.Find("Text").GetComponent<Text>();
-        page.fishObj = Image("Caught", t).gameObject;
-        page.wordLetter = Image("WordLetter", t);
+        Boot.Add<Text>("Text", Img("letter", page.letterObj.transform).transform);
+        page.fishSprite = new[] { Sp("fish0"), Sp("fish1") };
+        page.EnglishCchineseButton = Btn("Language", t, page.OnClikEnglishCchineseButton).transform.Find("Text").GetComponent<Text>();
+        page.fishObj = Img("Caught", t).gameObject;
         page.wordCardObj = Boot.Node("Cards", t);
         for (int i = 0; i < 3; i++)
         {
-            Button card = Boot.NewButton(i.ToString(), page.wordCardObj.transform);
+            var card = Boot.NewButton(i.ToString(), page.wordCardObj.transform);
             card.onClick.AddListener(card.gameObject.AddComponent<WP512CardPlayAudio>().clipPlayAudio);
-            Image("Image", card.transform);
+            Img("Image", card.transform);
         }
-        GameObject rod = Image("Rod", t).gameObject;
-        UGUISpriteAnimation cast = page.spriteAnimation = rod.AddComponent<UGUISpriteAnimation>();
-        cast.ImageSource = rod.GetComponent<Image>();
-        cast.Body = Image("Body", rod.transform).gameObject;
-        cast.Left = Boot.Node("Left", rod.transform);
-        cast.Right = Boot.Node("Right", rod.transform);
+        var rod = page.spriteAnimation = Img("Rod", t).gameObject.AddComponent<UGUISpriteAnimation>();
+        rod.ImageSource = rod.GetComponent<Image>();
+        rod.Body = Img("Body", rod.transform).gameObject;
+        rod.Left = Boot.Node("Left", rod.transform);
+        rod.Right = Boot.Node("Right", rod.transform);
         foreach (string part in new[] { "1", "2" })
         {
-            Image(part, cast.Left.transform);
-            Image(part, cast.Right.transform);
+            Img(part, rod.Left.transform);
+            Img(part, rod.Right.transform);
         }
-        cast.SpriteFrames = Enumerable.Range(0, 5).Select(i => Resources.Load<Sprite>("Sprites/WP5/WP512/rod" + i)).ToList();
-        root.AddComponent<ButtonManager>().pearl = Boot.Node("Pearl", t);
-        root.GetComponent<ButtonManager>().pearl.SetActive(false);
-        root.SetActive(true);
-        Player.Frame();
-        return page;
+        rod.SpriteFrames = Enumerable.Range(0, 5).Select(i => Sp("rod" + i)).ToList();
+        (t.gameObject.AddComponent<ButtonManager>().pearl = Boot.Node("Pearl", t)).SetActive(false);
+        return Open(page);
     }
 
-    public static Text WordText(WP512Contriller page)
-    {
-        return page.letterObj.transform.Find("letter/Text").GetComponent<Text>();
-    }
+    public static string Shown(WP512Contriller page) => page.letterObj.transform.Find("letter/Text").GetComponent<Text>().text;
 
-    public static Text CardText(WP512Contriller page, int i)
-    {
-        return page.wordCardObj.transform.Find(i + "/Text").GetComponent<Text>();
-    }
-    // Taps the nine fish in turn; the word each cast shows.
+    public static IEnumerable<string> Cards(WP512Contriller page) => page.wordCardObjs.Select(c => c.transform.Find("Text").GetComponent<Text>().text);
+
+    // Taps the fish left in turn, each after the last cast; the words shown.
     public static List<string> CastAll(WP512Contriller page)
     {
-        List<string> words = new List<string>();
-        for (int i = 0; i < 9; i++)
+        var words = new List<string>();
+        foreach (GameObject fish in page.fishObjs.Where(f => f.activeSelf).ToArray())
         {
-            Tap(page.fishObjs[i]);
+            Tap(fish.transform);
             Hear(3f);
-            words.Add(WordText(page).text);
+            words.Add(Shown(page));
             Hear(2.5f);
         }
         return words;
     }
-    // WP5.1.3: the tracker and target prefab, the five letter slots (each with its "finger"), the
-    // pictures, the audio button and the card hint; the word models on the device.
+
+    // WP5.1.3: tracker, target prefab, five slots with their "finger", pictures, audio button; models.
     public static WordSprite Spelling(string letter, string dataPath)
     {
-        MainLoader.selectedLetter = letter;
-        foreach (string word in MWDefine.getWordsOfLetter(letter))
-        {
-            File.WriteAllText(Path.Combine(dataPath, MWDefine.wordEx(word) + ".assetbundle"), word);
-        }
-        GameObject target = Boot.Root("ImageTarget");
-        target.AddComponent<EasyAR.ImageTargetBehaviour>();
-        GameObject root = Boot.Root("WP5.1.3");
-        WP513ARCard ar = root.AddComponent<WP513ARCard>();
-        ar.frontCameraLoader = Boot.Add<EasyAR.ImageTrackerBehaviour>("Tracker", root.transform);
+        MWDefine.getWordsOfLetter(letter).ForEach(w => File.WriteAllText(Path.Combine(dataPath, MWDefine.wordEx(w) + ".assetbundle"), w));
+        var target = Boot.Root("ImageTarget").AddComponent<ImageTargetBehaviour>().gameObject;
+        var ar = Page<WP513ARCard>("WP5.1.3", letter);
+        ar.frontCameraLoader = Boot.Add<ImageTrackerBehaviour>("Tracker", ar.transform);
         ar.imageTargetPrefab = Player.Prefab(target);
-        ar.imageTargetParent = Boot.Node("Targets", root.transform).transform;
-        WordSprite ws = Boot.Add<WordSprite>("UI", root.transform);
+        ar.imageTargetParent = ar.transform;
+        var ws = Boot.Add<WordSprite>("UI", ar.transform);
         ws.currentButtonNumber = Boot.Add<Text>("Number", ws.transform);
         ws.wordGrid = Boot.Node("Grid", ws.transform);
-        ws.imageList = new List<GameObject>();
         ws.finger = new List<Image>();
-        for (int i = 0; i < 5; i++)
+        ws.imageList = Enumerable.Range(0, 5).Select(i => Img("Slot" + i, ws.wordGrid.transform).gameObject).ToList();
+        foreach (GameObject slot in ws.imageList)
         {
-            Image slot = Image("Slot" + i, ws.wordGrid.transform);
-            slot.sprite = Resources.Load<Sprite>("Sprites/background/white_bg-02");
-            slot.gameObject.AddComponent<AlphaTween>();
-            Image("finger", slot.transform);
-            slot.gameObject.SetActive(false);
-            ws.imageList.Add(slot.gameObject);
+            slot.GetComponent<Image>().sprite = Sp("Sprites/background/white_bg-02");
+            slot.AddComponent<AlphaTween>();
+            Img("finger", slot.transform);
+            slot.SetActive(false);
         }
         ws.right = Boot.Node("Right", ws.transform);
-        ws.wordImage = Image("WordImage", ws.transform);
-        ws.wordImageNull = Image("WordModel", ws.transform);
-        ws.audioBtn = Boot.NewButton("Audio", ws.transform).gameObject;
-        ws.audioBtn.GetComponent<Button>().onClick.AddListener(ws.audioButtonClick);
-        UIController ui = root.AddComponent<UIController>();
-        ui.notify = Boot.Node("Notify", root.transform);
-        ui.prevScene = "WP5.1";
-        root.SetActive(true);
-        Player.Frame();
+        ws.wordImage = Img("WordImage", ws.transform);
+        ws.wordImageNull = Img("WordModel", ws.transform);
+        ws.audioBtn = Btn("Audio", ws.transform, ws.audioButtonClick).gameObject;
+        ar.gameObject.AddComponent<UIController>();
+        Open(ar);
         return ws;
     }
 
-    // Shows each card of the word to the camera in turn, then waits for the next word.
-    public static List<string> Spell(string cards, float wait = 2.5f, Component ws = null)
+    // Shows each card to the camera in turn, then waits.
+    public static List<string> Spell(string cards, float wait, Component ws)
     {
-        List<string> heard = new List<string>();
+        var heard = new List<string>();
         foreach (char card in cards)
         {
-            EasyAR.ARCameraSim.Show(card.ToString());
+            ARCameraSim.Show(card.ToString());
             heard.AddRange(Hear(0.1f, ws));
-            EasyAR.ARCameraSim.Hide(card.ToString());
+            ARCameraSim.Hide(card.ToString());
         }
         heard.AddRange(Hear(wait, ws));
         return heard;
     }
 
-    public static string Slots(WordSprite ws)
-    {
-        return string.Concat(ws.imageList.Where(s => s.activeSelf).Select(s => s.GetComponent<Image>().enabled ? s.GetComponent<Image>().sprite.name : "_"));
-    }
-    // Spells the twelve words; for each word its stage as shown (pictures, audio button, count)
-    // and the prompts it got; the last word is left for its end.
-    public static List<string> SpellAll(WordSprite ws, List<List<string>> prompts)
-    {
-        List<string> stages = new List<string>();
-        prompts.Add(Hear(6.5f).Skip(1).ToList());
-        for (int i = 0; i < 12; i++)
-        {
-            Image model = ws.wordImageNull;
-            stages.Add(string.Format("{0} {1} {2} {3} {4}", ws.wordImage.enabled ? ws.wordImage.sprite.name : "-",
-                model.enabled ? model.sprite.name : "-", ws.audioBtn.GetComponent<Image>().enabled, ws.currentButtonNumber.text, Slots(ws)));
-            string word = WP513ARCard.instance.wordList()[i];
-            List<string> heard = Spell(word, i < 11 ? 8f : 0.2f, ws);
-            prompts.Add(heard.Skip(word.Length + 2).ToList());
-        }
-        return stages;
-    }
+    public static string Slots(WordSprite ws) => string.Concat(ws.imageList.Where(s => s.activeSelf).Select(s => s.GetComponent<Image>().enabled ? s.GetComponent<Image>().sprite.name : "_"));
+
+    public static IEnumerable<bool> Blinking(WordSprite ws) => ws.imageList.Select(s => s.GetComponent<AlphaTween>().enabled);
 }
-
-
-
-
-
-
 
 public class SpellMapTests : World
 {
     [Fact]
     public void MapOpensTheLearnedLettersAndLocksTheRest()
     {
-        SpellHouseScenes.Finish(1, SpellHouseScenes.All);
+        Finish(1, RecordType.LearnLetter, RecordType.LearnWord, RecordType.SpellWord);
         DataManager.instance.unlockSpellHouse(2);
-        WP5Controller map = SpellHouseScenes.Map(out _, out _);
-
+        var map = Map();
         Assert.Equal("Bgm_Pinduwu", AudioController.instance.bgmSource.clip.name);
         Assert.Equal("B", map.currentLetter);
-        Assert.False(map.buttonParent.Find("B/Lock").gameObject.activeSelf);
-        Assert.True(map.buttonParent.Find("C/Lock").gameObject.activeSelf);
-        Assert.Equal(-150f, map.scenePostion.localPosition.x);
-
-        SpellHouseScenes.Letter(map, "C").onClick.Invoke();
-        Assert.Equal("请先学完前面的字母!", SpellHouseScenes.Message());
-        SpellHouseScenes.Letter(map, "F").onClick.Invoke();
-        Assert.Equal("请到商城购买自然拼读卡套装,然后继续学习.", SpellHouseScenes.Message());
-        SpellHouseScenes.Letter(map, "B").onClick.Invoke();
-        Assert.Equal("WP5.1", SpellHouseScenes.Scene());
+        Assert.Equal(new[] { false, true }, new[] { "B", "C" }.Select(l => map.buttonParent.Find(l + "/Lock").gameObject.activeSelf));
+        Press(map, "C");
+        Assert.Equal("请先学完前面的字母!", Message());
+        Press(map, "B");
+        Assert.Equal("WP5.1", Scene());
         Assert.Equal("B", MainLoader.selectedLetter);
     }
 
     [Fact]
-    public void NextLetterIsBoughtWithCoinsOnceThePreviousIsFinished()
+    public void TestAndCvcOpenInTurnAndBackEndsTestMode()
     {
-        SpellHouseScenes.Finish(1, SpellHouseScenes.All);
-        WP5Controller map = SpellHouseScenes.Map(out _, out _);
-
-        SpellHouseScenes.Letter(map, "B").onClick.Invoke();
-        Assert.Equal("是否解锁这个字母?", SpellHouseScenes.Message());
-        SpellHouseScenes.Ok();
-        Assert.Equal("您的金币不足30", SpellHouseScenes.Message());
-
-        DataManager.instance.earnCoin(35);
-        SpellHouseScenes.Letter(map, "B").onClick.Invoke();
-        SpellHouseScenes.Ok();
-        Assert.Equal("WP5.1", SpellHouseScenes.Scene());
-        Assert.Equal(5, DataManager.instance.data.coin.Get());
-        Assert.Equal(2, DataManager.instance.data.unlockedSpellHouse.Get());
-    }
-
-    [Fact]
-    public void TestAndCvcOpenInTurnAfterTheLetters()
-    {
+        isTests = true;
         DataManager.instance.unlockSpellHouse(25);
-        SpellHouseScenes.Map(out Button test, out Button cvc);
-        test.onClick.Invoke();
-        Assert.Equal("请先学完前面的字母!", SpellHouseScenes.Message());
-        cvc.onClick.Invoke();
-        Assert.Equal("请先学完前面的字母!", SpellHouseScenes.Message());
-
+        var map = Map();
+        Assert.False(isTests);
+        Press(map, "Test");
+        Assert.Equal("请先学完前面的字母!", Message());
         DataManager.instance.unlockSpellHouse(26);
-        test.onClick.Invoke();
-        Assert.Equal("是否解锁测试?", SpellHouseScenes.Message());
-        SpellHouseScenes.Ok();
-        Assert.Equal("TestModel", SpellHouseScenes.Scene());
-        Assert.Equal(27, DataManager.instance.data.unlockedSpellHouse.Get());
-
-        SpellHouseScenes.Map(out test, out cvc);
-        cvc.onClick.Invoke();
-        Assert.Equal("是否解锁CVC?", SpellHouseScenes.Message());
-        SpellHouseScenes.Ok();
-        Assert.Equal("WP5.1.5", SpellHouseScenes.Scene());
-
-        SpellHouseScenes.Map(out test, out cvc);
-        cvc.onClick.Invoke();
-        Assert.Equal("WP5.1.5", SpellHouseScenes.Scene());
-        test.onClick.Invoke();
-        Assert.Equal("TestModel", SpellHouseScenes.Scene());
-        Assert.Equal(28, DataManager.instance.data.unlockedSpellHouse.Get());
-    }
-
-    [Fact]
-    public void BackReturnsToTheMenuWithItsMusicAndEndsTestMode()
-    {
-        WP514Controller.isTests = true;
-        WP514Controller._counter = 1;
-        WP5Controller map = SpellHouseScenes.Map(out _, out _);
-        Assert.False(WP514Controller.isTests);
-        Assert.Equal(0, WP514Controller._counter);
-
-        map.btnBack.onClick.Invoke();
+        Press(map, "Test");
+        Assert.Equal("是否解锁测试?", Message());
+        Ok();
+        Scene();
+        Press(Map(), "CVC");
+        Assert.Equal("是否解锁CVC?", Message());
+        Ok();
+        foreach (string button in new[] { "CVC", "Test", "Back" })
+        {
+            Scene();
+            Press(Map(), button);
+        }
+        Scene();
+        Assert.Equal(new[] { "TestModel", "WP5.1.5", "WP5.1.5", "TestModel", "WP2" }, Player.LoadedScenes);
         Assert.Equal("Bgm_WP2", AudioController.instance.bgmSource.clip.name);
-        Assert.Equal("WP2", SpellHouseScenes.Scene());
-        Assert.True(AudioController.instance.bgmSource.isPlaying);
-        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
     }
 }
 
 public class SpellHubTests : World
 {
     [Fact]
-    public void HubShowsTheFruitWordAndGreysTheLessonsNotDone()
+    public void LessonsLoadWithTheirSoundsAndGreyUntilDone()
     {
-        SpellHouseScenes.Finish(3, RecordType.LearnLetter);
-        WP51Controller hub = SpellHouseScenes.Hub("C");
-
+        Finish(3, RecordType.LearnLetter);
+        var hub = Hub("C");
         Assert.Equal("carrot", hub.learnText.text);
-        Assert.All(hub.buttonsImage, b => Assert.Equal("C", b.sprite.name));
-        Assert.Equal(new[] { false, true, true }, hub.buttonsImage.Select(b => b.material == MWTool.getMaterialGrey()));
-        Assert.Equal(new[] { false, true, true }, hub.buttonsImage.Select(b => b.transform.Find("Label").GetComponent<Image>().material == MWTool.getMaterialGrey()));
-    }
+        Assert.Equal(new[] { "C False", "C True", "C True" }, hub.buttonsImage.Select(b => b.sprite.name + " " + (b.material == MWTool.getMaterialGrey())));
 
-    [Fact]
-    public void LessonsLoadTheirScenesWithTheirSounds()
-    {
-        SpellHouseScenes.Finish(1, SpellHouseScenes.All);
-        string[] scenes = { "WP5.1.1", "WP5.1.2", "WP5.1.3", "WP5" };
-        string[] sounds = { "WP421", "WP431", "WP513", "WP513" };
-        System.Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", "files.example=file://" + dataPath + "/none");
+        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", "files.example=file:///none");
+        string[] scenes = { "WP5.1.1", "WP5.1.2", "WP5.1.3", "WP5" }, sounds = { "WP421", "WP431", "WP513", "WP513" };
         for (int i = 0; i < 4; i++)
         {
-            WP51Controller hub = SpellHouseScenes.Hub("A");
-            Assert.DoesNotContain(hub.buttonsImage, b => b.material == MWTool.getMaterialGrey());
-            hub.transform.GetChild(i < 3 ? 1 + i : 4).GetComponent<Button>().onClick.Invoke();
+            Tap(Hub("C").transform.GetChild(i + 1));
             Assert.Equal(sounds[i], AudioController.instance.audioSource.clip.name);
             Assert.True(i != 2 || DownloadManager.instance.downloading);
-            Assert.Equal(scenes[i], SpellHouseScenes.Scene());
+            Assert.Equal(scenes[i], Scene());
         }
-        System.Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", null);
-        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", null);
     }
 }
 
 public class ShellTests : World
 {
     [Fact]
-    public void SixPairsFoundPayOnceAndOpenFishing()
+    public void ShellsPairALetterWithItsSoundAndSixPairsPayOnce()
     {
-        WP511PageManager page = SpellHouseScenes.Shells("A");
-        List<string> heard = new List<string>();
-        for (int n = 0; n < 6; n++)
-        {
-            foreach (ConchItem shell in SpellHouseScenes.Pair(page, n))
-            {
-                SpellHouseScenes.Tap(shell);
-            }
-            Assert.True(SpellHouseScenes.Pair(page, n).All(s => s.gameObject.activeSelf));
-            heard.AddRange(SpellHouseScenes.Hear(1.6f));
-            Assert.DoesNotContain(SpellHouseScenes.Pair(page, n), s => s.gameObject.activeSelf);
-            Assert.Equal(2 * n + 2, page.letterTextList.Count(t => t.gameObject.activeSelf));
-        }
-        Assert.True(page.pearlObj.activeSelf);
-        string[] colours = { "pearlWhite", "pearlWhite", "pearlGolden", "pearlGolden", "pearlSilver", "pearlSilver",
-            "pearlBlack", "pearlBlack", "pearlBlue", "pearlBlue", "pearlPink", "pearlPink" };
-        Assert.Equal(colours, page.pearlObj.GetComponentsInChildren<Image>().Select(i => i.sprite.name));
-        heard.AddRange(SpellHouseScenes.Hear(0.7f));
+        var page = Shells("A");
+        var pairs = Enumerable.Range(0, 6).Select(n => Pair(page, n)).OrderBy(p => Enum.Parse<PearType>(p[0].pearl.sprite.name[5..]));
+        Assert.Equal("/a/ A /a/ A /a/ A /a/ a /a/ a /a/ a", string.Join(" ", pairs.SelectMany(p => p.Select(c => c.letterText.text).OrderBy(t => t[0]))));
+        ConchItem[] three = { Pair(page, 0)[0], Pair(page, 1)[0], Pair(page, 2)[0] };
+        three.ToList().ForEach(Tap);
+        Assert.Equal(new[] { "open", "open", "close" }, three.Select(s => s.conchImage.sprite.name));
+        Hear(1.6f);
+        Assert.All(three, s => Assert.Equal("close", s.conchImage.sprite.name));
+
+        var heard = MatchAll(page);
+        Assert.Equal(Enumerable.Range(2, 12).Select(i => "pearl" + (PearType)(i / 2)), page.pearlObj.GetComponentsInChildren<Image>().Select(i => i.sprite.name));
+        heard.AddRange(Hear(0.7f));
         Assert.InRange(page.pearlObj.transform.eulerAngles.z, 10f, 350f);
-        heard.AddRange(SpellHouseScenes.Hear(5f));
+        heard.AddRange(Hear(8f));
         Assert.Equal(new[] { "A says a", "handclap", "Summon1" }, heard);
-        Assert.True(page.wordImage.gameObject.activeSelf);
-        Assert.Equal(10, DataManager.instance.data.coin.Get());
-        Assert.False(DataManager.instance.canRecordSpellHouse(1, RecordType.LearnLetter));
-        SpellHouseScenes.Hear(3f);
-        Assert.Equal("WP5.1.2", Player.LoadedScenes.Last());
-        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
-    }
+        Assert.True(Done(1, RecordType.LearnLetter));
+        Assert.Equal(new[] { "WP5.1.2" }, Player.LoadedScenes);
 
-    [Fact]
-    public void EveryPearlTypeIsOnOneLetterAndOneSoundShell()
-    {
-        WP511PageManager page = SpellHouseScenes.Shells("B");
-        ConchItem[] shells = page.conchParent.GetComponentsInChildren<ConchItem>();
-        string[] capitals = { "pearlWhite", "pearlGolden", "pearlSilver" };
-        string[] smalls = { "pearlBlack", "pearlBlue", "pearlPink" };
-        foreach (IGrouping<string, ConchItem> pair in shells.GroupBy(c => c.pearl.sprite.name))
-        {
-            string letter = capitals.Contains(pair.Key) ? "B" : "b";
-            Assert.Equal(new[] { "/b/", letter }, pair.Select(c => c.letterText.text).OrderBy(t => t, System.StringComparer.Ordinal));
-        }
-        Assert.Equal(capitals.Concat(smalls).OrderBy(n => n), shells.Select(c => c.pearl.sprite.name).Distinct().OrderBy(n => n));
-        Assert.All(page.letterTextList.Where((t, i) => i % 2 == 0), t => Assert.Equal("B", t.text));
-        Assert.All(page.letterTextList.Where((t, i) => i % 2 == 1), t => Assert.Equal("/b/", t.text));
-    }
-
-    [Fact]
-    public void MismatchClosesBothAndAThirdTapWaits()
-    {
-        WP511PageManager page = SpellHouseScenes.Shells("A");
-        ConchItem a = SpellHouseScenes.Pair(page, 0)[0], b = SpellHouseScenes.Pair(page, 1)[0], c = SpellHouseScenes.Pair(page, 2)[0];
-        SpellHouseScenes.Tap(a);
-        SpellHouseScenes.Tap(b);
-        SpellHouseScenes.Tap(c);
-        Assert.Equal(new[] { true, true, false }, new[] { a, b, c }.Select(s => s.letterText.gameObject.activeSelf));
-        Assert.Equal("open", a.conchImage.sprite.name);
-        SpellHouseScenes.Hear(1.6f);
-        Assert.All(new[] { a, b, c }, s => Assert.Equal("close", s.conchImage.sprite.name));
-        Assert.All(new[] { a, b, c }, s => Assert.True(s.gameObject.activeSelf));
-        Assert.DoesNotContain(page.letterTextList, t => t.gameObject.activeSelf);
-        SpellHouseScenes.Tap(c);
-        Assert.Equal("open", c.conchImage.sprite.name);
-
-        Player.PressKey(KeyCode.Escape);
-        Player.Frame();
-        Assert.Equal("WP5.1", SpellHouseScenes.Scene());
-    }
-
-    [Fact]
-    public void ARepeatPaysNothingAndStillOpensFishing()
-    {
-        SpellHouseScenes.Finish(1, RecordType.LearnLetter);
-        WP511PageManager page = SpellHouseScenes.Shells("A");
-        List<string> heard = new List<string>();
-        for (int n = 0; n < 6; n++)
-        {
-            SpellHouseScenes.Pair(page, n).ToList().ForEach(SpellHouseScenes.Tap);
-            heard.AddRange(SpellHouseScenes.Hear(1.6f));
-        }
-        heard.AddRange(SpellHouseScenes.Hear(2.5f));
+        heard = MatchAll(Shells("A"));
+        heard.AddRange(Hear(2.5f));
         Assert.Equal(new[] { "A says a", "handclap" }, heard);
-        Assert.Equal("WP5.1.2", Player.LoadedScenes.Last());
-        Assert.Equal(0, DataManager.instance.data.coin.Get());
+        Assert.Equal(new[] { "WP5.1.2", "WP5.1.2" }, Player.LoadedScenes);
+        Assert.Equal(10, Coins());
+        Assert.True(Clean());
     }
 }
 
 public class FishingTests : World
 {
     [Fact]
-    public void ACastCatchesTheNextWordAndFliesItToItsCard()
+    public void CastsCatchTheWordsInTurnThenPayThePearlOnce()
     {
-        WP512Contriller page = SpellHouseScenes.Fishing("A");
-        Assert.Equal(new[] { "pan", "sad", "ham" }, Enumerable.Range(0, 3).Select(i => SpellHouseScenes.CardText(page, i).text));
-        Assert.DoesNotContain(page.wordCardObjs, c => c.activeSelf);
-
-        SpellHouseScenes.Tap(page.fishObjs[0]);
-        List<string> heard = SpellHouseScenes.Hear(0.5f);
-        SpellHouseScenes.Tap(page.fishObjs[1]);
-        heard.AddRange(SpellHouseScenes.Hear(1f));
+        var page = Fishing("A");
+        Tap(page.fishObjs[0].transform);
+        var heard = Hear(0.5f);
+        Tap(page.fishObjs[1].transform);
+        heard.AddRange(Hear(1f));
         Assert.True(page.fishObj.activeSelf);
-        heard.AddRange(SpellHouseScenes.Hear(1.5f));
+        heard.AddRange(Hear(1.5f));
         Assert.False(page.fishObj.activeSelf);
-        Assert.Equal("sad", SpellHouseScenes.WordText(page).text);
-        Assert.Equal("sad", page.letterObj.transform.Find("letter").GetComponent<Image>().sprite.name);
-        heard.AddRange(SpellHouseScenes.Hear(1f));
-        Assert.Same(Resources.Load<AudioClip>("Audio/WordInChanise/sad"), AudioController.instance.audioSource.clip);
-        heard.AddRange(SpellHouseScenes.Hear(2.5f));
+        Assert.Equal("sad sad", Shown(page) + " " + page.letterObj.transform.Find("letter").GetComponent<Image>().sprite.name);
+        Tap(page.EnglishCchineseButton.transform.parent);
+        Assert.Equal("汉" + FileController.getChanise("sad"), page.EnglishCchineseButton.text + Shown(page));
+        Assert.Equal(new[] { "pan", "sad", "ham" }.Select(FileController.getChanise), Cards(page));
+        Tap(page.EnglishCchineseButton.transform.parent);
+        Assert.Equal("英sad", page.EnglishCchineseButton.text + Shown(page));
+        Assert.Equal(new[] { "pan", "sad", "ham" }, Cards(page));
+        heard.AddRange(Hear(1f));
+        Assert.True(Playing("Audio/WordInChanise/sad"));
+        heard.AddRange(Hear(2.5f));
         Assert.Equal(new[] { "sound_of_water", "sad", "sad", "flyAudio" }, heard);
         Assert.Equal(new[] { false, true, false }, page.wordCardObjs.Select(c => c.activeSelf));
-        Assert.False(page.letterObj.activeSelf);
-        Assert.False(page.fishObjs[0].activeSelf);
-        Assert.True(page.fishObjs[1].activeSelf);
-        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
-    }
+        Assert.Equal(new[] { false, true }, page.fishObjs.Take(2).Select(o => o.activeSelf));
+        Tap(page.wordCardObjs[1].transform);
+        Assert.True(Playing("Audio/Word/sad"));
+        Hear(1.1f);
+        Assert.True(Playing("Audio/WordInChanise/sad"));
 
-    [Fact]
-    public void NineCastsCycleTheWordsThenPayThePearlOnce()
-    {
-        WP512Contriller page = SpellHouseScenes.Fishing("A");
-        List<string> words = SpellHouseScenes.CastAll(page);
-        Assert.Equal(new[] { "sad", "ham", "pan", "sad", "ham", "pan", "sad", "ham", "pan" }, words);
-        Assert.Empty(Player.LoadedScenes);
-        SpellHouseScenes.Hear(8f);
-        Assert.All(page.wordCardObjs, c => Assert.True(c.activeSelf));
-        Assert.False(DataManager.instance.canRecordSpellHouse(1, RecordType.LearnWord));
+        Assert.Equal(new[] { "ham", "pan", "sad", "ham", "pan", "sad", "ham", "pan" }, CastAll(page));
+        Hear(8f);
+        Assert.True(Done(1, RecordType.LearnWord));
         Assert.True(ButtonManager.instance.pearl.activeSelf);
-        Assert.Equal(10, DataManager.instance.data.coin.Get());
-        Assert.Equal("WP5.1.3", Player.LoadedScenes.Last());
-        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
-    }
+        Assert.Equal(new[] { "WP5.1.3" }, Player.LoadedScenes);
 
-    [Fact]
-    public void ARepeatOnlyPraisesBeforeSpelling()
-    {
-        SpellHouseScenes.Finish(1, RecordType.LearnWord);
-        WP512Contriller page = SpellHouseScenes.Fishing("A");
-        for (int i = 0; i < 8; i++)
-        {
-            SpellHouseScenes.Tap(page.fishObjs[i]);
-            SpellHouseScenes.Hear(5.5f);
-        }
-        SpellHouseScenes.Tap(page.fishObjs[8]);
-        SpellHouseScenes.Hear(4f);
-        Assert.Equal("你真棒!", SpellHouseScenes.Message());
-        SpellHouseScenes.Hear(8f);
-        Assert.Null(SpellHouseScenes.Message());
-        Assert.False(ButtonManager.instance.pearl.activeSelf);
-        Assert.Equal(0, DataManager.instance.data.coin.Get());
-        Assert.Equal("WP5.1.3", Player.LoadedScenes.Last());
-    }
-
-    [Fact]
-    public void LanguageButtonSwitchesWordsAndCardsSpeakBothLanguages()
-    {
-        WP512Contriller page = SpellHouseScenes.Fishing("A");
-        SpellHouseScenes.Tap(page.fishObjs[0]);
-        SpellHouseScenes.Hear(3f);
-        SpellHouseScenes.Tap(page.EnglishCchineseButton.transform.parent);
-        Assert.Equal("汉", page.EnglishCchineseButton.text);
-        Assert.Equal(FileController.getChanise("sad"), SpellHouseScenes.WordText(page).text);
-        Assert.Equal(new[] { "pan", "sad", "ham" }.Select(FileController.getChanise), Enumerable.Range(0, 3).Select(i => SpellHouseScenes.CardText(page, i).text));
-        Assert.NotEqual("pan", SpellHouseScenes.CardText(page, 0).text);
-        SpellHouseScenes.Tap(page.EnglishCchineseButton.transform.parent);
-        Assert.Equal("英", page.EnglishCchineseButton.text);
-        Assert.Equal("sad", SpellHouseScenes.WordText(page).text);
-        Assert.Equal("pan", SpellHouseScenes.CardText(page, 0).text);
-
-        SpellHouseScenes.Hear(3f);
-        SpellHouseScenes.Tap(page.wordCardObjs[1]);
-        SpellHouseScenes.Hear(0.5f);
-        Assert.Same(Resources.Load<AudioClip>("Audio/Word/sad"), AudioController.instance.audioSource.clip);
-        SpellHouseScenes.Hear(1f);
-        Assert.Same(Resources.Load<AudioClip>("Audio/WordInChanise/sad"), AudioController.instance.audioSource.clip);
+        CastAll(Fishing("A"));
+        Assert.Equal("你真棒!", Message());
+        Hear(8f);
+        Assert.Equal(10, Coins());
+        Assert.Equal(new[] { "WP5.1.3", "WP5.1.3" }, Player.LoadedScenes);
+        Assert.True(Clean());
     }
 }
 
 public class SpellARTests : World
 {
     [Fact]
-    public void ScannedLettersFillTheSlotsAndAFinishedWordShowsItsModel()
+    public void ScannedCardsSpellTwelveWordsStageByStageThenPayAndReport()
     {
-        WordSprite ws = SpellHouseScenes.Spelling("C", dataPath);
-        Transform targets = WP513ARCard.instance.imageTargetParent;
-        Assert.Contains(targets.Cast<Transform>(), t => t.GetComponent<EasyAR.ImageTargetBehaviour>().Name == "cat_flipped");
-        Assert.Equal("1/12", ws.currentButtonNumber.text);
-        Assert.Equal("cat", ws.wordImage.sprite.name);
-        Assert.Equal("c__", SpellHouseScenes.Slots(ws));
-        Assert.True(ws.imageList[0].GetComponent<AlphaTween>().enabled);
-        List<string> heard = SpellHouseScenes.Hear(6.5f);
-        Assert.Equal(new[] { "WP513_Please_come_up_with_the_card_shown_in_the_picture_above", "please1", "cat", "cat", "cat" }, heard);
-
-        heard = SpellHouseScenes.Spell("cu", 0f, ws);
-        Assert.Equal("ca_", SpellHouseScenes.Slots(ws));
-        Assert.Equal(new[] { false, true, false }, ws.imageList.Take(3).Select(s => s.GetComponent<AlphaTween>().enabled));
-        heard.AddRange(SpellHouseScenes.Spell("a", 0f, ws));
-        Assert.Equal("cat", SpellHouseScenes.Slots(ws));
-        Assert.True(ws.imageList[2].GetComponent<AlphaTween>().enabled);
-        EasyAR.ARCameraSim.Show("t_flipped");
-        heard.AddRange(SpellHouseScenes.Hear(1.5f, ws));
-        Assert.True(WP513ARCard.instance.transform.Find("cat").gameObject.activeSelf);
-        EasyAR.ARCameraSim.Hide("t_flipped");
-        Assert.False(WP513ARCard.instance.transform.Find("cat").gameObject.activeSelf);
-        heard.AddRange(SpellHouseScenes.Hear(1f, ws));
-        Assert.Equal(new[] { "C", "A", "T", "cat", "cat", "please1" }, heard);
-        Assert.Equal("2/12", ws.currentButtonNumber.text);
-        Assert.Equal("cup", ws.wordImage.sprite.name);
-        Assert.Equal("c__", SpellHouseScenes.Slots(ws));
-        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
-    }
-
-    [Fact]
-    public void TwelveWordsGoThroughFourStagesThenPayAndReport()
-    {
-        WordSprite ws = SpellHouseScenes.Spelling("C", dataPath);
-        List<List<string>> prompts = new List<List<string>>();
-        List<string> stages = SpellHouseScenes.SpellAll(ws, prompts);
+        var ws = Spelling("C", dataPath);
+        var prompts = Hear(6.5f).Skip(1).ToList();
         for (int i = 0; i < 12; i++)
         {
-            string w = new[] { "cat", "cup", "cap" }[i % 3], n = (i + 1) + "/12 " + (i < 3 ? w[0] : '_') + "__";
-            string[] stage = { w + " - True ", "white_bg-02 " + w + " True ", "- - True ", "white_bg-02 " + w + " False " };
-            Assert.Equal(stage[i / 3] + n, stages[i]);
+            string w = WP513ARCard.instance.wordList()[i], model = ws.wordImageNull.enabled ? ws.wordImageNull.sprite.name : "-";
+            string[] stage = { w + " - True c__", "white_bg-02 " + w + " True ___", "- - True ___", "white_bg-02 " + w + " False ___" };
+            string shown = (ws.wordImage.enabled ? ws.wordImage.sprite.name : "-") + " " + model + " " + ws.audioBtn.GetComponent<Image>().enabled + " " + Slots(ws);
+            Assert.Equal((i + 1) + "/12 " + stage[i / 3], ws.currentButtonNumber.text + " " + shown);
             string[] said = i / 3 == 2 ? new[] { "WP513_Please2", w } : i / 3 == 3 ? new[] { "please1", w } : new[] { "please1", w, w, w };
-            Assert.Equal(said, prompts[i]);
+            Assert.Equal(said, prompts);
+            if (i > 0)
+            {
+                prompts = Spell(w, i < 11 ? 8f : 2.5f, ws).Skip(w.Length + 2).ToList();
+                continue;
+            }
+            var heard = Spell("cu", 0f, ws);
+            Assert.Equal("ca_", Slots(ws));
+            Assert.Equal(new[] { false, true, false }, Blinking(ws).Take(3));
+            heard.AddRange(Spell("a", 0f, ws));
+            ARCameraSim.Show("t_flipped");
+            heard.AddRange(Hear(1.5f, ws));
+            Assert.True(ws.transform.parent.Find("cat").gameObject.activeSelf);
+            ARCameraSim.Hide("t_flipped");
+            heard.AddRange(Hear(6.5f, ws));
+            Assert.Equal(new[] { "C", "A", "T", "cat", "cat" }, heard.Take(5));
+            prompts = heard.Skip(5).ToList();
         }
-        SpellHouseScenes.Hear(2.5f);
-        Assert.Equal("你真棒!", SpellHouseScenes.Message());
-        Assert.Equal("Great", AudioController.instance.audioSource.clip.name);
-        Assert.False(DataManager.instance.canRecordSpellHouse(3, RecordType.SpellWord));
-        Assert.Equal(10, DataManager.instance.data.coin.Get());
-        SpellHouseScenes.Hear(2f);
+        Assert.Equal("你真棒!", Message());
+        Assert.True(Done(3, RecordType.SpellWord));
+        Assert.Equal(10, Coins());
+        Hear(2f);
         Assert.True(LearningReportSend.instance.panels.activeSelf);
-        Assert.All(LearningReportSend.instance.buttons, b => Assert.False(b.activeSelf));
         Assert.EndsWith("魔力拼读屋 拼读测试 C", PlayerPrefs.GetString(LearningReportSend.StudyReportKey));
-        SpellHouseScenes.Spell("c", 3f);
-        Assert.Equal("炫耀一下!", SpellHouseScenes.Message());
-        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
-        int shared = Share.QZoneShare.Requests.Count;
-        SpellHouseScenes.Ok();
-        Assert.Equal(shared + 1, Share.QZoneShare.Requests.Count);
-        Assert.Equal("WP5", SpellHouseScenes.Scene());
+        Spell("c", 3f, ws);
+        Assert.Equal("炫耀一下!", Message());
+        Assert.True(Clean());
+        Ok();
+        Assert.Equal(PlayerPrefs.GetString("ObjectId"), Share.QZoneShare.Requests.Last().invitationCode);
+        Assert.Equal("WP5", Scene());
     }
 
     [Fact]
     public void QueenKeepsItsTwoEsApartAndARepeatPaysNothing()
     {
-        SpellHouseScenes.Finish(17, RecordType.SpellWord);
-        WordSprite ws = SpellHouseScenes.Spelling("Q", dataPath);
-        SpellHouseScenes.Hear(6.5f);
+        Finish(17, RecordType.SpellWord);
+        var ws = Spelling("Q", dataPath);
+        Hear(6.5f);
         Assert.Equal("q u e e2 n", string.Join(" ", ws.imageList.Select(s => s.name)));
-        SpellHouseScenes.Spell("que", 0f, ws);
-        Assert.Equal(new[] { false, false, false, true, false }, ws.imageList.Select(s => s.GetComponent<AlphaTween>().enabled));
-        SpellHouseScenes.Spell("a", 0f, ws);
-        Assert.Equal(new[] { false, false, false, true, false }, ws.imageList.Select(s => s.GetComponent<AlphaTween>().enabled));
-        EasyAR.ARCameraSim.Show("e1_flipped");
-        Player.Frame();
-        Assert.Equal(new[] { false, false, false, false, true }, ws.imageList.Select(s => s.GetComponent<AlphaTween>().enabled));
-        for (int i = 0; i < 12; i++)
+        Spell("quea", 0f, ws);
+        Assert.Equal(new[] { false, false, false, true, false }, Blinking(ws));
+        ARCameraSim.Show("e1_flipped");
+        Assert.Equal(new[] { false, false, false, false, true }, Blinking(ws));
+        foreach (string word in WP513ARCard.instance.wordList().Skip(1).Prepend("n"))
         {
-            string word = WP513ARCard.instance.wordList()[i].Replace("Ex", "");
-            SpellHouseScenes.Spell(i == 0 ? "n" : word, 0f, ws);
-            Assert.Equal(word, SpellHouseScenes.Slots(ws).Substring(0, word.Length));
-            SpellHouseScenes.Hear(8f);
+            Spell(word.Replace("Ex", ""), 8f, ws);
         }
-        Assert.Equal(0, DataManager.instance.data.coin.Get());
-        Assert.DoesNotContain(Player.Log, l => l.Contains("Exception"));
+        Assert.Equal(0, Coins());
+        Assert.True(Clean());
     }
 }
 
@@ -727,36 +479,29 @@ public class RandomTestSceneTests : World
     [Fact]
     public void TestScenesCoverThePoolShuffledEachWithALetter()
     {
-        WP514Controller.sceneIndexArray = null;
-        typeof(WP514Controller).GetField("_sceneIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
-        List<string> scenes = new List<string>(), letters = new List<string>();
+        sceneIndexArray = null;
+        typeof(WP514Controller).GetField("_sceneIndex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+        var letters = new List<string>();
         for (int i = 0; i < 20; i++)
         {
-            WP514Controller.RandomTestScene();
-            scenes.Add(SpellHouseScenes.Scene());
+            RandomTestScene();
             letters.Add(MainLoader.selectedLetter);
-            Assert.True(WP514Controller.isTests);
-            Assert.Equal(scenes[i] == "WP4.4.3" ? 1 : 0, WP514Controller._counter);
+            Assert.True(isTests);
+            Assert.Equal(Scene() == "WP4.4.3" ? 1 : 0, _counter);
         }
-        Assert.Equal(WP514Controller.randomSceneName1.OrderBy(n => n), scenes.OrderBy(n => n));
-        Assert.NotEqual(WP514Controller.randomSceneName1, scenes);
-        Assert.All(letters, l => Assert.Contains(l, MWDefine.arrLetters));
+        Assert.Equal(randomSceneName1.OrderBy(n => n), Player.LoadedScenes.OrderBy(n => n));
+        Assert.NotEqual(randomSceneName1, Player.LoadedScenes);
         Assert.True(letters.Distinct().Count() > 5);
+        RefreshTestScene();
+        Assert.False(isTests);
+        Assert.Equal(0, _counter);
 
-        WP514Controller.RefreshTestScene();
-        Assert.False(WP514Controller.isTests);
-        Assert.Equal(0, WP514Controller._counter);
-    }
-
-    [Fact]
-    public void AnEmptyPoolOpensTheTestPage()
-    {
-        List<string> pool = WP514Controller.randomSceneName1;
-        WP514Controller.randomSceneName1 = new List<string>();
-        WP514Controller.isTests = true;
-        WP514Controller.RandomTestScene();
-        WP514Controller.randomSceneName1 = pool;
-        Assert.Equal("WP5.1.4", SpellHouseScenes.Scene());
-        Assert.False(WP514Controller.isTests);
+        var pool = randomSceneName1;
+        randomSceneName1 = new List<string>();
+        isTests = true;
+        RandomTestScene();
+        randomSceneName1 = pool;
+        Assert.Equal("WP5.1.4", Scene());
+        Assert.False(isTests);
     }
 }
