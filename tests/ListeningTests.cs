@@ -82,7 +82,7 @@ public static class ListeningScenes
             if (i < configs.Length && configs[i] != null) File.WriteAllText(Path.Combine(config, names[i] + ".json"), configs[i]);
             File.WriteAllBytes(Path.Combine(site, "pic" + (i + 1) + ".png"), new byte[1]);
         }
-        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", "files.example=file://" + site);
+        World.Hosts("files.example=file://" + site);
     }
 
     static GameObject Prefab(string name, string label, bool image, bool cell)
@@ -202,14 +202,8 @@ public class SongTests : World
     }
 }
 
-public class CartoonTests : World, IDisposable
+public class CartoonTests : World
 {
-    void IDisposable.Dispose()
-    {
-        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", null);
-        Dispose();
-    }
-
     [Fact]
     public void CartoonListShowsVideosAndPlaysChapters()
     {

@@ -13,6 +13,16 @@ using Xunit;
 // The scenes of the free scanner, its downloads and the slot machine.
 static class ScannerScenes
 {
+    // A local port nothing listens on.
+    public static int FreePort()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
     // WP9: the scanner, its card set (targets under "Targets") and the models named on the device.
     public static WP9UICtrl Scanner(string device, params string[] models)
     {
@@ -89,32 +99,6 @@ static class ScannerScenes
         {
             File.WriteAllText(Path.Combine(server, "AR/model", model + ".assetbundle"), "model");
         }
-    }
-}
-
-// Points hosts at this machine (UNITY_WWW_HOSTS) until disposed.
-sealed class ScannerHosts : IDisposable
-{
-    readonly string _before = Environment.GetEnvironmentVariable("UNITY_WWW_HOSTS");
-
-    // A local port nothing listens on.
-    public static int FreePort()
-    {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
-    public ScannerHosts(string map)
-    {
-        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", map);
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", _before);
     }
 }
 
@@ -213,34 +197,32 @@ public class DownloadTests : World
         string server = Path.Combine(dataPath, "server");
         List<string> models = ScannerScenes.Models();
         ScannerScenes.Serve(server, models.Where(m => m != "cat"));
-        using (new ScannerHosts("files.example=file://" + server))
-        {
-            WP2PageManager menu = Boot.BuildMainMenu();
-            GameObject panel = DownloadNotify.instance.panel;
-            menu.OnClickSYS();
-            Assert.True(DownloadManager.instance.downloading);
-            Assert.True(panel.activeSelf);
-            Player.Frame();
-            menu.OnClickSYS();
-            Player.Run(5f);
-            Assert.False(DownloadManager.instance.downloading);
-            Assert.False(panel.activeSelf);
-            Assert.Single(Player.Log, l => l.StartsWith("Model download failed: cat"));
-            Assert.False(File.Exists(Path.Combine(dataPath, "cat.assetbundle")));
+        Hosts("files.example=file://" + server);
+        WP2PageManager menu = Boot.BuildMainMenu();
+        GameObject panel = DownloadNotify.instance.panel;
+        menu.OnClickSYS();
+        Assert.True(DownloadManager.instance.downloading);
+        Assert.True(panel.activeSelf);
+        Player.Frame();
+        menu.OnClickSYS();
+        Player.Run(5f);
+        Assert.False(DownloadManager.instance.downloading);
+        Assert.False(panel.activeSelf);
+        Assert.Single(Player.Log, l => l.StartsWith("Model download failed: cat"));
+        Assert.False(File.Exists(Path.Combine(dataPath, "cat.assetbundle")));
 
-            ScannerScenes.Serve(server, new[] { "cat" });
-            Player.Log.Clear();
-            menu.OnClickSYS();
-            Player.Run(5f);
-            Assert.False(DownloadManager.instance.downloading);
-            Assert.All(models, m => Assert.True(File.Exists(Path.Combine(dataPath, m + ".assetbundle"))));
-            Assert.DoesNotContain(Player.Log, l => l.StartsWith("Model download failed"));
+        ScannerScenes.Serve(server, new[] { "cat" });
+        Player.Log.Clear();
+        menu.OnClickSYS();
+        Player.Run(5f);
+        Assert.False(DownloadManager.instance.downloading);
+        Assert.All(models, m => Assert.True(File.Exists(Path.Combine(dataPath, m + ".assetbundle"))));
+        Assert.DoesNotContain(Player.Log, l => l.StartsWith("Model download failed"));
 
-            Directory.Delete(server, true);
-            menu.OnClickSYS();
-            Player.Frame();
-            Assert.Equal("WP9", Player.LoadedScenes.Last());
-        }
+        Directory.Delete(server, true);
+        menu.OnClickSYS();
+        Player.Frame();
+        Assert.Equal("WP9", Player.LoadedScenes.Last());
     }
 
     [Fact]
@@ -249,21 +231,19 @@ public class DownloadTests : World
         string server = Path.Combine(dataPath, "server");
         Directory.CreateDirectory(server);
         File.WriteAllText(Path.Combine(server, "cell.png"), "picture");
-        using (new ScannerHosts("files.example=file://" + server))
-        {
-            Image image = Boot.Add<Image>("Cell");
-            Boot.Add<Text>("MovieName", image.transform);
-            VideoCell cell = image.gameObject.AddComponent<VideoCell>();
-            List<Chapter> urls = new List<Chapter> { new Chapter { url = "https://files.example/v1.mp4" } };
-            cell.InitCell(new VideoInfo { videoName = "ABC", imageUrl = "https://files.example/cell.png", urls = urls });
-            Player.Frame();
-            Assert.Equal("cell", image.sprite.name);
-            Assert.Equal("ABC", cell._text.text);
+        Hosts("files.example=file://" + server);
+        Image image = Boot.Add<Image>("Cell");
+        Boot.Add<Text>("MovieName", image.transform);
+        VideoCell cell = image.gameObject.AddComponent<VideoCell>();
+        List<Chapter> urls = new List<Chapter> { new Chapter { url = "https://files.example/v1.mp4" } };
+        cell.InitCell(new VideoInfo { videoName = "ABC", imageUrl = "https://files.example/cell.png", urls = urls });
+        Player.Frame();
+        Assert.Equal("cell", image.sprite.name);
+        Assert.Equal("ABC", cell._text.text);
 
-            cell.InitCell(new VideoInfo { videoName = "DEF", imageUrl = "https://files.example/none.png", urls = urls });
-            Player.Frame();
-            Assert.Contains(Player.Log, l => l.StartsWith("Image download failed: https://files.example/none.png"));
-        }
+        cell.InitCell(new VideoInfo { videoName = "DEF", imageUrl = "https://files.example/none.png", urls = urls });
+        Player.Frame();
+        Assert.Contains(Player.Log, l => l.StartsWith("Image download failed: https://files.example/none.png"));
     }
 }
 
@@ -391,9 +371,9 @@ public class SignUpTests : World
     [Fact]
     public void CodeComesBackAndRegistersThePhone()
     {
-        int port = ScannerHosts.FreePort();
+        int port = ScannerScenes.FreePort();
+        Hosts("auth.example=http://127.0.0.1:" + port);
         using (new AuthServer.SignUpServer(port))
-        using (new ScannerHosts("auth.example=http://127.0.0.1:" + port))
         {
             VerifyCode verify = Boot.Add<VerifyCode>("VerifyCode");
             Player.Frame();
@@ -411,14 +391,12 @@ public class SignUpTests : World
     [Fact]
     public void UnreachableServerIsLogged()
     {
-        using (new ScannerHosts("auth.example=http://127.0.0.1:" + ScannerHosts.FreePort()))
-        {
-            Boot.Add<VerifyCode>("VerifyCode");
-            Player.Frame();
-            Player.PressKey(KeyCode.S);
-            Player.Run(0.1f);
-            Assert.Contains("refused", Player.Log.Last());
-            Assert.DoesNotContain(Player.Log, l => l.StartsWith("VerifyCode: "));
-        }
+        Hosts("auth.example=http://127.0.0.1:" + ScannerScenes.FreePort());
+        Boot.Add<VerifyCode>("VerifyCode");
+        Player.Frame();
+        Player.PressKey(KeyCode.S);
+        Player.Run(0.1f);
+        Assert.Contains("refused", Player.Log.Last());
+        Assert.DoesNotContain(Player.Log, l => l.StartsWith("VerifyCode: "));
     }
 }

@@ -317,7 +317,7 @@ public class SpellHubTests : World
         Assert.Equal("carrot", hub.learnText.text);
         Assert.Equal(new[] { "C False", "C True", "C True" }, hub.buttonsImage.Select(b => b.sprite.name + " " + (b.material == MWTool.getMaterialGrey())));
 
-        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", "files.example=file:///none");
+        Hosts("files.example=file:///none");
         string[] scenes = { "WP5.1.1", "WP5.1.2", "WP5.1.3", "WP5" }, sounds = { "WP421", "WP431", "WP513", "WP513" };
         for (int i = 0; i < 4; i++)
         {
@@ -326,7 +326,6 @@ public class SpellHubTests : World
             Assert.True(i != 2 || DownloadManager.instance.downloading);
             Assert.Equal(scenes[i], Scene());
         }
-        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", null);
     }
 }
 

@@ -266,11 +266,10 @@ public class MainMenuTests : World
 
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         File.Delete(Path.Combine(dataPath, "apple.assetbundle"));
-        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", "files.example=file://" + dataPath + "/none");
+        Hosts("files.example=file://" + dataPath + "/none");
         menu.OnClickSYS();
         Assert.True(DownloadNotify.instance.panel.activeSelf);
         Player.Frame();
-        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", null);
         Assert.Empty(Player.LoadedScenes);
         Assert.Contains(Player.Log, line => line.StartsWith("Model download failed: apple"));
     }

@@ -28,8 +28,17 @@ public abstract class World : IDisposable
         Boot.Init();
     }
 
+    /// <summary>
+    /// Points hosts at this machine (UNITY_WWW_HOSTS) until the test ends.
+    /// </summary>
+    public static void Hosts(string map)
+    {
+        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", map);
+    }
+
     public void Dispose()
     {
+        Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", null);
         Player.Reset();
         Directory.Delete(dataPath, true);
     }
