@@ -36,7 +36,8 @@ public class AudioListScroll : MonoBehaviour
         playSong(UnityEngine.Random.Range(0, songUrls.Count));
     }
 
-    void playSong(int index)
+    // The song cells' taps pick their song here, so the repeat modes follow it.
+    public void playSong(int index)
     {
         _currentIndex = index;
         uAudio.uAudioPlayer_UI.instance.my_uAudioPlayer.PLAYURL(songUrls[index]);

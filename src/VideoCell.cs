@@ -61,5 +61,6 @@ public class VideoCell : MonoBehaviour {
 
     public void SetTextColor(Color color)
     {
+        _text.color = color;
     }
 }

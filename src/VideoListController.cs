@@ -21,6 +21,7 @@ public class VideoListController : MonoBehaviour
     public Text current_textual_description;
 
     private bool _isChaptereListShowed;
+    private int _shownTab;
     private VideoCell _currentCell = null;
     private float panelWidth = 1160;
 
@@ -61,14 +62,17 @@ public class VideoListController : MonoBehaviour
     private void onConfigLoad1(string configText)
     {
         InitList(configText, primaryVideoParent);
+        if (_shownTab == 0) onToggleClick(0);
     }
     private void onConfigLoad2(string configText)
     {
         InitList(configText, secondaryVideoParent);
+        if (_shownTab == 1) onToggleClick(1);
     }
     private void onConfigLoad3(string configText)
     {
         InitList(configText, seniorVideoParent);
+        if (_shownTab == 2) onToggleClick(2);
     }
     public void InitList(string configText, GameObject listParent)
     {
@@ -90,7 +94,7 @@ public class VideoListController : MonoBehaviour
             script._name = videoList[index].videoName;
             script.InitCell(videoList[index]);
             // The dictionary is shared by all three categories, so an id already loaded by another
-            // category keeps its first cell; chapter lookups by that id then reach that cell.
+            // category keeps its first cell.
             if (!dictVideo.ContainsKey(videoList[index].id))
             {
                 dictVideo.Add(videoList[index].id, script);
@@ -155,7 +159,7 @@ public class VideoListController : MonoBehaviour
     public void onChapterClick(int index)
     {
         // Needs a video picked first and index within that video's url list.
-        string movieUrl = dictVideo[_currentCell._id].Video.urls[index].url;
+        string movieUrl = _currentCell.Video.urls[index].url;
         Debug.Log(_currentCell._name + "  Chapter: " + index + "  url: " + MWTool.UrlEncode(movieUrl));
         playMedia(MWTool.UrlEncode(movieUrl));
     }
@@ -215,6 +219,7 @@ public class VideoListController : MonoBehaviour
     {
         // Each tab switch scrolls the list back to where it started.
         movieListParent.transform.localPosition = startPos;
+        _shownTab = index;
         switch (index)
         {
             case 0:
@@ -225,9 +230,8 @@ public class VideoListController : MonoBehaviour
                     StartCoroutine(ConfigManager.instance.loadConfig("https://files.example/AR/config/看动画经典动画.json", onConfigLoad1));
                     listInited[index] = true;
                 }
-                // The scroll content is sized from the category parent's current size; if the
-                // config has not loaded yet this is the size before InitList runs, and it is not
-                // set again when the load finishes.
+                // The scroll content is sized from the category parent's current size; a config
+                // that arrives later sizes it again through onConfigLoad while its tab shows.
                 movieListParent.GetComponent<RectTransform>().sizeDelta = primaryVideoParent.GetComponent<RectTransform>().sizeDelta;
                 break;
             case 1:

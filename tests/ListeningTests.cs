@@ -44,16 +44,22 @@ public static class ListeningScenes
         return root;
     }
 
-    public static SongLoopControl Songs(out uAudioPlayer player)
+    // The song cells' taps are wired to the list, one cell per song (Song0, Song1, ...).
+    public static SongLoopControl Songs(out uAudioPlayer player, params string[] songs)
     {
         GameObject root = Boot.Root("WP3.1");
         player = root.AddComponent<uAudioPlayer_UI>().my_uAudioPlayer = root.AddComponent<uAudioPlayer>();
-        root.AddComponent<AudioListScroll>().songUrls = new List<string> { "a.mp3", "b.mp3", "c.mp3" };
+        AudioListScroll list = root.AddComponent<AudioListScroll>();
+        list.songUrls = songs.ToList();
+        for (int i = 0; i < songs.Length; i++)
+        {
+            int song = i;
+            Wired("Song" + i, root.transform, () => list.playSong(song));
+        }
         SongLoopControl mode = root.AddComponent<SongLoopControl>();
         mode.btnImage = Wired("LoopType", root.transform, mode.onBtnClick).GetComponent<Image>();
         root.SetActive(true);
         Player.Frame();
-        player.PLAYURL("a.mp3");
         return mode;
     }
 
@@ -168,19 +174,22 @@ public class ListeningMenuTests : World
 public class SongTests : World
 {
     [Fact]
-    public void EndedSongPlaysNextThenRepeatsInSingleMode()
+    public void PickedSongLeadsLoopAndRepeatsInSingleMode()
     {
-        SongLoopControl mode = Songs(out uAudioPlayer player);
-        Assert.Equal("b.mp3", Next(player));
+        SongLoopControl mode = Songs(out uAudioPlayer player, "bingo.mp3", "wheels.mp3", "ducks.mp3", "twinkle.mp3");
+        Tap(mode.transform.Find("Song2"));
+        Assert.Equal("twinkle.mp3", Next(player));
         Tap(mode.btnImage.transform);
-        Assert.Equal(new[] { "b.mp3", "b.mp3" }, new[] { Next(player), Next(player) });
+        Tap(mode.transform.Find("Song2"));
+        Assert.Equal(new[] { "ducks.mp3", "ducks.mp3" }, new[] { Next(player), Next(player) });
         NoExceptions();
     }
 
     [Fact]
     public void ModesCycleAreKeptAndLoopWraps()
     {
-        SongLoopControl mode = Songs(out uAudioPlayer player);
+        SongLoopControl mode = Songs(out uAudioPlayer player, "a.mp3", "b.mp3", "c.mp3");
+        Tap(mode.transform.Find("Song0"));
         Assert.Equal(new[] { "b.mp3", "c.mp3", "a.mp3" }, new[] { Next(player), Next(player), Next(player) });
         string[] sprites = { "Bn_Loop", "Bn_Single", "Bn_Random" };
         for (int tap = 1; tap <= 5; tap++)
@@ -192,7 +201,8 @@ public class SongTests : World
 
         SceneManager.LoadScene("WP3.1");
         Player.Frame();
-        mode = Songs(out player);
+        mode = Songs(out player, "a.mp3", "b.mp3", "c.mp3");
+        Tap(mode.transform.Find("Song0"));
         Assert.Equal("Bn_Random", mode.btnImage.overrideSprite.name);
         string[] played = Enumerable.Range(0, 8).Select(i => Next(player)).ToArray();
         Assert.All(played, song => Assert.Matches("^[abc].mp3$", song));
@@ -207,10 +217,12 @@ public class CartoonTests : World
     [Fact]
     public void CartoonListShowsVideosAndPlaysChapters()
     {
-        Serve(dataPath, "[" + Video(1, "https://files.example/v/字母 歌1.mp4", "b.mp4") + "," + Video(2, "farm.mp4") + "]");
+        Serve(dataPath, "[" + Video(1, "https://files.example/v/字母 歌1.mp4", "b.mp4") + "," + Video(2, "farm.mp4") + "]",
+            "[" + Video(1, "p1.mp4", "p2.mp4", "p3.mp4") + "]");
         VideoListController list = Cartoons();
         Transform classic = list.primaryVideoParent.transform, chapters = list.chapterListObj.transform;
         Assert.Equal(new[] { "Movie1", "Movie2" }, Children(list.primaryVideoParent));
+        Assert.Equal(new Vector2(1160, 310), list.movieListParent.GetComponent<RectTransform>().sizeDelta);
         Assert.Equal("V2", classic.Find("Movie2/MovieName").GetComponent<Text>().text);
         Assert.Equal("pic2", classic.Find("Movie2").GetComponent<Image>().sprite.name);
 
@@ -227,9 +239,18 @@ public class CartoonTests : World
         Assert.True(list.movieRoot.activeSelf);
         Assert.False(list.chapterListObj.activeSelf);
         Tap(classic.Find("Movie2"));
+        Assert.Equal(new[] { Color.white, Color.red }, new[] { "Movie1", "Movie2" }.Select(m => classic.Find(m + "/MovieName").GetComponent<Text>().color));
         Assert.Equal(new[] { "Chapter1" }, Children(list.chapterListObj, true));
         Tap(chapters.Find("Chapter1"));
         Assert.Equal("farm.mp4", video.url);
+
+        // Tab 1 has a video of the same id.
+        Escape();
+        Tap(list.transform.Find("Tab1"));
+        Player.Run(0.1f);
+        Tap(list.secondaryVideoParent.transform.Find("Movie1"));
+        Tap(chapters.Find("Chapter3"));
+        Assert.Equal("p3.mp4", video.url);
 
         Escape();
         Escape();
