@@ -66,7 +66,7 @@ public static class MWDefine
         new string[] { "map", "mop", "mud" },
         new string[] { "nut", "nap", "nod" },
         new string[] { "pot", "top", "cot" },
-        new string[] { "pin", "pup", "peg" },
+        new string[] { "pin", "pod", "peg" },
         new string[] { "queen", "quail", "quit" },
         new string[] { "red", "rat", "run" },
         new string[] { "sad", "sun", "sit" },
@@ -76,7 +76,7 @@ public static class MWDefine
         new string[] { "web", "wet", "wig" },
         new string[] { "fox", "box", "six" },
         new string[] { "yam", "yes", "yak" },
-        new string[] { "zip", "zoo", "zap" }
+        new string[] { "zip", "zag", "zap" }
     };
 
     /// <summary>

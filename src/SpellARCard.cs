@@ -85,6 +85,9 @@ public class SpellARCard : ARCard {
 
 		string path = string.Format ("Audio/Word/{0}", _currentTarget);
 		_targetSound = Resources.Load<AudioClip> (path);
+		// Said every 4 s until targetFound stops it by name.
+		StopCoroutine ("playSound");
+		StartCoroutine ("playSound");
 	}
 
 	IEnumerator playSound()
@@ -100,8 +103,10 @@ public class SpellARCard : ARCard {
 	{
 		targetLetters.Clear ();
 
+		// Each letter once: a child has one card per letter, e.g. q, u, e, n for "queen".
 		for (int i = 0; i < word.Length; i++) {
-			targetLetters.Add (word [i].ToString ());
+			if (!targetLetters.Contains (word [i].ToString ()))
+				targetLetters.Add (word [i].ToString ());
 		}
 
 		Debug.Log ("Init " + targetLetters.Count);
@@ -177,7 +182,7 @@ public class SpellARCard : ARCard {
 		if (targetLetters.Contains (behaviour.Name)) {
 			_foundLetter++;
 
-			// The word is complete when the count equals the word's length, e.g. 3 for "cat".
+			// The word is complete when the count equals its distinct letters, e.g. 3 for "cat".
 			if (_foundLetter == targetLetters.Count) {
 				if(OnWordFound!=null)
 					OnWordFound();

@@ -68,9 +68,8 @@ public class WP514Controller : MonoBehaviour
 				initSceneIndexArray ();
 			var i = sceneIndexArray[_sceneIndex];
 			UnityEngine.Debug.Log ("Index = " + i);
-			// Random.Range(0,25) excludes 25, so it picks from the first 25 entries of arrLetters
-			// only.
-			MainLoader.selectedLetter = MWDefine.arrLetters [UnityEngine.Random.Range (0, 25)];
+			// The int range excludes its upper end, so 26 lets any letter, Z included, be picked.
+			MainLoader.selectedLetter = MWDefine.arrLetters [UnityEngine.Random.Range (0, 26)];
 			MWTool.loadScene (randomSceneName1 [i]);
 			if(randomSceneName1[i] == "WP4.4.3")
 			{

@@ -102,6 +102,8 @@ public class WordSprite : ARCard
        
         _currentWordNew = letterName;
         string tempStr = letterName.ToLower ();
+        // Slots past this word's length are left over from a longer word before it.
+        for (int i = tempStr.Length; i < imageList.Count; i++) imageList[i].SetActive (false);
         // "queen" has two e slots; the second is named "e2" so wordGrid.transform.Find can reach
         // each one separately.
         if (tempStr=="queen") {

@@ -641,6 +641,7 @@ public class ARSpellingCardTests : World
         Random.InitState(19); // picks "quail"
         Player.PressKey(KeyCode.A);
         Player.Run(0.1f);
+        Equal("quail", Sound());
         Transform targets = ui.spellCard.transform.Find("Targets");
         Equal(52, targets.childCount);
         GameObject model = ui.spellCard.transform.Find("quailEx").gameObject;
@@ -660,9 +661,18 @@ public class ARSpellingCardTests : World
         Player.Run(0.2f);
         Equal(1, Progress);
         False(model.activeSelf);
+        Player.Run(1f);
+        Null(Sound());
+        "quail".ToList().ForEach(c => ARCameraSim.Hide(c.ToString()));
+        Random.InitState(63); // picks "queen"
         Player.PressKey(KeyCode.A);
         Player.Frame();
         Equal(52, targets.childCount);
+        foreach (string c in new[] { "q", "u", "e", "n" })
+        {
+            ARCameraSim.Show(c);
+        }
+        Equal("Great", Sound());
         NoErrors();
     }
 }

@@ -499,7 +499,6 @@ public class DanceTests : World
         Assert.True(dance.tpr.activeSelf);
         Assert.False(ui.imageTarget.gameObject.activeSelf);
         Assert.Equal("D", Voice());
-        dance.GetComponentInChildren<MeshRenderer>().enabled = true;
         Player.Run(8.5f);
         Assert.Equal(0f, prompt.color.a);
         Assert.False(ui.notify.activeSelf);

@@ -466,6 +466,7 @@ public class SpellARTests : World
         Assert.Equal(new[] { false, false, false, false, true }, Blinking(ws));
         foreach (string word in WP513ARCard.instance.wordList().Skip(1).Prepend("n"))
         {
+            if (word == "quit") Assert.Equal(4, ws.imageList.Count(s => s.activeSelf));
             Spell(word.Replace("Ex", ""), 8f, ws);
         }
         Assert.Equal(0, Coins());

@@ -100,6 +100,12 @@ namespace EasyAR
             return true;
         }
 
+        // A tracked target shows the renderers beneath it, and hides them when it is lost.
+        internal void ShowContent(bool shown)
+        {
+            foreach (Renderer renderer in GetComponentsInChildren<Renderer>(true)) renderer.enabled = shown;
+        }
+
         internal void RaiseFound()
         {
             if (TargetFound != null) TargetFound(this);
@@ -179,11 +185,13 @@ namespace EasyAR
                 if (found && !target.seen)
                 {
                     target.seen = true;
+                    target.ShowContent(true);
                     target.RaiseFound();
                 }
                 else if (!found && target.seen)
                 {
                     target.seen = false;
+                    target.ShowContent(false);
                     if (target.CanRaiseEvents) target.RaiseLost();
                 }
             }
