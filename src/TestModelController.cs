@@ -172,9 +172,7 @@ public class TestModelController : TestCompleteEvent
         int i = l;
         while (true)
         {
-            // The upper bound of Random.Range on ints is exclusive, so 'Z' is never drawn as a
-            // distractor.
-            i = UnityEngine.Random.Range(start, end);
+            i = UnityEngine.Random.Range(start, end + 1);
             if (i != l)
             {
                 break;

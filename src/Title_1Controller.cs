@@ -33,8 +33,7 @@ public class Title_1Controller : TestCompleteEvent
     {
         // Index 0 to 2; the letter needs at least three words.
         targetIndex = Random.Range(0, 3);
-        // Upper bound 25 is exclusive, so the last letter is never picked here.
-        currentLetterN = MWDefine.arrLetters[UnityEngine.Random.Range(0, 25)];
+        currentLetterN = MWDefine.arrLetters[UnityEngine.Random.Range(0, 26)];
         setColor();
         currentWordcontainer = MWDefine.getWordsOfLetter(currentLetterN);
         mainWordSprite.sprite = MWTool.getWordModelSprite(currentWordcontainer[targetIndex]);

@@ -33,8 +33,7 @@ public class Title_2Controller : TestCompleteEvent
         targetIndex = Random.Range(0, 3);
         mainText = mainWordObj.transform.Find("Text").GetComponent<Text>();
         mainImage = mainWordObj.GetComponent<Image>();
-        // Upper bound 25 is exclusive, so the last letter is never chosen.
-        currentLetter = MWDefine.arrLetters[Random.Range(0, 25)];
+        currentLetter = MWDefine.arrLetters[Random.Range(0, 26)];
         currentWordcontainer = MWDefine.getWordsOfLetter(currentLetter);
         buttons = GetComponentsInChildren<Button>();
         // Colour must be set before setTextLetter uses it.

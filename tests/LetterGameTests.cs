@@ -203,6 +203,7 @@ public class TapLetterTests : World
         List<TestType> done = Watch(game);
         string[] shown = game.targetList.Select(g => g.GetComponentInChildren<Text>().text).ToArray();
         Single(shown, s => s == "B b");
+        Contains("Z z", shown); // the default seed draws Z as a wrong choice
         All(shown, s => Equal(s.Substring(0, 1).ToLower(), s.Substring(2)));
         Equal("点击字母B", game.notifyText.text);
         Equal("B", Sound());
@@ -528,11 +529,13 @@ public class PickWordTests : World
             text.transform.parent.GetComponent<Button>().onClick.AddListener(() => page.OnButtonClick(text));
         }
         List<TestType> done = Watch(page);
+        Random.InitState(4); // picks Z
         root.SetActive(true);
         Player.Frame();
 
         string[] words = page.wordText.Select(t => t.name).ToArray();
         string letter = LetterOf(words);
+        Equal("Z", letter);
         All(page.wordText, t => Equal(Coloured(t.name, letter), t.text));
         Choose(b, System.Array.IndexOf(words, page.mainWordSprite.sprite.name));
         Empty(done);
@@ -558,12 +561,14 @@ public class PickWordPictureTests : World
             x.onClick.AddListener(() => page.OnButtonClick(x.gameObject));
         }
         List<TestType> done = Watch(page);
+        Random.InitState(4); // picks Z
         root.SetActive(true);
         Player.Frame();
 
         string[] words = b.Select(x => x.name).ToArray();
         Equal(words, b.Select(x => x.GetComponent<Image>().sprite.name));
         string letter = LetterOf(words);
+        Equal("Z", letter);
         Choose(b, System.Array.FindIndex(words, w => Coloured(w, letter) == word.text));
         Single(done);
         NoErrors();
