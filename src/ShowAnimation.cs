@@ -29,7 +29,7 @@ public class ShowAnimation : MonoBehaviour {
 	}
     IEnumerator hidePanel()
     {
-        yield return new WaitForSeconds(tweenTime);
+        yield return new WaitForSeconds(0.3f + tweenTime);
         GameObject.Destroy(gameObject);
     }
 	public static Vector3 TweenOutScreenEdge (ScreenEdge edge, float widgetSize) {

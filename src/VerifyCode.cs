@@ -38,7 +38,7 @@ public class VerifyCode : MonoBehaviour {
 		string timeStamp= Convert.ToInt64(ts.TotalSeconds).ToString();
 		string signature = Convert.ToBase64String(System.Text.Encoding.Default.GetBytes("YOUR_SIGNATURE_SALT"+timeStamp))+"|"+timeStamp;
 		int type = 1;
-		string url = "http://auth.example/pub/getCode";
+		string url = "https://auth.example/pub/getCode";
 		VerifyCodeData data = new VerifyCodeData();
 		data.userPhone = phone;
 		data.timeStamp = timeStamp;
@@ -73,7 +73,7 @@ public class VerifyCode : MonoBehaviour {
 	}
 
 	public void checkVerifyCode(string code){
-		string url = "http://auth.example/pub/reg";
+		string url = "https://auth.example/pub/reg";
 		RegData data = new RegData();
 		data.userPhone = phone;
 		data.passwd = "YOUR_PASSWORD";
@@ -95,5 +95,7 @@ public class VerifyCode : MonoBehaviour {
 				} else {
 			Debug.Log(getData.text);
 				}
+				getData.Dispose ();
+				getData = null;
 	}
 }

@@ -88,11 +88,12 @@ public class WP9UICtrl : MonoBehaviour
 
     IEnumerator PlayNewWordSound(string currentClip)
     {
+        AudioClip clip = _getWordSound(currentClip);
         if (AudioController.instance != null)
-            AudioController.instance.PlaySound(_getWordSound(currentClip), 1f);
-        // Waits for the English clip's length so the Chinese clip starts after it; a missing clip
-        // here throws on .length.
-        yield return new WaitForSeconds(_getWordSound(currentClip).length);
+            AudioController.instance.PlaySound(clip, 1f);
+        // Waits for the English clip's length so the Chinese clip starts after it, at once when
+        // there is no English clip.
+        yield return new WaitForSeconds(clip != null ? clip.length : 0f);
         if (AudioController.instance != null)
             AudioController.instance.PlaySound(_getWordInChaniseSound(currentClip), 1f);
     }

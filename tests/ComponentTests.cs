@@ -106,7 +106,7 @@ public class ShowAnimationComponentTests : World
         Assert.Equal(panel.v, panel.transform.localPosition);
 
         panel.Show(false);
-        Player.Run(0.9f);
+        Player.Run(1.2f);
         Assert.True(panel.transform.localPosition.x < 0f);
         Player.Run(0.2f);
         Assert.True(panel == null);

@@ -381,6 +381,9 @@ public class SignUpTests : World
             Player.Run(0.1f);
             Assert.Matches("^VerifyCode: [0-9]{6}$", Player.Log.Single(l => l.StartsWith("VerifyCode: ")));
             Assert.Equal("{\"code\":\"200\"}", Player.Log.Last());
+            // The phone and password go over https only.
+            Assert.StartsWith("Url: https://auth.example/pub/getCode", Player.Log.First(l => l.StartsWith("Url: ")));
+            Assert.Contains("url: https://auth.example/pub/reg", Player.Log);
 
             verify.checkVerifyCode("12345");
             Player.Run(0.1f);
