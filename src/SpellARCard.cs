@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
 using EasyAR;
 
@@ -25,6 +26,8 @@ public class SpellARCard : ARCard {
 	private int _targetCount;
 
 	List<string> targetLetters = new List<string>();
+	// Names of the targets in view; a plain and a flipped card of one letter count once.
+	List<string> _seenLetters = new List<string>();
 
 	private float timeCount = 0;
 
@@ -74,6 +77,7 @@ public class SpellARCard : ARCard {
 		MWDebug.Log(word);
 
 		_foundLetter = 0;
+		_seenLetters.Clear ();
 
 		_currentTarget = word;
 
@@ -180,7 +184,8 @@ public class SpellARCard : ARCard {
 
 		//如果发现的字母及顺序，则显示所有的字母
 		if (targetLetters.Contains (behaviour.Name)) {
-			_foundLetter++;
+			_seenLetters.Add (behaviour.Name);
+			_foundLetter = _seenLetters.Distinct ().Count ();
 
 			// The word is complete when the count equals its distinct letters, e.g. 3 for "cat".
 			if (_foundLetter == targetLetters.Count) {
@@ -204,7 +209,8 @@ public class SpellARCard : ARCard {
 	public override void targetLost (ImageTargetBaseBehaviour behaviour)
 	{
 		if (targetLetters.Contains (behaviour.Name)) {
-			_foundLetter--;
+			_seenLetters.Remove (behaviour.Name);
+			_foundLetter = _seenLetters.Distinct ().Count ();
 
 			_targetFound = false;
 		}

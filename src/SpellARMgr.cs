@@ -62,6 +62,10 @@ public class SpellARMgr : ARCard {
 		}
 
 		_targetWord = string.Empty;
+
+		// The previous word's targets go with it, so they no longer pile up or report.
+		foreach (Transform target in imageTargetParent)
+			Destroy (target.gameObject);
 	}
 
 	public void loadModel(string modelName)

@@ -87,14 +87,13 @@ public class TestModel3rdController : TestCompleteEvent
     }
 
 	void OnEnable(){
-		StartCoroutine (fingerAnim ());
+		StartCoroutine ("fingerAnim");
 		Dropable.OnDropAcceptedEvent += this.onDropAccepted;
 	}
 
 	void OnDisable(){
-		// StopCoroutine with a new enumerator does not stop the one started in OnEnable; the loop
-		// ends only when isFinferMove turns false or the object is disabled.
-		StopCoroutine (fingerAnim ());
+		// Stopped by name, so enabling again starts one loop only.
+		StopCoroutine ("fingerAnim");
 		Dropable.OnDropAcceptedEvent -= this.onDropAccepted;
 	}
 

@@ -87,7 +87,8 @@ public class TestModelUICtrl : MonoBehaviour {
 			// subscription on every AR question.
 			_destroyOldUI();
 			titleArCardObj.SetActive(true);
-			titleArCardObj.GetComponent<Title_ARCard>().initSpellScene((SpellType)UnityEngine.Random.Range(0,4));
+			// A Title_AR type asks for its own SpellType; SpellCard takes any of them.
+			titleArCardObj.GetComponent<Title_ARCard>().initSpellScene(testType == TestType.SpellCard ? (SpellType)UnityEngine.Random.Range(0,4) : (SpellType)(testType - TestType.Title_AR_WordAndImage));
 			titleArCardObj.GetComponent<Title_ARCard>().onTestComplete
 			+= TestManager.instance.onTestComplete;
 

@@ -149,6 +149,7 @@ public class Title_ARCard : TestCompleteEvent
     /// </summary>
     public void initSpellScene(SpellType type)
     {
+        _spellTypeNew = type;
         initTarget();
         setUI(type);
     }

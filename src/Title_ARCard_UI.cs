@@ -297,9 +297,8 @@ public class Title_ARCard_UI : TestCompleteEvent {
         }
 
         AudioController.instance.PlaySound(newaudioclip);
-        // A null clip is logged but still dereferenced here, so both clips must exist under these
-        // paths.
-        yield return new WaitForSeconds(newaudioclip.length);
+        // A missing clip is logged and waited for no time.
+        yield return new WaitForSeconds(newaudioclip != null ? newaudioclip.length : 0f);
         string path1 = "Audio/WordInChanise/" + wordName5;
         AudioClip newaudioclip1 = Resources.Load<AudioClip>(path1);
 
@@ -309,8 +308,8 @@ public class Title_ARCard_UI : TestCompleteEvent {
         }
 
         AudioController.instance.PlaySound(newaudioclip1);
-        _currentWait = newaudioclip1.length;
-        yield return new WaitForSeconds(newaudioclip1.length);
+        _currentWait = newaudioclip1 != null ? newaudioclip1.length : 0f;
+        yield return new WaitForSeconds(_currentWait);
         right.SetActive(false);
 
 
@@ -429,7 +428,7 @@ public class Title_ARCard_UI : TestCompleteEvent {
 					setGridWord (letterName1, false);
 					_letterIndex++;
 				} else if (_letterIndex + 1 == wordName1.Length) {
-					instance.setGridWord (letterName1, false);
+					setGridWord (letterName1, false);
 				}
 				break;
             case 6:

@@ -123,17 +123,19 @@ public class UIController : MonoBehaviour
 	/// <summary>
 	/// Pairs targets with imageList by position; targets beyond the number of image slots are
 	/// skipped. Names longer than one character load word pictures, single characters load letter
-	/// pictures.
+	/// pictures; the "_ex" suffix is not counted.
 	/// </summary>
 	public void setImageNotify(List<string> targets){
 		imageTargetDict.Clear ();
 		for (int i = 0; i < targets.Count; i++) {
 			string imagePath = string.Empty;
 			if (imageList.Count > i) {
-				if (targets [i].Length > 1) {
-					imagePath = string.Format("{0}{1}", "Sprites/ARCard/Word/", targets [i]);
+				// A second copy ("a_ex") shows the same picture as the first.
+				string name = targets [i].Replace (_sameNameEx, "");
+				if (name.Length > 1) {
+					imagePath = string.Format("{0}{1}", "Sprites/ARCard/Word/", name);
 				} else {
-					imagePath = string.Format("{0}{1}", "Sprites/ARCard/Front/", targets [i]);
+					imagePath = string.Format("{0}{1}", "Sprites/ARCard/Front/", name);
 				}
 
 				imageList [i].GetComponent<Image> ().sprite = MWTool.getImage (imagePath);

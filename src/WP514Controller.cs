@@ -53,9 +53,9 @@ public class WP514Controller : MonoBehaviour
 
 	static void initSceneIndexArray ()
 	{
-		// A shuffled order of indices 0..19, created once per app session. _sceneIndex is never
-		// reset here, so a call after 20 rounds would read past the end.
+		// A shuffled order of indices 0..19, made anew after every 20 rounds.
 		sceneIndexArray = MWTool.getRandomNum (0, 20, 20);
+		_sceneIndex = 0;
 	}
 
 	public static void RandomTestScene ()
@@ -64,7 +64,7 @@ public class WP514Controller : MonoBehaviour
 			isTests = false;
 			MWTool.loadScene ("WP5.1.4");
 		} else {
-			if (sceneIndexArray == null)
+			if (sceneIndexArray == null || _sceneIndex == sceneIndexArray.Count)
 				initSceneIndexArray ();
 			var i = sceneIndexArray[_sceneIndex];
 			UnityEngine.Debug.Log ("Index = " + i);

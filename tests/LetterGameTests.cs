@@ -587,8 +587,8 @@ public class ARSpellingTests : World
     public void LettersInOrderShowTheModel()
     {
         TestModelUICtrl ui = Quiz(false);
-        Random.InitState(58); // asks "van" on the picture board
-        ui.showTestUI(1, TestType.Title_AR_Image);
+        Random.InitState(138); // asks "van" on the picture board
+        ui.showTestUI(1, TestType.Title_AR_WordAndImage);
         Player.Run(1.1f);
         Title_ARCard_UI board = Title_ARCard_UI.instance;
         Transform grid = board.wordGrid.transform;
@@ -631,7 +631,9 @@ public class ARSpellingTests : World
         False(board.wordImage.enabled || board.wordImageNull.enabled);
         Player.Run(1.1f);
         Equal("pet", Sound());
-        Equal("f f_flipped o o_flipped x x_flipped p p_flipped e e_flipped e1 e1_flipped e2 e2_flipped t t_flipped t1 t1_flipped t2 t2_flipped",
+        ARCameraSim.Show("p");
+        False(board.wordGrid.transform.Find("e").GetComponent<AlphaTween>().enabled); // no blink when listening
+        Equal("p p_flipped e e_flipped e1 e1_flipped e2 e2_flipped t t_flipped t1 t1_flipped t2 t2_flipped",
             string.Join(" ", ui.titleArCardObj.GetComponentsInChildren<ImageTargetBehaviour>().Select(t => t.Name)));
         NoErrors();
     }
@@ -655,6 +657,7 @@ public class ARSpellingCardTests : World
             ARCameraSim.Show(c);
         }
         ARCameraSim.Hide("a");
+        ARCameraSim.Show("q_flipped");
         ARCameraSim.Show("l");
         False(model.activeSelf);
         ARCameraSim.Show("a");

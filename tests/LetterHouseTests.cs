@@ -487,6 +487,16 @@ public class MazeTests : World
 public class DanceTests : World
 {
     [Fact]
+    public void ASecondCopyOfALetterHintShowsTheLetter()
+    {
+        UIController ui = Boot.Add<UIController>("UI");
+        ui.imageList = new List<GameObject> { Boot.Add<AlphaTween>("Hint1").gameObject, Boot.Add<AlphaTween>("Hint2").gameObject };
+        ui.imageList.ForEach(hint => hint.AddComponent<Image>());
+        ui.setImageNotify(new List<string> { "a", "a_ex" });
+        Assert.Equal(new[] { "a", "a" }, ui.imageList.Select(hint => hint.GetComponent<Image>().sprite.name));
+    }
+
+    [Fact]
     public void NinthAnimationPaysAndReturns()
     {
         Pick("D");

@@ -492,6 +492,8 @@ public class RandomTestSceneTests : World
         Assert.Equal(randomSceneName1.OrderBy(n => n), Player.LoadedScenes.OrderBy(n => n));
         Assert.NotEqual(randomSceneName1, Player.LoadedScenes);
         Assert.True(letters.Distinct().Count() > 5);
+        RandomTestScene(); // a 21st round starts a new shuffle
+        Assert.Contains(Scene(), randomSceneName1);
         RefreshTestScene();
         Assert.False(isTests);
         Assert.Equal(0, _counter);
