@@ -218,7 +218,7 @@ public class WP432Controller : TestCompleteEvent
 		// eight seconds.
 		if (!WP514Controller.isTests) {
 			fingerTarget.transform.position = doorList [_targetIndex].transform.position;
-			StartCoroutine(showNotify(8.0f));
+			StartCoroutine("showNotify", 8.0f);
 		}
     }
 
