@@ -69,7 +69,7 @@ public class AllARCard : ARCard
 
     void _instantiate(string targetName, string configPath, ImageTrackerBehaviour tracker)
     {
-        GameObject imageTarget = Instantiate(imageTargetPrefab) as GameObject;
+        GameObject imageTarget = Instantiate(imageTargetPrefab);
         // Named after the target, so WP9UICtrl can find a fruit card's object to hold its model.
         imageTarget.name = targetName;
         imageTarget.transform.parent = imageTargetParent;

@@ -37,7 +37,7 @@ public class ChapterController : MonoBehaviour
 
     GameObject createButton(int index)
     {
-        GameObject go = Instantiate(chapterButtonPrefab) as GameObject;
+        GameObject go = Instantiate(chapterButtonPrefab);
         go.transform.parent = content;
         go.transform.localScale = Vector3.one;
         go.name = "Chapter" + (index + 1);

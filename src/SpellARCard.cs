@@ -152,7 +152,7 @@ public class SpellARCard : ARCard {
 
 	void _instantiate(string targetName, string configPath, ImageTrackerBehaviour tracker)
 	{
-		GameObject imageTarget = Instantiate (imageTargetPrefab)as GameObject;
+		GameObject imageTarget = Instantiate (imageTargetPrefab);
 		imageTarget.transform.parent = imageTargetParent;
 		imageTarget.transform.localPosition = Vector3.zero;
 		imageTarget.transform.localScale = new Vector3(1, 1, 1);

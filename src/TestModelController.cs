@@ -223,7 +223,7 @@ public class TestModelController : TestCompleteEvent
 	IEnumerator playLetterSound(){
 		string audioPath = string.Format("Audio/Letter/{0}", MainLoader.selectedLetter);
 		if(clip == null){
-			clip = (AudioClip)Resources.Load<AudioClip>(audioPath);}
+			clip = Resources.Load<AudioClip>(audioPath);}
 		// Waits for the current audio to finish before starting the letter prompt.
 		while(AudioController.instance.GetAudioSource().isPlaying){
 			yield return new WaitForSeconds(0.1f);

@@ -106,7 +106,7 @@ public class TestModelUICtrl : MonoBehaviour {
 	GameObject _instantiateTestUI(GameObject prefab)
 	{
 		// Read before the new page is parented, so only question one skips the slide-in.
-		bool firsttest= TestManager.instance.TestProgress==0?true:false;
+		bool firsttest= TestManager.instance.TestProgress==0;
 		GameObject newUI = Instantiate(prefab);
 
 		// Runs after Instantiate but before reparenting, so the new page is not yet a child and is

@@ -84,7 +84,7 @@ public class VideoListController : MonoBehaviour
         int index = 0;
         foreach (VideoInfo video in videoList)
         {
-            GameObject instance = Instantiate(moviePrefab) as GameObject;
+            GameObject instance = Instantiate(moviePrefab);
             instance.transform.parent = listParent.transform;
             instance.transform.localScale = new Vector3(1, 1, 1);
             instance.name = "Movie" + video.id;

@@ -33,7 +33,7 @@ public class VideoListScroll : MonoBehaviour
     {
         foreach (VideoInfo video in videoList)
         {
-            GameObject instance = Instantiate(videoCell) as GameObject;
+            GameObject instance = Instantiate(videoCell);
             instance.transform.parent = grid.transform;
             instance.transform.localPosition = Vector3.zero;
             instance.name = "Video" + video.id;

@@ -37,7 +37,7 @@ public class WP444Controller : TestCompleteEvent
         {
             // The looping tap sound plays only while the text is typing, and promptMessage stops
             // it afterwards.
-            audioSource.clip = (AudioClip)Resources.Load<AudioClip>("Audio/Effect/tap");
+            audioSource.clip = Resources.Load<AudioClip>("Audio/Effect/tap");
             audioSource.Play();
             audioSource.loop = true;
         }
@@ -55,7 +55,7 @@ public class WP444Controller : TestCompleteEvent
     IEnumerator playDepictAudio()
     {
         string path = "Audio/WP4/Wp444/WP444Depict";
-        AudioClip newclip = (AudioClip)Resources.Load<AudioClip>(path);
+        AudioClip newclip = Resources.Load<AudioClip>(path);
         // The narration length drives the wait before the rescue sound and the rewards.
         float audioLenth = newclip.length;
         Debug.Log("WP444中文讲述音频====" + audioLenth);

@@ -328,7 +328,7 @@ public class WP513ARCard : ARCard
 
 	void _instantiate (string targetName, string configPath, ImageTrackerBehaviour tracker)
 	{
-		GameObject go = GameObject.Instantiate (imageTargetPrefab) as GameObject;
+		GameObject go = GameObject.Instantiate (imageTargetPrefab);
 		// The reset transform after parenting keeps every target at the parent's origin with unit
 		// scale.
 		go.transform.parent = imageTargetParent;

@@ -20,7 +20,7 @@ public class WP5Controller : LetterUIBase
 		if (instance == null) {
 			instance = this;
 		}
-		scenePostion = buttonParent.parent.GetComponent<RectTransform>() as RectTransform;
+		scenePostion = buttonParent.parent.GetComponent<RectTransform>();
 		// Entering this map always ends any test run in progress.
 		WP514Controller.RefreshTestScene ();
 		MWDefine.isTestshow = false;

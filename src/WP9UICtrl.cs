@@ -288,7 +288,7 @@ public class WP9UICtrl : MonoBehaviour
             modelName = Path.GetFileNameWithoutExtension(go.name);
         }
 
-        GameObject model = GameObject.Instantiate(go) as GameObject;
+        GameObject model = GameObject.Instantiate(go);
 
         Transform parent = null;
         if(!MWDefine.isFruitWord(modelName))
