@@ -71,7 +71,7 @@ public class SpellARCard : ARCard {
 
 		// Range with ints excludes the upper bound, so this picks index 0..25 and the next line
 		// 0..2; every letter needs at least three words.
-		string currentLetter = MWDefine.arrLetters[UnityEngine.Random.Range(0,26)];
+		string currentLetter = MWDefine.arrLetters[UnityEngine.Random.Range(0,MWDefine.arrLetters.Length)];
 		int rndNum = UnityEngine.Random.Range(0,3);
 		string word = MWDefine.getWordsOfLetter(currentLetter)[rndNum];
 		MWDebug.Log(word);

@@ -152,7 +152,7 @@ public class TestManager : MonoBehaviour
     {
         yield return new WaitForSeconds(3);
         // Range's integer upper bound is exclusive, so any of the 26 letters can be picked.
-        int index = UnityEngine.Random.Range(0, 26);
+        int index = UnityEngine.Random.Range(0, MWDefine.arrLetters.Length);
         MainLoader.selectedLetter = MWDefine.arrLetters[index];
         if (WP4PageManager.isTestSwitch) {
             TestModelUICtrl.instance.showTestUI(_testProgress + 1,

@@ -55,7 +55,7 @@ public class TestModel3rdController : TestCompleteEvent
 	void showDanci(string l){
 		int index = 0;
 		// Assumes an upper-case first character: 'C' gives 67 - 65 = 2.
-		index = System.Convert.ToInt32(l[0]) - 65;
+		index = System.Convert.ToInt32(l[0]) - 'A';
 
 
 		// Shows the selected letter followed by its own word minus the first character.
@@ -235,7 +235,7 @@ public class TestModel3rdController : TestCompleteEvent
 	void playSound(){
 		string letter = MainLoader.selectedLetter;
 
-		int index = System.Convert.ToInt32(letter[0]) - '\x0041';
+		int index = System.Convert.ToInt32(letter[0]) - 'A';
 		string _audioName = _arrAudioName[index];
 		AudioController.instance.SoundPlay(_audioName, 1f);
 
@@ -261,7 +261,7 @@ public class TestModel3rdController : TestCompleteEvent
 		AudioController.instance.SoundPlay ("Drag and drop to TV", 1f);
 		yield return new WaitForSeconds (AudioController.instance.AudioLength ());
 		string letter = MainLoader.selectedLetter;
-		int index = System.Convert.ToInt32(letter[0]) - '\x0041';
+		int index = System.Convert.ToInt32(letter[0]) - 'A';
 		string _audioName = _arrAudioName[index];
 		AudioController.instance.SoundPlay(_audioName, 1f);
 		_enabled_targetList (true);

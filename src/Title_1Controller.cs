@@ -33,7 +33,7 @@ public class Title_1Controller : TestCompleteEvent
     {
         // Index 0 to 2; the letter needs at least three words.
         targetIndex = Random.Range(0, 3);
-        currentLetterN = MWDefine.arrLetters[UnityEngine.Random.Range(0, 26)];
+        currentLetterN = MWDefine.arrLetters[UnityEngine.Random.Range(0, MWDefine.arrLetters.Length)];
         setColor();
         currentWordcontainer = MWDefine.getWordsOfLetter(currentLetterN);
         mainWordSprite.sprite = MWTool.getWordModelSprite(currentWordcontainer[targetIndex]);

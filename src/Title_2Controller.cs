@@ -33,7 +33,7 @@ public class Title_2Controller : TestCompleteEvent
         targetIndex = Random.Range(0, 3);
         mainText = mainWordObj.transform.Find("Text").GetComponent<Text>();
         mainImage = mainWordObj.GetComponent<Image>();
-        currentLetter = MWDefine.arrLetters[Random.Range(0, 26)];
+        currentLetter = MWDefine.arrLetters[Random.Range(0, MWDefine.arrLetters.Length)];
         currentWordcontainer = MWDefine.getWordsOfLetter(currentLetter);
         buttons = GetComponentsInChildren<Button>();
         // Colour must be set before setTextLetter uses it.

@@ -53,7 +53,7 @@ public class Title_ARCard : TestCompleteEvent
         _letterList = new List<string>();
 
 
-        currentWordContainer = MWDefine.getWordsOfLetter(MWDefine.arrLetters[UnityEngine.Random.Range(0, 26)]);
+        currentWordContainer = MWDefine.getWordsOfLetter(MWDefine.arrLetters[UnityEngine.Random.Range(0, MWDefine.arrLetters.Length)]);
         currentLetter = currentWordContainer[Random.Range(0, 3)];
 
         // Words longer than three letters are swapped for a fixed three-letter word.

@@ -156,8 +156,7 @@ public class WP421Controller : MonoBehaviour {
 
     private void initDictionary() {
         for (int i = 0; i < arrOtherLetters.Length; i++) {
-            // 65 is 'A', so index i gives the key for the i-th letter.
-            char upper = Convert.ToChar(65 + i);
+            char upper = Convert.ToChar('A' + i);
             string key = upper.ToString();
             dictLetter.Add(key, arrOtherLetters[i]);
         }

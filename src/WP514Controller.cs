@@ -54,7 +54,7 @@ public class WP514Controller : MonoBehaviour
 	static void initSceneIndexArray ()
 	{
 		// A shuffled order of indices 0..19, made anew after every 20 rounds.
-		sceneIndexArray = MWTool.getRandomNum (0, 20, 20);
+		sceneIndexArray = MWTool.getRandomNum (0, randomSceneName1.Count, randomSceneName1.Count);
 		_sceneIndex = 0;
 	}
 
@@ -68,8 +68,8 @@ public class WP514Controller : MonoBehaviour
 				initSceneIndexArray ();
 			var i = sceneIndexArray[_sceneIndex];
 			UnityEngine.Debug.Log ("Index = " + i);
-			// The int range excludes its upper end, so 26 lets any letter, Z included, be picked.
-			MainLoader.selectedLetter = MWDefine.arrLetters [UnityEngine.Random.Range (0, 26)];
+			// The int range excludes its upper end, so any letter, Z included, can be picked.
+			MainLoader.selectedLetter = MWDefine.arrLetters [UnityEngine.Random.Range (0, MWDefine.arrLetters.Length)];
 			MWTool.loadScene (randomSceneName1 [i]);
 			if(randomSceneName1[i] == "WP4.4.3")
 			{

@@ -17,9 +17,9 @@ public class WP51Controller : MonoBehaviour
     {
 		level = MWDefine.indexOfSpellLHouseLetter(MainLoader.selectedLetter)+1;
 		string letter = MainLoader.selectedLetter;
-		// The first letter's character code minus 65 gives an index: 'A' maps to 0, 'C' maps to 2.
+		// The first letter's character code minus 'A' gives an index: 'A' maps to 0, 'C' maps to 2.
 		// This expects an uppercase A–Z letter.
-		learnText.text = MWDefine.arrWords[Convert.ToInt32(letter[0])-65];
+		learnText.text = MWDefine.arrWords[Convert.ToInt32(letter[0])-'A'];
 		for(int i=0;i < 3; i++)
 		{
 			buttonsImage[i].sprite = MWTool.getWordLogoSprite(letter);
