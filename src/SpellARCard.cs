@@ -123,9 +123,9 @@ public class SpellARCard : ARCard {
 
 	void _initTargetList()
 	{
-		string[] test = new string[]{ "A","B","C","D","E","F","G","H","I","J","K","L","M","N","O","P","Q","R","S","T","U","V","W","X","Y","Z" };
-		for (int i = 0; i < test.Length; i++) {
-			_initImageTarget (test [i].ToLower ());
+		string[] letters = new string[]{ "A","B","C","D","E","F","G","H","I","J","K","L","M","N","O","P","Q","R","S","T","U","V","W","X","Y","Z" };
+		for (int i = 0; i < letters.Length; i++) {
+			_initImageTarget (letters [i].ToLower ());
 		}
 		_targetInited = true;
 	}

@@ -186,14 +186,14 @@ public class TestManager : MonoBehaviour
     void _showShareScreen()
     {
         // The share is abandoned when no login ID is stored.
-        string invib = PlayerPrefs.GetString("ObjectId", null);
-        if (string.IsNullOrEmpty(invib))
+        string invitationCode = PlayerPrefs.GetString("ObjectId", null);
+        if (string.IsNullOrEmpty(invitationCode))
         {
             NotifyWindow.instance.showMessage("请确保网络连接正常,并重新登录再试。",1);
             return;
         }
 
-        DebugProcess.addLog("分享邀请码：" + invib);
+        DebugProcess.addLog("分享邀请码：" + invitationCode);
 
         ShareManager.instance.CaptureImage();
         if(!WP4PageManager.isTestSwitch){

@@ -12,7 +12,7 @@ public class Tile : MonoBehaviour
 	/// The list holds the five vowels; it is excluded from random letters and is the only source
 	/// for type 1 tiles.
 	/// </summary>
-	List<string> fuyin = new List<string> (new string[] { "a", "e", "i", "o", "u"});
+	List<string> vowels = new List<string> (new string[] { "a", "e", "i", "o", "u"});
 	public int lineIndex;
 	public int idx;
 
@@ -28,11 +28,11 @@ public class Tile : MonoBehaviour
 	public void SetTileType (int type) {
 		_type = type;
 		if(_type != 1){
-			string randomLetter = MWTool.getRandomLetter ("a", "z", fuyin);
+			string randomLetter = MWTool.getRandomLetter ("a", "z", vowels);
 			letterText.text = randomLetter;
 		}else{
-			int rFuyin = Random.Range (0, fuyin.Count);
-			letterText.text = fuyin [rFuyin];
+			int vowelIndex = Random.Range (0, vowels.Count);
+			letterText.text = vowels [vowelIndex];
 			letterText.color = Color.red;
 		}
 	}

@@ -16,7 +16,7 @@ public class Title_ARCard : TestCompleteEvent
 
     private SpellType _spellTypeNew;
 
-    private string currentLetter;
+    private string currentWord;
     private List<string> _letterList = new List<string>();
     List<string> currentWordContainer = new List<string>();
 
@@ -54,12 +54,12 @@ public class Title_ARCard : TestCompleteEvent
 
 
         currentWordContainer = MWDefine.getWordsOfLetter(MWDefine.arrLetters[UnityEngine.Random.Range(0, MWDefine.arrLetters.Length)]);
-        currentLetter = currentWordContainer[Random.Range(0, 3)];
+        currentWord = currentWordContainer[Random.Range(0, 3)];
 
         // Words longer than three letters are swapped for a fixed three-letter word.
-        if (currentLetter.Length > 3)
+        if (currentWord.Length > 3)
         {
-            currentLetter = "fox";
+            currentWord = "fox";
         }
 
 
@@ -67,11 +67,11 @@ public class Title_ARCard : TestCompleteEvent
 
         //保存在当前数组中
 
-        for (int i = 0; i < currentLetter.Length; i++)
+        for (int i = 0; i < currentWord.Length; i++)
         {
-            _letterList.Add(currentLetter.Substring(i, 1));
+            _letterList.Add(currentWord.Substring(i, 1));
         }
-        Debug.Log("刚生成时单词是：" + currentLetter);
+        Debug.Log("刚生成时单词是：" + currentWord);
         Debug.Log("Title_ArCard initTarget _letterList in:" + _letterList);
         arMgr.setImageTarget(_letterList);
     }
@@ -104,7 +104,7 @@ public class Title_ARCard : TestCompleteEvent
                 break;
         }
         Title_ARCard_UI.instance._wordIndex = wordIndex;
-        Title_ARCard_UI.instance.targetFound(currentLetter, letter);
+        Title_ARCard_UI.instance.targetFound(currentWord, letter);
 
         Debug.Log("Tile_AR found letter " + letter);
     }
@@ -140,12 +140,12 @@ public class Title_ARCard : TestCompleteEvent
                 break;
         }
 
-        Title_ARCard_UI.instance.playAfter(currentLetter);
-        Debug.Log("在SetUI方法中图片的名字是：" + currentLetter);
+        Title_ARCard_UI.instance.playAfter(currentWord);
+        Debug.Log("在SetUI方法中图片的名字是：" + currentWord);
     }
 
     /// <summary>
-    /// initTarget must run first because setUI plays currentLetter.
+    /// initTarget must run first because setUI plays currentWord.
     /// </summary>
     public void initSpellScene(SpellType type)
     {

@@ -84,11 +84,11 @@ public class VideoListController : MonoBehaviour
         int index = 0;
         foreach (VideoInfo video in videoList)
         {
-            GameObject instance = Instantiate(moviePrefab);
-            instance.transform.parent = listParent.transform;
-            instance.transform.localScale = new Vector3(1, 1, 1);
-            instance.name = "Movie" + video.id;
-            VideoCell script = instance.GetComponent<VideoCell>();
+            GameObject cellObj = Instantiate(moviePrefab);
+            cellObj.transform.parent = listParent.transform;
+            cellObj.transform.localScale = new Vector3(1, 1, 1);
+            cellObj.name = "Movie" + video.id;
+            VideoCell script = cellObj.GetComponent<VideoCell>();
             // index runs in step with the foreach, so videoList[index] is the same item as video.
             script._id = videoList[index].id;
             script._name = videoList[index].videoName;
@@ -101,7 +101,7 @@ public class VideoListController : MonoBehaviour
             }
             index++;
             // script is a fresh local each pass, so each button's closure keeps its own cell.
-            instance.GetComponent<Button>().onClick.AddListener(() => { OnVideoClick(script); });
+            cellObj.GetComponent<Button>().onClick.AddListener(() => { OnVideoClick(script); });
         }
         // Rows are three cells wide, so height is _space.y times ceil(Count/3); 7 videos give
         // (6/3+1)=3 rows, 930 units. An empty list gives one row.

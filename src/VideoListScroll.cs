@@ -33,13 +33,13 @@ public class VideoListScroll : MonoBehaviour
     {
         foreach (VideoInfo video in videoList)
         {
-            GameObject instance = Instantiate(videoCell);
-            instance.transform.parent = grid.transform;
-            instance.transform.localPosition = Vector3.zero;
-            instance.name = "Video" + video.id;
-            Text text = instance.GetComponent<Text>();
+            GameObject cellObj = Instantiate(videoCell);
+            cellObj.transform.parent = grid.transform;
+            cellObj.transform.localPosition = Vector3.zero;
+            cellObj.name = "Video" + video.id;
+            Text text = cellObj.GetComponent<Text>();
             text.text = video.videoName;
-            VideoCell script = instance.GetComponent<VideoCell>();
+            VideoCell script = cellObj.GetComponent<VideoCell>();
             script._id = video.id;
             script._name = video.videoName;
             script.InitCell(video);

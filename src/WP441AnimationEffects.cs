@@ -9,7 +9,7 @@ public class WP441AnimationEffects : MonoBehaviour
     public bool correct;
     Button button;
     bool StarAnimation;
-    int i;
+    int correctTaps;
     // Use this for initialization
     void Awake()
     {
@@ -29,7 +29,7 @@ public class WP441AnimationEffects : MonoBehaviour
     {
         // Mathf.Lerp clamps t to 1, so this is a single 60-degree tilt, applied once per correct
         // tap for the first tap only.
-        if (StarAnimation && i <= 1)
+        if (StarAnimation && correctTaps <= 1)
         {
             gameObject.transform.Rotate(new Vector3(Mathf.Lerp(0f, 60f, 1.5f), 0, 0));
             StarAnimation = false;
@@ -45,7 +45,7 @@ public class WP441AnimationEffects : MonoBehaviour
         {
             Debug.Log("哟， 你猜对了");
             StarAnimation = true;
-            i += 1;
+            correctTaps += 1;
             Invoke("ApplicationScence", 2.0f);
         }
     }

@@ -8,7 +8,7 @@ public class WP444Controller : TestCompleteEvent
     /// <summary>
     /// Story text typed out one character at a time by promptMessage.
     /// </summary>
-    const string tesT = "小精灵和水果蔬菜娃娃们快乐的生活着，" +
+    const string storyText = "小精灵和水果蔬菜娃娃们快乐的生活着，" +
         "但是悲剧发生了，小精灵被鲨鱼捉到了水下的溶洞，" +
         "她需要小朋友去解救，快去拼读屋召唤所有的字母小勇士去解救我们的小精灵吧!";
     public AudioSource audioSource;
@@ -18,14 +18,14 @@ public class WP444Controller : TestCompleteEvent
     public AudioSource depictAudioSource;
 
     //图片闪动效果
-    private Image girImager;
+    private Image girlImage;
 
     // Use this for initialization
     void Start()
     {
         //首先，设置文字显示为空
         TestModelUICtrl.instance.progressText.text = null;
-        girImager = girlObject.transform.Find("girl").gameObject.GetComponent<Image>();
+        girlImage = girlObject.transform.Find("girl").gameObject.GetComponent<Image>();
         // The girl stays hidden until the story text has been fully typed.
         if (girlObject.activeSelf)
         {
@@ -73,18 +73,18 @@ public class WP444Controller : TestCompleteEvent
 		if (girlObject.activeSelf) {
 			// Unity Color takes components from 0 to 1, so 255 is clamped to 1; alpha pulses
 			// between 0 and 1 every second.
-			girImager.color = new Color(255, 255, 255, Mathf.PingPong(Time.time, 1));
+			girlImage.color = new Color(255, 255, 255, Mathf.PingPong(Time.time, 1));
 		}
     }
 
     IEnumerator promptMessage()
     {
-        int inT = 1;
+        int shownLength = 1;
         // At 0.32 s per character, the typing time grows with the text length.
-        for (int i = 0; i < tesT.Length; i++)
+        for (int i = 0; i < storyText.Length; i++)
         {
-            testPromptMessage.text = tesT.Substring(0, inT);
-            inT += 1;
+            testPromptMessage.text = storyText.Substring(0, shownLength);
+            shownLength += 1;
             yield return new WaitForSeconds(0.32f);
         }
 
@@ -186,15 +186,15 @@ public class WP444Controller : TestCompleteEvent
 
     private void _showShareScreen()
     {
-        string str = PlayerPrefs.GetString("ObjectId", null);
+        string invitationCode = PlayerPrefs.GetString("ObjectId", null);
         // Sharing needs a stored ObjectId; without one the player is asked to log in again.
-        if (string.IsNullOrEmpty(str))
+        if (string.IsNullOrEmpty(invitationCode))
         {
             NotifyWindow.instance.showMessage("请确保网络连接正常,并重新登录再试。", 1, null, null);
             return;
         }
 
-        DebugProcess.addLog("分享邀请码：" + str);
+        DebugProcess.addLog("分享邀请码：" + invitationCode);
         ShareManager.instance.CaptureImage();
         if (WP4PageManager.isTestSwitch)
         {

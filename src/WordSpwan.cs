@@ -16,7 +16,7 @@ public class WordSpwan : MonoBehaviour
 		initWhiteListWord ();
 	}
 
-	List<string> fuyin = new List<string> (new string[] { "a", "e", "i", "o", "u"});
+	List<string> vowels = new List<string> (new string[] { "a", "e", "i", "o", "u"});
 
 	private int _notWordCount;
 	private List<string> _whiteListWord = new List<string> ();
@@ -61,10 +61,10 @@ public class WordSpwan : MonoBehaviour
 			if (slotLine == 2)
 				_randomWord = string.Empty;
 		} else if (slotLine == 1) {
-			int rFuyin = UnityEngine.Random.Range (0, fuyin.Count);
-			nextLetter = fuyin [rFuyin];
+			int vowelIndex = UnityEngine.Random.Range (0, vowels.Count);
+			nextLetter = vowels [vowelIndex];
 		} else {
-			nextLetter = MWTool.getRandomLetter ("a", "z", fuyin);
+			nextLetter = MWTool.getRandomLetter ("a", "z", vowels);
 		}
 		return nextLetter;
 	}
