@@ -95,16 +95,16 @@ public class Title_ARCard_UI : TestCompleteEvent {
         Sprite card;
         // For E the sprite name gets an "_e" suffix and for S the word "sad" becomes "sad_s", so
         // each sprite file must carry that suffixed name.
-        string e = word.ToLower();
+        string spriteName = word.ToLower();
         if (MainLoader.selectedLetter == "E")
         {
-            e = e + "_e";
+            spriteName = spriteName + "_e";
         }
         if (MainLoader.selectedLetter == "S" && word.ToLower() == "sad")
         {
-            e = "sad_s";
+            spriteName = "sad_s";
         }
-        string path = "Sprites/ARCard/Word/" + e;
+        string path = "Sprites/ARCard/Word/" + spriteName;
         card = Resources.Load<Sprite>(path);
         wordImage.sprite = card;
     }
@@ -114,11 +114,11 @@ public class Title_ARCard_UI : TestCompleteEvent {
     /// setGridWord can find it by name; imageList must hold at least as many entries as the word
     /// has letters.
     /// </summary>
-    public void StartSetUiRoot(string letterName7, int showType)
+    public void StartSetUiRoot(string wordName, int showType)
     {
        
 
-        string letterName = letterName7.ToLower();
+        string letterName = wordName.ToLower();
 
 		// "queen" has two e's and tile names must be unique for transform.Find, so the second e is
 		// named "e2". Example: q, u, e, e2, n.
@@ -129,23 +129,23 @@ public class Title_ARCard_UI : TestCompleteEvent {
                 var card = imageList[i];
                 card.SetActive(true);
                 card.GetComponent<Image>().enabled = false;
-                var et = letterName.Substring(i, 1);
-                if (et == "e")
+                var tileName = letterName.Substring(i, 1);
+                if (tileName == "e")
                 {
                     queenEx_e++;
                     // queenEx_e is not reset before this loop, so the rename only lands on the
                     // second e when the counter starts at zero.
                     if (queenEx_e == 2)
                     {
-                        et = "e2";
+                        tileName = "e2";
                     }
                 }
-                card.name = et;
+                card.name = tileName;
                 textContainer.Add(card);
                 card.GetComponent<AlphaTween>().enabled = false;
-                var f = card.transform.Find("finger").GetComponent<Image>();
-                f.enabled = false;
-                finger.Add(f);
+                var fingerImage = card.transform.Find("finger").GetComponent<Image>();
+                fingerImage.enabled = false;
+                finger.Add(fingerImage);
             }
         }
         else
@@ -161,9 +161,9 @@ public class Title_ARCard_UI : TestCompleteEvent {
                 card.SetActive(true);
                 textContainer.Add(card);
                 card.GetComponent<AlphaTween>().enabled = false;
-                var f = card.transform.Find("finger").GetComponent<Image>();
-                f.enabled = false;
-                finger.Add(f);
+                var fingerImage = card.transform.Find("finger").GetComponent<Image>();
+                fingerImage.enabled = false;
+                finger.Add(fingerImage);
             }
         }
 
@@ -175,7 +175,7 @@ public class Title_ARCard_UI : TestCompleteEvent {
             letterName = letterName + "_e";
         }
 
-        if (MainLoader.selectedLetter == "S" && letterName7.ToLower() == "sad")
+        if (MainLoader.selectedLetter == "S" && wordName.ToLower() == "sad")
         { 
             letterName = "sad_s";
         }
@@ -262,7 +262,7 @@ public class Title_ARCard_UI : TestCompleteEvent {
     /// <summary>
     /// 这个方法是用来播放please语音的方法
     /// </summary>
-    public IEnumerator AudioStartSoundBefore(string wordNameNext6, int soundTyp, int typ)
+    public IEnumerator AudioStartSoundBefore(string wordName, int soundTyp, int typ)
     {
         string path = "Audio/WP5/WP513/Effect/please" + soundTyp.ToString();
         AudioClip newaudioclip = Resources.Load<AudioClip>(path);
@@ -270,25 +270,25 @@ public class Title_ARCard_UI : TestCompleteEvent {
         // _currentWait is set to the prompt length before the word clip plays, so it never
         // includes the word audio.
         _currentWait = newaudioclip.length;
-        StartSetUiRoot(wordNameNext6, typ);
+        StartSetUiRoot(wordName, typ);
         // Only prompt type 2 plays the spoken word after the prompt has finished.
         if (soundTyp == 2)
         {
             yield return new WaitForSeconds(newaudioclip.length);
-            path = "Audio/Word/" + wordNameNext6;
+            path = "Audio/Word/" + wordName;
             newaudioclip = Resources.Load<AudioClip>(path);
             AudioController.instance.PlaySound(newaudioclip);
         }
         
-        Debug.Log("在AudioStartSoundfore方法中图片的名字是：" + wordNameNext6);
+        Debug.Log("在AudioStartSoundfore方法中图片的名字是：" + wordName);
     }
     
-    public IEnumerator AudioLetterSoundAfter(string wordName5)
+    public IEnumerator AudioLetterSoundAfter(string wordName)
     {
         // The "right" marker stays visible until both the letter clip and its translation have
         // finished, and completion is reported only after that.
         right.SetActive(true);
-        string path = "Audio/WP5/WP513/" + wordName5;
+        string path = "Audio/WP5/WP513/" + wordName;
         AudioClip newaudioclip = Resources.Load<AudioClip>(path);
 
         if (newaudioclip == null)
@@ -299,7 +299,7 @@ public class Title_ARCard_UI : TestCompleteEvent {
         AudioController.instance.PlaySound(newaudioclip);
         // A missing clip is logged and waited for no time.
         yield return new WaitForSeconds(newaudioclip != null ? newaudioclip.length : 0f);
-        string path1 = "Audio/WordInChanise/" + wordName5;
+        string path1 = "Audio/WordInChanise/" + wordName;
         AudioClip newaudioclip1 = Resources.Load<AudioClip>(path1);
 
         if (newaudioclip1 == null)
@@ -316,7 +316,7 @@ public class Title_ARCard_UI : TestCompleteEvent {
         TestManager.instance.onTestComplete(testType);
     }
 
-    IEnumerator AudioletterSound3(string letter)
+    IEnumerator AudioWordInChaniseSound(string letter)
     {
         string path = "Audio/WordInChanise/" + letter;
         AudioClip newaudioclip = Resources.Load<AudioClip>(path);
@@ -324,9 +324,9 @@ public class Title_ARCard_UI : TestCompleteEvent {
         yield return new WaitForSeconds(newaudioclip.length);
     }
 
-    Sprite getLowerCard(string lowerName4)
+    Sprite getLowerCard(string lowerName)
     {
-        string source = "Sprites/ARCard/Lower/" + lowerName4;  
+        string source = "Sprites/ARCard/Lower/" + lowerName;  
         Sprite card = Resources.Load<Sprite>(source);
         return card;
     }
@@ -336,22 +336,22 @@ public class Title_ARCard_UI : TestCompleteEvent {
 
     }
 
-    public IEnumerator startWordSprite(string wordName3)
+    public IEnumerator startWordSprite(string wordName)
     {
         
-        string path = "Audio/WP5/WP513/Effect/please" + 1.ToString();
+        string path = "Audio/WP5/WP513/Effect/please1";
         AudioClip newaudioclip = Resources.Load<AudioClip>(path);
         AudioController.instance.PlaySound(newaudioclip);
 
         yield return new WaitForSeconds(newaudioclip.length);
 
-        StartSetUiRoot(wordName3,1);
+        StartSetUiRoot(wordName,1);
 
 
 
         // Highlights the first letter tile only after StartSetUiRoot has created and named the
         // tiles.
-        setGridWord(wordName3.Substring(0,1), true);
+        setGridWord(wordName.Substring(0,1), true);
         
     }
 
@@ -373,26 +373,26 @@ public class Title_ARCard_UI : TestCompleteEvent {
     }
 
 
-    public void targetFound(string wordName1, string letterName1)
+    public void targetFound(string wordName, string letterName)
     {
         string wordLetter = string.Empty;
         // wordLetter is the letter after the current one; at the last letter it stays empty so no
         // further tile is highlighted.
-        if ((_letterIndex + 1) < wordName1.Length)
+        if ((_letterIndex + 1) < wordName.Length)
         {
-            wordLetter = wordName1.Substring(_letterIndex + 1, 1);
+            wordLetter = wordName.Substring(_letterIndex + 1, 1);
         }
 
 		// On the first e of "queen" the next tile is "e2"; on the second e the found letter itself
 		// is "e2", which keeps both tiles distinct.
-		if (wordName1 == "queen" && letterName1 == "e") {
+		if (wordName == "queen" && letterName == "e") {
 			queenEx_e++;
 			switch (queenEx_e) {
 			case 1:
 				wordLetter = "e2";
 				break;
 			case 2:
-				letterName1 = "e2";
+				letterName = "e2";
 				break;
 			default:
 				break;
@@ -410,53 +410,53 @@ public class Title_ARCard_UI : TestCompleteEvent {
 				// Only word indices 0 to 2 highlight the next tile; later indices only mark tiles
 				// as found. The index stops at the last letter, and finding that letter marks it
 				// without advancing.
-				if (_letterIndex < wordName1.Length - 1) {
-					setGridWord (letterName1, false);
+				if (_letterIndex < wordName.Length - 1) {
+					setGridWord (letterName, false);
                     if (!string.IsNullOrEmpty(wordLetter))
                     {
                         setGridWord(wordLetter, true);
                     }
 					
 					_letterIndex++;
-				} else if (_letterIndex + 1 == wordName1.Length) {
-					setGridWord (letterName1, false);
+				} else if (_letterIndex + 1 == wordName.Length) {
+					setGridWord (letterName, false);
 				}
 				break;
 			case 3:case 4: case 5:
 				setFinger ();
-				if (_letterIndex < wordName1.Length - 1) {
-					setGridWord (letterName1, false);
+				if (_letterIndex < wordName.Length - 1) {
+					setGridWord (letterName, false);
 					_letterIndex++;
-				} else if (_letterIndex + 1 == wordName1.Length) {
-					setGridWord (letterName1, false);
+				} else if (_letterIndex + 1 == wordName.Length) {
+					setGridWord (letterName, false);
 				}
 				break;
             case 6:
             case 7:
             case 8:
                 setFinger();
-                if (_letterIndex < wordName1.Length - 1)
+                if (_letterIndex < wordName.Length - 1)
                 {
-                    setGridWord(letterName1, false);
+                    setGridWord(letterName, false);
                     _letterIndex++;
                 }
-                else if (_letterIndex + 1 == wordName1.Length)
+                else if (_letterIndex + 1 == wordName.Length)
                 {
-                    setGridWord(letterName1, false);
+                    setGridWord(letterName, false);
                 }
                 break;
             case 9:
             case 10:
             case 11:
                 setFinger();
-                if (_letterIndex < wordName1.Length - 1)
+                if (_letterIndex < wordName.Length - 1)
                 {
-                    setGridWord(letterName1, false);
+                    setGridWord(letterName, false);
                     _letterIndex++;
                 }
-                else if (_letterIndex + 1 == wordName1.Length)
+                else if (_letterIndex + 1 == wordName.Length)
                 {
-                    setGridWord(letterName1, false);
+                    setGridWord(letterName, false);
                 }
                 break;
                 
@@ -465,11 +465,11 @@ public class Title_ARCard_UI : TestCompleteEvent {
                 
         }
 
-        Debug.Log(_letterIndex + "+1======" + wordName1.Length);
+        Debug.Log(_letterIndex + "+1======" + wordName.Length);
     }
 
-	public void playAfter(string wordNameNext2){
-		_currentWordNew = wordNameNext2;
+	public void playAfter(string wordName){
+		_currentWordNew = wordName;
 		finger.Clear ();
 
 		_letterIndex = 0;
@@ -479,27 +479,27 @@ public class Title_ARCard_UI : TestCompleteEvent {
 		switch (_wordIndex) {
 		case 2:
                 DebugProcess.addLog("生成题型1");
-			StartCoroutine (startWordSprite (wordNameNext2));
+			StartCoroutine (startWordSprite (wordName));
 			break;
 		case 5:
                 DebugProcess.addLog("生成题型2");
-			StartCoroutine (AudioStartSoundBefore (wordNameNext2, 1, 2));
+			StartCoroutine (AudioStartSoundBefore (wordName, 1, 2));
 			break;
 		case 8:
             DebugProcess.addLog("生成题型3");
-			StartCoroutine (AudioStartSoundBefore (wordNameNext2, 2, 3));
+			StartCoroutine (AudioStartSoundBefore (wordName, 2, 3));
 			break;
 		case 11:
                 DebugProcess.addLog("生成题型4");
-			StartCoroutine (AudioStartSoundBefore (wordNameNext2, 1, 2));
+			StartCoroutine (AudioStartSoundBefore (wordName, 1, 2));
 			break;
 		case 12:
                 break;
 		default:
 			break;
 		}
-        Debug.Log("在PlayAfter方法中图片的名字是：" + wordNameNext2);
-        DebugProcess.addLog(_wordIndex + "=2===" + wordNameNext2.Length);
+        Debug.Log("在PlayAfter方法中图片的名字是：" + wordName);
+        DebugProcess.addLog(_wordIndex + "=2===" + wordName.Length);
     }
 
 }

@@ -358,14 +358,14 @@ public class WordSprite : ARCard
 
 
     //这里一次只播一个音频
-    public IEnumerator AudioStartSound1(string wordNameNext,int newInt, int typ ,bool repeatWordSound = false)
+    public IEnumerator AudioStartSoundBefore(string wordNameNext,int soundType, int typ ,bool repeatWordSound = false)
     {
 
         
         AudioClip newaudioclip = null;
         string path = string.Empty;
 
-        if (newInt == 2)
+        if (soundType == 2)
         {
             path = "Audio/WP5/WP513/Effect/WP513_Please2";
             newaudioclip = Resources.Load<AudioClip>(path);
@@ -410,7 +410,7 @@ public class WordSprite : ARCard
     /// _currentWordFinished guards against a second scan of the last letter starting this sequence
     /// twice while its audio plays.
     /// </summary>
-    public IEnumerator AudioLetterSound2(string wordName ,string wordNameNext)
+    public IEnumerator AudioLetterSoundAfter(string wordName ,string wordNameNext)
     {
         if (!_currentWordFinished)
         {
@@ -445,7 +445,7 @@ public class WordSprite : ARCard
  
     // 中文名字包括开头的字母
 
-    private IEnumerator AudioletterSound3(string letter)
+    private IEnumerator AudioWordInChaniseSound(string letter)
     {
         string path = "Audio/WordInChanise/" + letter;
 
@@ -488,7 +488,7 @@ public class WordSprite : ARCard
         {
             yield return new WaitForSeconds(0.1f);
         }
-        string path = "Audio/WP5/WP513/Effect/please" + 1.ToString();
+        string path = "Audio/WP5/WP513/Effect/please1";
 
         AudioClip newaudioclip = Resources.Load<AudioClip>(path);
         AudioController.instance.PlaySound(newaudioclip, 1f);
@@ -541,36 +541,36 @@ public class WordSprite : ARCard
         {
             letterAudioSource = gameObject.AddComponent<AudioSource>();
         }
-        string p = "Audio/Letter/" + letter.ToUpper();
-        AudioClip c = Resources.Load<AudioClip>(p);
-        letterAudioSource.clip = c;
+        string path = "Audio/Letter/" + letter.ToUpper();
+        AudioClip clip = Resources.Load<AudioClip>(path);
+        letterAudioSource.clip = clip;
         letterAudioSource.Play();
     }
 
-    public void targetFound(string targetName1, string wordName1, string wordNameNext1, string letterName1, string letterNameNext1)
+    public void targetFound(string targetName, string wordName, string wordNameNext, string letterName, string letterNameNext)
     {
 
 
         // Cards with numbered duplicates (t1/t2, e1/e2, g1/g2) are accepted for the plain letter.
-        if (targetName1 == letterName1 ||
-            ((targetName1 =="t1"||targetName1 =="t2")&&letterName1=="t")||
-            ((targetName1 =="e1"||targetName1 =="e2")&&letterName1=="e")||
-            ((targetName1 =="g1"||targetName1 =="g2")&&letterName1=="g")
+        if (targetName == letterName ||
+            ((targetName =="t1"||targetName =="t2")&&letterName=="t")||
+            ((targetName =="e1"||targetName =="e2")&&letterName=="e")||
+            ((targetName =="g1"||targetName =="g2")&&letterName=="g")
 
 
 
 
            )
         {
-            playLetterAudio(letterName1);
+            playLetterAudio(letterName);
 			// In "queen" the first e scan makes the next target "e2"; the second e scan marks this
 			// letter as "e2".
-			if (wordName1 == "queen" && targetName1 == "e") {
+			if (wordName == "queen" && targetName == "e") {
 				queenEx_e += 1;
 				if (queenEx_e == 1) {
-					letterNameNext1 = "e2";
+					letterNameNext = "e2";
 				}else if (queenEx_e == 2) {
-					letterName1 = "e2";
+					letterName = "e2";
 				}
 			} else {
 				queenEx_e = 0;
@@ -585,17 +585,17 @@ public class WordSprite : ARCard
                         setFinger();
                         // Not the last letter: fill this slot and advance. Only stages 0-2 make
                         // the next slot blink as a hint.
-                        if (_letterIndex < wordName1.Length-1)
+                        if (_letterIndex < wordName.Length-1)
                         {
-							setGridWord(letterName1, false);
-                            setGridWord(letterNameNext1, true);
+							setGridWord(letterName, false);
+                            setGridWord(letterNameNext, true);
                             _letterIndex++;
                         }
-                        else if (_letterIndex+1 == wordName1.Length)
+                        else if (_letterIndex+1 == wordName.Length)
                         {
-							setGridWord(letterName1, false);
+							setGridWord(letterName, false);
                             WP513ARCard.instance._showModel(true);
-                            StartCoroutine(AudioLetterSound2(wordName1, wordNameNext1));
+                            StartCoroutine(AudioLetterSoundAfter(wordName, wordNameNext));
                         }
                  break;
                 
@@ -604,16 +604,16 @@ public class WordSprite : ARCard
                 case 5:
                 testmode = 2;
                 setFinger();
- 				if (_letterIndex < wordName1.Length-1)
+ 				if (_letterIndex < wordName.Length-1)
                         {
-					setGridWord(letterName1, false);
+					setGridWord(letterName, false);
                             _letterIndex++;
                         }
-                        else if (_letterIndex+1 == wordName1.Length)
+                        else if (_letterIndex+1 == wordName.Length)
                         {
-                    setGridWord(letterName1, false);
+                    setGridWord(letterName, false);
                             WP513ARCard.instance._showModel(true);
-                            StartCoroutine(AudioLetterSound2(wordName1, wordNameNext1));
+                            StartCoroutine(AudioLetterSoundAfter(wordName, wordNameNext));
                         }
                 break;
                 case 6:
@@ -621,16 +621,16 @@ public class WordSprite : ARCard
                 case 8:
                 testmode = 3;
                 setFinger();
-                        if (_letterIndex < wordName1.Length-1)
+                        if (_letterIndex < wordName.Length-1)
                         {
-						setGridWord(letterName1, false);
+						setGridWord(letterName, false);
                             _letterIndex++;
                         }
-                        else if (_letterIndex+1 == wordName1.Length)
+                        else if (_letterIndex+1 == wordName.Length)
                         {
-						setGridWord(letterName1, false);
+						setGridWord(letterName, false);
                             WP513ARCard.instance._showModel(true);
-                            StartCoroutine(AudioLetterSound2(wordName1, wordNameNext1));
+                            StartCoroutine(AudioLetterSoundAfter(wordName, wordNameNext));
                         }
                 break;
                 case 9:
@@ -638,16 +638,16 @@ public class WordSprite : ARCard
                 case 11:
                 testmode = 4;
                 setFinger();
-                        if (_letterIndex < wordName1.Length-1)
+                        if (_letterIndex < wordName.Length-1)
                         {
-						setGridWord(letterName1, false);
+						setGridWord(letterName, false);
                             _letterIndex++;
                         }
-                        else if (_letterIndex+1 == wordName1.Length)
+                        else if (_letterIndex+1 == wordName.Length)
                         {
-						setGridWord(letterName1, false);
+						setGridWord(letterName, false);
                              WP513ARCard.instance._showModel(true);
-                            StartCoroutine(AudioLetterSound2(wordName1, wordNameNext1));
+                            StartCoroutine(AudioLetterSoundAfter(wordName, wordNameNext));
                         }
                     
                     break;
@@ -704,13 +704,13 @@ public class WordSprite : ARCard
                 case 4:
                 case 5:
                     DebugProcess.addLog("生成题型2");
-				StartCoroutine(AudioStartSound1(wordNameNext, 1, 2,true));
+				StartCoroutine(AudioStartSoundBefore(wordNameNext, 1, 2,true));
                 break;
             case 6:
                 case 7:
                 case 8:
                     DebugProcess.addLog("生成题型3");
-				StartCoroutine(AudioStartSound1(wordNameNext, 2, 3,false));
+				StartCoroutine(AudioStartSoundBefore(wordNameNext, 2, 3,false));
                 
                 break;
             case 9:
@@ -718,7 +718,7 @@ public class WordSprite : ARCard
                 case 11:
 				audioBtn.GetComponent<Image> ().enabled = false;
                     DebugProcess.addLog("生成题型4");
-				StartCoroutine(AudioStartSound1(wordNameNext, 1, 2,false));
+				StartCoroutine(AudioStartSoundBefore(wordNameNext, 1, 2,false));
 
                 break;
             case 12:
