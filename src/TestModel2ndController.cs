@@ -175,9 +175,9 @@ private void Awake()
 		_enabled_dragObjList (true);
 	}
 
-	private void _enabled_dragObjList(bool _isbool){
+	private void _enabled_dragObjList(bool isEnabled){
 		for (int i = 0; i < dragObjList.Count; ++i) {
-			dragObjList[i].GetComponent<Draggable>().enabled = _isbool;
+			dragObjList[i].GetComponent<Draggable>().enabled = isEnabled;
 		}
 	}
 
@@ -207,9 +207,9 @@ private void Awake()
 		for (int i = 0; i < arrOtherLetters.Length; i++)
 		{
 			char ch = Convert.ToChar(i + 'A');
-			string index = ch.ToString();
+			string key = ch.ToString();
 			// Dictionary.Add throws if called twice, so initDictionary must run only once.
-			dictLetter.Add(index, arrOtherLetters[i]);
+			dictLetter.Add(key, arrOtherLetters[i]);
 		}
 	}
 

@@ -268,9 +268,9 @@ public class TestModel3rdController : TestCompleteEvent
     }
 
 
-	void _enabled_targetList(bool _isbool){
+	void _enabled_targetList(bool isEnabled){
 		for (int i = 0; i < targetList.Count; i++) {
-			targetList [i].GetComponent<Draggable> ().enabled = _isbool;
+			targetList [i].GetComponent<Draggable> ().enabled = isEnabled;
 		}
 
 	

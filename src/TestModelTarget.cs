@@ -61,8 +61,7 @@ public class TestModelTarget : MonoBehaviour
             _text = transform.Find("Text").GetComponent<Text>();
         }
         // Shows both cases, e.g. "B" becomes "B b".
-        string aa = str + " " + str.ToLower();
-        _text.text = aa;
+        _text.text = str + " " + str.ToLower();
     }
 
 	public Sprite sp;

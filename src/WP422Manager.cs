@@ -54,7 +54,7 @@ public class WP422Manager : MonoBehaviour {
     private void showSpiritGirl() {
         // The sound coroutine starts only after the slide-in tween completes, so the audio never
         // overlaps the entrance.
-        Tween action = tfSpiritGirl.DOMoveX(0, 1.5f).OnComplete(() => {
+        tfSpiritGirl.DOMoveX(0, 1.5f).OnComplete(() => {
             StartCoroutine("playSound");
         });
     }
@@ -72,7 +72,7 @@ public class WP422Manager : MonoBehaviour {
 
 
     private void hideSpiritGirl() {
-        Tween action = tfSpiritGirl.DOMoveX(90, 1.0f).OnComplete(enableMazeGame);
+        tfSpiritGirl.DOMoveX(90, 1.0f).OnComplete(enableMazeGame);
     }
 
     //根据字母获得maze

@@ -195,8 +195,8 @@ public class WP432Controller : TestCompleteEvent
             int index=MWTool.indexOfLetter(_letters[i]);
             // Builds the clip name from the capital letter plus the rest of the word, e.g. "A" and
             // "apple" give "Apple".
-            string worddd = _letters[i].ToUpper() + MWDefine.arrWords[index].Substring(1);
-            AudioClip _letterSound = Resources.Load<AudioClip>(string.Format("Audio/Word/{0}", worddd));
+            string clipName = _letters[i].ToUpper() + MWDefine.arrWords[index].Substring(1);
+            AudioClip _letterSound = Resources.Load<AudioClip>(string.Format("Audio/Word/{0}", clipName));
             AudioController.instance.PlaySound(_letterSound,1F);
             float length = _letterSound.length;
             yield return new WaitForSeconds(length);
@@ -205,10 +205,10 @@ public class WP432Controller : TestCompleteEvent
             doorList[i].SetActive(true);
         }
         // Names the correct word again once all doors are closed, as the question to answer.
-        int index1 = MWTool.indexOfLetter(_letters[_targetIndex]);
-        string worddd1 = _letters[_targetIndex].ToUpper() + MWDefine.arrWords[index1].Substring(1);
-        AudioClip _letter1Sound = Resources.Load<AudioClip>(string.Format("Audio/Word/{0}", worddd1));
-        AudioController.instance.PlaySound(_letter1Sound, 1F);
+        int targetLetterIndex = MWTool.indexOfLetter(_letters[_targetIndex]);
+        string targetClipName = _letters[_targetIndex].ToUpper() + MWDefine.arrWords[targetLetterIndex].Substring(1);
+        AudioClip _targetSound = Resources.Load<AudioClip>(string.Format("Audio/Word/{0}", targetClipName));
+        AudioController.instance.PlaySound(_targetSound, 1F);
         _bCanClick = false;
 		_bGame = true;
         currentTarget.SetActive(true);
@@ -376,12 +376,10 @@ public class WP432Controller : TestCompleteEvent
     private string colorWord(string letter)
     {
         int index = MWTool.indexOfLetter(letter);
-        string unform = string.Format("<color=#{0}>{1}</color>{2}",
+        return string.Format("<color=#{0}>{1}</color>{2}",
                                            MWDefine.getLetterColorHex(letter), 
                                            letter,
                                            MWDefine.arrWords[index].Substring(1));
-
-        return unform;
     }
 
     private IEnumerator nextScene()

@@ -83,14 +83,14 @@ public class WP512Contriller : MonoBehaviour
 		}
 	}
 
-	public void OnLetterButtonClick(int a)
+	public void OnLetterButtonClick(int fishIndex)
 	{
 		// Ignored after nine completed words or while a cast is in progress; _canAnimation is
 		// reset only in callback.
 		if (_currentButtonIndex < 9 && (_canAnimation == true)) {
 			spriteAnimation.IsPlaying = true;
 			_canAnimation = false;
-			fishObjInt = a;
+			fishObjInt = fishIndex;
 		}
 	}
 
@@ -119,7 +119,6 @@ public class WP512Contriller : MonoBehaviour
 			_letterObjText.text = FileController.getChanise (words [_currentRandom]);
 		}
 		letterObj.transform.Find ("letter").GetComponent<Image> ().sprite = MWTool.getWordModelSprite (words [_currentRandom]);
-		var currentCardObjs = _currentButtonIndex;
 		UnityEngine.Debug.Log (words [_currentRandom] + "======" + MWTool.getWordModelSprite (words [_currentRandom]).name);
 		// _canClick is cleared until the audio callback, so only one word plays at a time.
 		if (_canClick == true) {
@@ -134,9 +133,9 @@ public class WP512Contriller : MonoBehaviour
 		string path = "Audio/Word/" + word;
 		AudioClip clip = Resources.Load<AudioClip>(path);
 		if (AudioController.instance!= null) {
-			List<AudioClip> chisan=new List<AudioClip>();
-			chisan.Add(Resources.Load<AudioClip>(path));
-			AudioController.instance.PlaySound(chisan,callback);
+			List<AudioClip> clips=new List<AudioClip>();
+			clips.Add(clip);
+			AudioController.instance.PlaySound(clips,callback);
 			StartCoroutine (playCardSoudy (word));
 		}
 		UnityEngine.Debug.Log ("Play sound " + word);
